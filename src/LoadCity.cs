@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// No behaviour.
+/// </summary>
+public class LoadCity : MonoBehaviour {
+    
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// This component has no members.
+/// </summary>
+[ExecuteInEditMode]
+public class TGMirrorWing : MonoBehaviour
+{
+
+}

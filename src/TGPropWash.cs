@@ -1,0 +1,20 @@
+using UnityEngine;
+
+public class TGPropWash : MonoBehaviour
+{
+    public bool[] AffectedSections;
+    public float PropWashStrength = 0.01f;
+    public TGEngine PropWashSource;
+
+    /// <summary>
+    /// Returns the source engine's Thrust, or zero with no source. PropWashStrength and
+    /// AffectedSections are not applied here.
+    /// </summary>
+    public Vector3 GetPropWash()
+    {
+        var forceChange = Vector3.zero;
+        if (null != PropWashSource)
+            forceChange = PropWashSource.Thrust;
+        return forceChange;
+    }
+}
