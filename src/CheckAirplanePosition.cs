@@ -28,7 +28,7 @@ public class CheckAirplanePosition : MonoBehaviour {
     public void OnPositionStateChanged(CityInfo.BoundsGrid.PositionStates state)
     {
         posState = state;
-        if (state == CityInfo.BoundsGrid.PositionStates.Inside)
+        if (state == CityInfo.BoundsGrid.PositionStates.InsideGrid)
         {
             GameManager.ChatBox.hideBox(); 
             enabled = false;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using TGTools;
 using System;
 
 public class GameManager : MonoBehaviour {
@@ -327,22 +326,22 @@ public class GameManager : MonoBehaviour {
 				if (FirstAccelerometerPlay)
 				{
 					FirstAccelerometerPlay = false;
-					TGTools.Fadeout.OnFadeDone += OnFadeDoneShowCalibrate;
+					Fadeout.OnFadeDone += OnFadeDoneShowCalibrate;
 				}
 			}
 		}
 
-		TGTools.Fadeout.OnFadeDone += RestoreAirplaneMovement;
+		Fadeout.OnFadeDone += RestoreAirplaneMovement;
 	}
 	public void RestoreAirplaneMovement()
 	{
 		aircraftUI.onBrakePress(false);
-		TGTools.Fadeout.OnFadeDone -= RestoreAirplaneMovement;
+		Fadeout.OnFadeDone -= RestoreAirplaneMovement;
 	}
 	public void OnFadeDoneShowCalibrate()
 	{
 		ShowCalibrateScreen ();
-		TGTools.Fadeout.OnFadeDone -= OnFadeDoneShowCalibrate;
+		Fadeout.OnFadeDone -= OnFadeDoneShowCalibrate;
 	}
 	private float flightTime = 0;
 	public static void ShowCalibrateScreen()

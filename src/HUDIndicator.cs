@@ -128,7 +128,7 @@ public class HUDIndicator : MonoBehaviour
     {
         // With a physical joystick the accelerometer hint is replaced by pointing at the on-screen
         // joystick.
-        if (control == SpecialControlDisplays.Accelerometer && GameManager.ControllerType == ControlManager.TGControllerType.Joystick)
+        if (control == SpecialControlDisplays.Accelerometer && GameManager.ControllerType == GameManager.ControllerTypes.Joystick)
         {
             ShowAt(HUDObjects.Joystick);
         } else
@@ -147,7 +147,7 @@ public class HUDIndicator : MonoBehaviour
 
     public static void HideSpecialControl(SpecialControlDisplays control)
     {
-        if (control == SpecialControlDisplays.Accelerometer && GameManager.ControllerType == ControlManager.TGControllerType.Joystick)
+        if (control == SpecialControlDisplays.Accelerometer && GameManager.ControllerType == GameManager.ControllerTypes.Joystick)
         {
             Hide();
         }

@@ -4,7 +4,6 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using OneEyeUtils;
 
 /// <summary>
 /// Three dropdown-like pickers (family, aircraft, livery); opening one closes the other two.

@@ -98,7 +98,7 @@ public class MenuProfile : MonoBehaviour
     void InitializeProfile()
     {
         // int.MaxValue means there is no rank, shown as "-".
-        int leaderboardRank = TGTools.Social.GetUserHighScore(TGLeaderBoardID.EX).rank;
+        int leaderboardRank = TGTools.Social.GetUserHighScore(TGTools.TGLeaderBoardID.EX).rank;
 
         // FlightHours is stored in seconds; 7200 gives 2.0 hours.
         flightHours = GameManager.FlightHours/3600f;
@@ -156,7 +156,7 @@ public class MenuProfile : MonoBehaviour
 
     public void ShowLeaderboard()
     {
-        TGTools.Social.ShowLeaderboard(TGLeaderBoardID.EX, true);
+        TGTools.Social.ShowLeaderboard(TGTools.TGLeaderBoardID.EX, true);
     }
 
     private void Social_onUpdatedSocialInformation(Texture2D PlayerPhoto, string Playertext)

@@ -1,11 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using TGAnimation;
-using TGAudio;
-using TGEngine;
-using TGInstruments;
-using TGInput;
+using static TGEngine;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -409,7 +405,7 @@ public class MenuSpawnController : MonoBehaviour
         EngineStateEnum[] engineStates = new EngineStateEnum[aircraft.instrumentsManager.GetEngines().Length];
         for (int i = 0; i < engineStates.Length; i++)
         {
-            engineStates[i] = flying ? EngineStateEnum.RUNNING : EngineStateEnum.ENGINE_STOP;
+            engineStates[i] = flying ? EngineStateEnum.RUNNING : EngineStateEnum.OFF;
         }
 
 

@@ -384,7 +384,7 @@ public class PlayerMutiplayerController : Photon.MonoBehaviour
         }
     }
 
-    public class ToDestroyAircraftOnly : MonoBehaviour
+    public class ToDestroyAircraftOnly : UnityEngine.MonoBehaviour
     {
         public HUDUserName userName;
         public TGAircraft aircraft;

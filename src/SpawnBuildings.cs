@@ -1,4 +1,3 @@
-using CityInfo;
 using UnityEngine;
 
 /// <summary>

@@ -91,7 +91,7 @@ public class TGAircraftLight : MonoBehaviour
             else
             {
                 for (int i = 0; i < childLightParts.Length; i++)
-                    childLightParts[i].Stop();
+                    childLightParts[i].Stop(ParticleSystemStopBehavior.StopEmitting);
             }
         }
     }

@@ -5,6 +5,9 @@ public class TGCameraManager : MonoBehaviour
     [SerializeField]
     public TGCamera[] cameras;
 
+    /// <summary> The side a camera change comes from. </summary>
+    public enum TransitionDirection { LEFT, RIGHT }
+
     private int lastCameraIndex = 0;
 
     public event System.Action<bool> cameraCanReset;

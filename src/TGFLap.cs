@@ -315,7 +315,7 @@ public class TGFlap : MonoBehaviour
             }
             else
             {
-                vaporTrail.Stop();
+                vaporTrail.Stop(ParticleSystemStopBehavior.StopEmitting);
             }
         }
     }

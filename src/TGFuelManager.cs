@@ -55,7 +55,7 @@ public class TGFuelManager : MonoBehaviour
         }
         else if (emitting)
         {
-            fuelDump.Stop();
+            fuelDump.Stop(ParticleSystemStopBehavior.StopEmitting);
             emitting = false;
         }
 

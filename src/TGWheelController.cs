@@ -281,7 +281,7 @@ public class TGWheelController : MonoBehaviour
             // Called on every grounded update, only for sounds whose flags include the surface.
             for (int s = 0; s < wheelGroundRollSound.Length; s++)
                 if (wheelGroundRollSound[s].groundSoundFlags.HasFlag(surface))
-                    wheelGroundRollSound[s].PlaySounds();
+                    wheelGroundRollSound[s].PlaySounds(aircraft.soundsManager.aircraftSoundVolume);
         }
         else
         {

@@ -4,8 +4,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using TGCore;
-using TGCore.Audio;
 using UnityEngine;
 using UnityEngine.UI;
 

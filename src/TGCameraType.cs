@@ -1,0 +1,8 @@
+/// <summary>
+/// Which TGCamera component TGCameraManager.AddCamera creates.
+/// </summary>
+public enum TGCameraType
+{
+    DEFAULT,
+    CINEMATIC
+}
