@@ -238,7 +238,7 @@ public class GameManager : MonoBehaviour {
 
 		AddCameras ();
 		aircraft.aircraftReplayManager.cameraManager = cameraManager;
-		TOD_RainManager rainManager = GameObject.FindObjectOfType<TOD_RainManager> ();
+		rainManager = GameObject.FindObjectOfType<TOD_RainManager> ();
 		if (rainManager != null)
 		{
 			rainManager.UpdateComponents ();

@@ -1,0 +1,17 @@
+// Stand-in for Photon PUN classic's RoomInfo: what the lobby's room list tells of a room.
+using ExitGames.Client.Photon;
+
+public class RoomInfo
+{
+    public string Name { get; protected set; }
+    public virtual int PlayerCount { get; protected set; }
+    public byte MaxPlayers { get; set; }
+    public bool IsVisible { get; set; } = true;
+    public bool IsOpen { get; set; } = true;
+    public Hashtable CustomProperties { get; } = new Hashtable();
+
+    public override string ToString()
+    {
+        return "Room: '" + Name + "' " + (IsVisible ? "visible" : "hidden") + "," + (IsOpen ? "open" : "closed") + " " + MaxPlayers + " max, " + PlayerCount + " players.";
+    }
+}

@@ -1,0 +1,5 @@
+// Stand-in for UnityEngine's WaitForEndOfFrame: a coroutine resumes at the end of the frame, after LateUpdate.
+namespace UnityEngine
+{
+    public sealed class WaitForEndOfFrame : YieldInstruction { }
+}
