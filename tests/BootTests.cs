@@ -1,0 +1,7 @@
+using Xunit;
+
+public class BootTests
+{
+    [Fact]
+    public void Placeholder() { Scene.Load("MenuScene"); }
+}

@@ -1,0 +1,50 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Builds a scene for a test with the host's own builders, from fresh prefs, and runs the host's
+/// commands on it.
+/// </summary>
+public static class Scene
+{
+    public static void Load(string scene, params (string key, object value)[] prefs)
+    {
+        EngineLoop.Reset();
+        PlayerPrefs.Clear();
+        foreach (var (key, value) in prefs)
+        {
+            if (value is int i) PlayerPrefs.SetInt(key, i);
+            else if (value is float f) PlayerPrefs.SetFloat(key, f);
+            else PlayerPrefs.SetString(key, (string)value);
+        }
+        GameManager.MenuConfigs = new GameManager.MenuConfiguration();
+        HostSetup.Register();
+        EngineLoop.LoadScene(scene);
+        EngineLoop.Step();
+        NoErrors();
+    }
+
+    /// <summary> Runs a host command as typed and returns what the host prints. </summary>
+    public static string Do(string command)
+    {
+        return HostCommands.Run(command);
+    }
+
+    public static T Find<T>(string path) where T : Component
+    {
+        return HostCommands.Find(path).GetComponent<T>();
+    }
+
+    /// <summary> Fails on any exception the game's code threw since the last check. </summary>
+    public static void NoErrors()
+    {
+        var errors = EngineLoop.Exceptions.ToList();
+        EngineLoop.Exceptions.Clear();
+        Assert.True(errors.Count == 0, string.Join("\n", errors.Select(e => e.ToString())));
+    }
+}
