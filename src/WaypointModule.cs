@@ -45,9 +45,14 @@ public class WaypointModule : Module
             messageShown = true;
         }
 
-        if (Vector3.Distance(GameManager.AircraftTransform.position, transform.position) < radius)
+        if (Reached())
         {
             Mission.Instance.OnModuleComplete();
         }
+    }
+
+    protected virtual bool Reached()
+    {
+        return Vector3.Distance(GameManager.AircraftTransform.position, transform.position) < radius;
     }
 }
