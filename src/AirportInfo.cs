@@ -49,7 +49,7 @@ public class AirportInfo : MonoBehaviour {
             else
             {
                 GameObject myNewHouse = Instantiate(Resources.Load<GameObject>(PrefabPath), PropsParent, true);
-                MyProps = myNewHouse;
+                MyProps = myNewHouse; PropsSpawned = true;
                 // Prefabs are stored without the world offset, so it is added on spawn.
                 myNewHouse.transform.position += GameManager.WorldOffset;
             }
@@ -121,6 +121,7 @@ public class AirportInfo : MonoBehaviour {
 
     void SpawnAirport()
     {
+        if (MyAirport != null) return;
         if (GameManager.SceneLoadCompleted)
         {
             if (reqAirport == null && CityInfo.Exists)
@@ -148,7 +149,7 @@ public class AirportInfo : MonoBehaviour {
     void DespawnAirport()
     {
         if (reqAirport == null && MyAirport != null)
-            Destroy(MyAirport);
+            { Destroy(MyAirport); MyAirport = null; }
         else
             reqAirport = null;
     }

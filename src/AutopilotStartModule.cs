@@ -65,11 +65,11 @@ public class AutopilotStartModule : Module
         if (!initialized)
             return;
 
-        float currentxAngle = GameManager.AircraftTransform.eulerAngles.x;
+        float currentxAngle = Mathf.DeltaAngle(0f, GameManager.AircraftTransform.eulerAngles.x);
         float signXangle = Mathf.Sign(currentxAngle);
 
-        // Snaps pitch to zero when it is near zero or when its sign flips between frames. Since
-        // euler x is never negative, the flip test is unlikely to trigger.
+        // Snaps pitch (signed, -180..180) to zero when it is within 1 degree of zero or when its
+        // sign flips between frames.
         if (currentxAngle > -1 && currentxAngle < 1 || (sign != 0 && sign != signXangle))
         {
             Vector3 currentRotation = GameManager.AircraftTransform.eulerAngles;

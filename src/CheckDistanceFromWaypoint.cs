@@ -31,11 +31,11 @@ public class CheckDistanceFromWaypoint : Module
         if (initialized)
         {
             failcount += Time.deltaTime;
-            // This is not guarded, so it keeps calling OnMissionFailed every frame after the time
-            // limit, and completion can still follow in the same frame.
+            // Failing stops the module (Stop clears initialized), so it fails once and cannot
+            // also complete in the same frame.
             if(failcount > FailTime)
             {
-                Mission.Instance.OnMissionFailed();
+                Mission.Instance.OnMissionFailed(); return;
             }
             distance = Vector3.Distance(GameManager.instance.aircraft.aircraftTransform.position, transform.position);
             if (distance < DistanceToCheck)

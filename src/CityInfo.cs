@@ -276,11 +276,10 @@ public class CityInfo : MonoBehaviour
 			{
 				Vector2Int delta = next - prev;
 				// A diagonal step (sqrMagnitude 2) or a jump of two or more cells is handled as
-				// leaving and re-entering. The square around LastValidPosition is deactivated, the
-				// new one activated, and the request flag ends up set.
+				// re-entering. The square around LastValidPosition is deactivated and the new one
+				// activated; the request flag is set only if the new square touches the grid edge.
 				if (delta.sqrMagnitude > 1)
 				{
-					HandleInvalidPosition();
 					HandleFirstValidPosition(next);
 				}
 				else

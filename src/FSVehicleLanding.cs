@@ -60,7 +60,7 @@ public class FSVehicleLanding : MonoBehaviour
     {
         if (!initialized) return;
 
-        SavedCollider = null;
+        if (other != SavedCollider) return; SavedCollider = null;
         counter = 0;
     }
 }

@@ -66,7 +66,7 @@ public class Fadeout : MonoBehaviour {
 		image.color = onColor;
 	}
 
-	void Destroy() {
+	void OnDestroy() {
 		instance = null;
 		isEnabled = true;
 	}

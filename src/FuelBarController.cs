@@ -74,6 +74,7 @@ public class FuelBarController : MonoBehaviour
     /// </summary>
     void Billing_onUpdateCurrency(TGInAppsCurrencyName curency, float quantity)
     {
+        if (curency != TGInAppsCurrencyName.fuelCurrency) return;
         MyImg.fillAmount = quantity / 10;
         CheckFullFuel(quantity);
     }
@@ -112,13 +113,13 @@ public class FuelBarController : MonoBehaviour
         timer = (float)timespan.TotalSeconds;
 
         int QuantityOfTimeAdds = 0;
-        // Each whole 600 s left in timer counts as one unit, capped at 11 steps; a timer of 1300
-        // gives 2 units and 100 s left.
+        // Each 600 s step past the due time counts as one unit, capped at 11 steps; a due time
+        // 1300 s ago (timer -1300) gives 3 units and 500 s left.
         for (int i = 0; i < 11; i++)
         {
-            if (timer >= DelayFuelInSeconds)
+            if (timer <= 0f)
             {
-                timer -= DelayFuelInSeconds;
+                timer += DelayFuelInSeconds;
                 QuantityOfTimeAdds++;
             }
             else

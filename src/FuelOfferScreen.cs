@@ -42,6 +42,7 @@ public class FuelOfferScreen : MonoBehaviour
     /// </summary>
     void OnRewardedCompleted(TGInAppsCurrencyName currency, float quantity)
     {
+        if (currency != TGInAppsCurrencyName.fuelCurrency) return;
         topBarMenu.OnButtonPressed(gameObject);
         topbarButton.onClick();
     }

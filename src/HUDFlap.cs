@@ -37,7 +37,7 @@ public class HUDFlap : MonoBehaviour {
 		step = 0;
 		if(flapAngles.Length == 2)
         {
-			step = 0.5f;
+			step = 1f;
         }
         else
         {
@@ -54,7 +54,7 @@ public class HUDFlap : MonoBehaviour {
             float aux = flapSlide.value;
 
 			// Rounds the slider to the nearest detent, e.g. 0.6 with step 0.25 gives index 2.
-			index = (int) (aux / step + (step/2));
+			index = (int) (aux / step + 0.5f);
 			reverseFont.otherValue = flapAngles[index]/100;
 			// Writes the snapped value back to the slider.
 			flapSlide.value = index * step;

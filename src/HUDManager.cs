@@ -614,11 +614,11 @@ public class HUDManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Also subscribed to the ads' rewarded event, so any completed rewarded ad in this scene
-    /// revives the plane.
+    /// Also subscribed to the ads' rewarded event; only the gold (revive) reward revives the plane.
     /// </summary>
     private void OnRewardedCompleted(TGInAppsCurrencyName currency, float quantity)
     {
+        if (currency != TGInAppsCurrencyName.gold) return;
         // The two false arguments are what restores the aircraft here instead of crashing it
         // again.
         GameManager.instance.aircraft.CrashAirplane(GameManager.WorldOffset, false, false);

@@ -81,6 +81,7 @@ public class HudEndMissionManager : MonoBehaviour {
 	}
 
 	private void OnRewardedCompleted(TGInAppsCurrencyName currencyName,float currencyAmount){
+		if (currencyName != TGInAppsCurrencyName.REWARDED) return;
 		videoWatched = true;
 
 		

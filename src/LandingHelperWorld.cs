@@ -65,7 +65,7 @@ public class LandingHelperWorld : MonoBehaviour
         isEnabled = value;
 
         // The image can be hidden while the helper stays enabled, so distance is still measured.
-        landingSquareImage.enabled = !hideSquare;
+        landingSquareImage.enabled = value && !hideSquare;
     }
 
     public void SetSquarePosition(Vector3 position)

@@ -319,9 +319,9 @@ public class MenuFlyButton : MonoBehaviour
                 PlayerPrefs.GetString("FREEFLIGHT_AIRPORT"),
                 clickSpawn.selectedButtom.spawnNameStr,
                 hour,
-                (int)GameManager.MenuConfigs.Payload,
+                (int)(GameManager.MenuConfigs.Payload * 100),
                 GameManager.MenuConfigs.WeatherPreset.ToString(),
-                (int)GameManager.MenuConfigs.windSpeed,
+                (int)(GameManager.MenuConfigs.windSpeed * 100),
                 ((int)GameManager.MenuConfigs.windDegrees / 10) * 10);
             
             // Spawn, city and airport must be saved before the scene loads, since the game scene

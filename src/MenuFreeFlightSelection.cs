@@ -62,7 +62,7 @@ public class MenuFreeFlightSelection : MonoBehaviour
             string mostBought = "cessna_172";
             PlayerPrefs.SetString(playerPrefLastAircraftSelected, mostBought);
             PlayerPrefs.SetString(playerPrefLastAircraftOfFamily + airplaneFamily, mostBought);
-            PlayerPrefs.SetInt(playerPrefLastAircraftOfFamily + mostBought, 1);
+            PlayerPrefs.SetInt(playerPrefLastLiveryOfAircraft + mostBought, 1);
 
             PlayerPrefs.SetInt("IS_MENU_VIRGIN", 6969);
             PlayerPrefs.Save();

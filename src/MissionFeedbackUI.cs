@@ -59,15 +59,14 @@ public class MissionFeedbackUI : MonoBehaviour
     }
 
     /// <summary>
-    /// Removes only the oldest message and does not refresh the text; the shown text updates on the
-    /// next AddMessage.
+    /// Removes the oldest message and rebuilds the shown text.
     /// </summary>
     private void UpdateList()
     {
         if (messages.Count > 0)
             messages.RemoveAt(0);
 
-        ToggleGraphics();
+        UpdateUIText(); ToggleGraphics();
     }
 
     private void ToggleGraphics()

@@ -46,8 +46,8 @@ public class PathDisplayer : MonoBehaviour
 				elapsedDistance -= currentDistance;
 			
 				currentWaypoint++;
-				// The run ends once the index reaches the path's last element.
-				if (currentWaypoint >= path.Length - 1)
+				// The run ends once the index passes the path's last element.
+				if (currentWaypoint >= path.Length)
 				{
 					Stop();
 					return;
@@ -90,7 +90,7 @@ public class PathDisplayer : MonoBehaviour
 			instance.elapsedDistance = 0f;
 			instance.currentDistance = Vector3.Distance(startTransform.position, instance.path[startWaypoint].position);
 			
-			instance.rot1 = Quaternion.LookRotation(instance.path[startWaypoint].position, startTransform.position);
+			instance.rot1 = Quaternion.LookRotation(instance.path[startWaypoint].position - startTransform.position);
 			instance.rot2 = instance.path[startWaypoint].rotation;
 			
 			instance.speed = speed;

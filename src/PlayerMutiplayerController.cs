@@ -106,9 +106,9 @@ public class PlayerMutiplayerController : Photon.MonoBehaviour
         myPhotonView.RPC("SpoilerStateChanged", PhotonTargets.All, state);
     }
 
-    private void OnAirplaneDestroyedStateChanged(bool isALive)
+    private void OnAirplaneDestroyedStateChanged(bool destroyed)
     {
-        myPhotonView.RPC("AirplaneStateChanged", PhotonTargets.All, isALive);
+        myPhotonView.RPC("AirplaneStateChanged", PhotonTargets.All, destroyed);
     }
 
     private void OnEngineDamaged(TGEngineDamageManager.EngineDamageTypes damageTypes, int engineIndex, bool damaged)
@@ -167,14 +167,14 @@ public class PlayerMutiplayerController : Photon.MonoBehaviour
     }
 
     [PunRPC]
-    void AirplaneStateChanged(bool IsAlive)
+    void AirplaneStateChanged(bool destroyed)
     {
         if (!AIInstantiatedAircraft.isActiveAndEnabled)
         {
             return;
         }
 
-        AIInstantiatedAircraft.CrashAirplane(GameManager.WorldOffset,!IsAlive,false);
+        AIInstantiatedAircraft.CrashAirplane(GameManager.WorldOffset, destroyed, true);
     }
 
     [PunRPC]
@@ -229,7 +229,7 @@ public class PlayerMutiplayerController : Photon.MonoBehaviour
         else
         {
             //Network player, receive data
-            deltaTime = 1 / PhotonNetwork.sendRateOnSerialize;
+            sendInterval = 1f / PhotonNetwork.sendRateOnSerialize;
             elapsedTime = 0f;
 
             prevPos = correctPlayerPos;
@@ -260,6 +260,7 @@ public class PlayerMutiplayerController : Photon.MonoBehaviour
     }
 
     float deltaTime;
+    float sendInterval;
     float elapsedTime;
     Vector3 prevPos;
     Vector3 myPosition;
@@ -282,13 +283,13 @@ public class PlayerMutiplayerController : Photon.MonoBehaviour
             elapsedTime += Time.unscaledDeltaTime;
 
             Vector3 expectedPosition;
-            if (elapsedTime >= deltaTime)
+            if (elapsedTime >= sendInterval)
             {
                 expectedPosition = correctPlayerPos;
             }
             else
             {
-                expectedPosition = Vector3.Lerp(prevPos, correctPlayerPos, elapsedTime / deltaTime);
+                expectedPosition = Vector3.Lerp(prevPos, correctPlayerPos, elapsedTime / sendInterval);
             }
 
             myPosition = Vector3.Lerp(myPosition, expectedPosition, Time.deltaTime * 10);
@@ -379,7 +380,6 @@ public class PlayerMutiplayerController : Photon.MonoBehaviour
                 var auxiliar = AIInstantiatedGameobject.AddComponent<ToDestroyAircraftOnly>();
                 auxiliar.aircraft = AIInstantiatedAircraft;
                 auxiliar.userName = hudUserName;
-                Destroy(AIInstantiatedGameobject);
             }
         }
     }

@@ -38,7 +38,7 @@ public class SetPositionTo : MonoBehaviour
         next.Add(-1);
 
         if(next.Count > 1) {
-            next[next.Count - 1] = next.Count - 2;
+            next[next.Count - 2] = next.Count - 1;
         }
     }
 }

@@ -14,10 +14,10 @@ public class SpawnBuildings : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        // The grid lookup uses the position shifted by GameManager.WorldOffset, so the cell
-        // matches the world layout rather than the raw transform position.
-        CityInfo.Grid.GetGridItem(transform.position + GameManager.WorldOffset).OnItemActivated += Show;
-        CityInfo.Grid.GetGridItem(transform.position + GameManager.WorldOffset).OnItemDeactivated += Hide;
+        // The grid lookup takes GameManager.WorldOffset off the position, so the cell matches
+        // the world layout rather than the raw transform position.
+        CityInfo.Grid.GetGridItem(transform.position - GameManager.WorldOffset).OnItemActivated += Show;
+        CityInfo.Grid.GetGridItem(transform.position - GameManager.WorldOffset).OnItemDeactivated += Hide;
     }
 
     public void Show()

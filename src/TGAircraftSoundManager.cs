@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Owns every cockpit and event sound of one aircraft and drives each TGGeneralSound through
-/// StartCustom and UpdateCustom, always passing aircraftSoundVolume as the volume.
+/// StartCustom and UpdateCustom; sounds start at volume 0 and UpdateCustom applies aircraftSoundVolume.
 /// </summary>
 public class TGAircraftSoundManager : MonoBehaviour
 {
@@ -222,7 +222,7 @@ public class TGAircraftSoundManager : MonoBehaviour
     {
         for (int i = 0; i < gearDown.Length; i++)
         {
-            gearDown[i].PlaySounds(time, 0f);
+            gearDown[i].PlaySounds(0f, time);
         }
     }
 
@@ -230,7 +230,7 @@ public class TGAircraftSoundManager : MonoBehaviour
     {
         for (int i = 0; i < gearUp.Length; i++)
         {
-            gearUp[i].PlaySounds(time, 0f);
+            gearUp[i].PlaySounds(0f, time);
         }
     }
 
@@ -281,7 +281,7 @@ public class TGAircraftSoundManager : MonoBehaviour
     {
         for (int i = 0; i < exitOpen.Length; i++)
         {
-            exitOpen[i].PlaySounds(time, 0f);
+            exitOpen[i].PlaySounds(0f, time);
         }
     }
 
@@ -289,19 +289,19 @@ public class TGAircraftSoundManager : MonoBehaviour
     {
         for (int i = 0; i < exitClosed.Length; i++)
         {
-            exitClosed[i].PlaySounds(time, 0f);
+            exitClosed[i].PlaySounds(0f, time);
         }
     }
 
     /// <summary>
-    /// The -1 and 0.5 arguments differ from every other call here; their meaning lies in
+    /// Plays 0.5 s of the clip from a random start (start time -1), using the 3-argument
     /// TGGeneralSound.PlaySounds.
     /// </summary>
     public void PlayFuselageScrapeSound()
     {
         for (int i = 0; i < fuselageScrapeSound.Length; i++)
         {
-            fuselageScrapeSound[i].PlaySounds(-1f, 0.5f);
+            fuselageScrapeSound[i].PlaySounds(0f, -1f, 0.5f);
         }
     }
 }

@@ -206,7 +206,7 @@ public class TGCamera : MonoBehaviour
         float z = 1f;
         float smoothDampTime = 0.01f;
 
-        float currentDistance = (settings.target.position - this.transform.position).magnitude;
+        float currentDistance = (settings.target.position - settings.camera.transform.position).magnitude;
         // Angle the target's size subtends at this distance, in degrees, kept within 1..60; e.g.
         // size 1 at distance 1 gives 45.
         float toFOV = Mathf.Clamp((Mathf.Atan2(settings.targetSize, currentDistance) * Mathf.Rad2Deg * z), 1f, 60f);

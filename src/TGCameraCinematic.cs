@@ -33,7 +33,7 @@ public class TGCameraCinematic : TGCamera
 
         // Captures the configured target so ROTATE_LEFT_RIGHT can restore it after other shots
         // switch to alternateTarget.
-        primaryTarget = settings.target;
+        if (primaryTarget == null) primaryTarget = settings.target;
         NextCamera();
     }
 

@@ -320,9 +320,8 @@ public class TGEngine : MonoBehaviour {
 
 		float thrustReducer = 1f;
 		if (aircraft.aircraftTransform.position.y > 13000f){
-			// Above 13 km thrust fades linearly toward 0 at 16,764 m. The lerp starts from
-			// y/16764, so at 13 km it is already about 0.22 lower than full thrust.
-			thrustReducer = Mathf.Lerp(1f, 0f, aircraft.aircraftTransform.position.y / 16764f);
+			// Above 13 km thrust fades linearly from full at 13,000 m to 0 at 16,764 m.
+			thrustReducer = Mathf.InverseLerp(16764f, 13000f, aircraft.aircraftTransform.position.y);
 		}
 
 		if (aircraft.aircraftTransform.position.y < 16764f){

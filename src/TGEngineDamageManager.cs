@@ -62,7 +62,7 @@ public class TGEngineDamageManager {
 		}
 			
 		// The index is clamped before it is stored and indexed.
-		engineOnFire = Mathf.Clamp(index, 0, aircraft.aircraftEngines.Length);
+		engineOnFire = Mathf.Clamp(index, 0, aircraft.aircraftEngines.Length - 1);
 		
 		if (enable){
 			aircraft.aircraftEngines[engineOnFire].engineFire.Play(aircraft.aircraftEngines[engineOnFire].myTransform.position);
@@ -107,7 +107,7 @@ public class TGEngineDamageManager {
 			SetEngineDamage (engineDamaged, false);
 		}
 		
-		engineDamaged = Mathf.Clamp(index, 0, aircraft.aircraftEngines.Length);
+		engineDamaged = Mathf.Clamp(index, 0, aircraft.aircraftEngines.Length - 1);
 		
 		if (enable){
 			aircraft.aircraftEngines[engineDamaged].engineDamage.Play(aircraft.aircraftEngines[engineDamaged].myTransform.position);
@@ -152,7 +152,7 @@ public class TGEngineDamageManager {
 			SetEngineOilLeak (engineOilLeaking, false);
 		}
 			
-		engineOilLeaking = Mathf.Clamp(index, 0, aircraft.aircraftEngines.Length);
+		engineOilLeaking = Mathf.Clamp(index, 0, aircraft.aircraftEngines.Length - 1);
 		
 		if (enable){
 			aircraft.aircraftEngines[engineOilLeaking].engineOilLeak.Play(aircraft.aircraftEngines[engineOilLeaking].myTransform.position);
@@ -195,7 +195,7 @@ public class TGEngineDamageManager {
 			SetEnginePistonFailure (enginePistonFailing, false);
 		}
 			
-		enginePistonFailing = Mathf.Clamp(index, 0, aircraft.aircraftEngines.Length);
+		enginePistonFailing = Mathf.Clamp(index, 0, aircraft.aircraftEngines.Length - 1);
 		
 		if (enable){
 			aircraft.aircraftEngines[enginePistonFailing].pistonFailure.Play(aircraft.aircraftEngines[enginePistonFailing].myTransform.position);

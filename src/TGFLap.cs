@@ -341,7 +341,7 @@ public class TGFlap : MonoBehaviour
 		// For the seed event, a very large elapsed time makes SmoothStep finish at once, so the
 		// flap snaps to its starting angle.
 		if (prevEvent != 0)
-            elapsedTime += replayData[prevEvent].time - aircraft.replayTime;
+            elapsedTime += aircraft.replayTime - replayData[prevEvent].time;
         else
             elapsedTime = 100000;
         // Applies the new angle immediately instead of waiting for the next frame.
@@ -361,7 +361,7 @@ public class TGFlap : MonoBehaviour
             if (replayData[nextReplayIndex].time < aircraft.replayTime)
             {
                 SetFlapPosition(replayData[nextReplayIndex].eventData[0]);
-                elapsedTime += replayData[nextReplayIndex].time - aircraft.replayTime;
+                elapsedTime += aircraft.replayTime - replayData[nextReplayIndex].time;
 
                 // Advances to the next event, or -1 when the list is exhausted, which stops
                 // further checks.

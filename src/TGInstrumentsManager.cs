@@ -604,7 +604,7 @@ public class TGInstrumentsManager
 		if (desiredVerticalSpeedMetersPerSecond == 0.0f)
 			desiredVerticalSpeedMetersPerSecond = GetAutoPilotDefaultVerticalSpeed();
 		else
-			desiredVerticalSpeedMetersPerSecond = Mathf.Clamp(desiredVerticalSpeedMetersPerSecond, 0.0f, (aircraft.maxIndicatedSpeedKnots * TGConversions.KnotsToMetersPerMinute) * 60.0f);
+			desiredVerticalSpeedMetersPerSecond = Mathf.Clamp(desiredVerticalSpeedMetersPerSecond, 0.0f, (aircraft.maxIndicatedSpeedKnots * TGConversions.KnotsToMetersPerMinute) / 60.0f);
 
 		aircraft.autoPilot.SetVerticalSpeed(desiredVerticalSpeedMetersPerSecond);
 

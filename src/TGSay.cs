@@ -128,12 +128,12 @@ public class TGSay : MonoBehaviour
     }
 
     /// <summary>
-    /// Chooses climb or descend by comparing the target with the current altitude in whole meters,
-    /// whatever unit isFeets selects.
+    /// Chooses climb or descend by comparing the target with the current altitude in whole feet or
+    /// meters, as isFeets selects.
     /// </summary>
     public void sayAltitude(int altitude, bool isFeets, bool isInstructor)
     {
-        int myGameplayAltitude = (int)GameManager.instance.aircraft.instrumentsManager.GetAltitudeMeters();
+        int myGameplayAltitude = (int)(isFeets ? GameManager.instance.aircraft.instrumentsManager.GetAltitudeFeet() : GameManager.instance.aircraft.instrumentsManager.GetAltitudeMeters());
 
         toSaySequence = phraseAltimeter;
         indexSay = 0;
@@ -153,7 +153,7 @@ public class TGSay : MonoBehaviour
 
     /// <summary>
     /// The speed is read naturally, up to six digits, followed by a unit that is singular only when
-    /// the last digit is 1.
+    /// the number is 1.
     /// </summary>
     public void saySpeed(int speed, bool isKilometer, bool isInstructor)
     {
@@ -223,9 +223,8 @@ public class TGSay : MonoBehaviour
                     break;
 
                 case SAY_FEET_FEETS_METER_METERS:
-                    // Singular only when the last digit is 1, so 21 gives "feet" and 11 gives
-                    // "feet" as well.
-                    nextNumber = int.Parse(stringFullNumber.ToCharArray()[stringFullNumber.Length - 1] + string.Empty);
+                    // Singular only when the number is 1, so 21 gives "feets".
+                    nextNumber = stringFullNumber == "1" ? 1 : 0;
 
                     if (nextNumber == 1)
                     {
@@ -296,7 +295,7 @@ public class TGSay : MonoBehaviour
                     break;
 
                 case SAY_MILE_MILES_KILOMETER_KILOMETERS_PER_HOUR:
-                    nextNumber = int.Parse(stringFullNumber.ToCharArray()[stringFullNumber.Length - 1] + string.Empty);
+                    nextNumber = stringFullNumber == "1" ? 1 : 0;
                     if (nextNumber == 1)
                     {
                         if (sayKilometer)
@@ -364,7 +363,7 @@ public class TGSay : MonoBehaviour
         {
             case SAY_MILE_MILES_KILOMETER_KILOMETERS_PER_HOUR:
                 stringArray = stringFullNumber.ToCharArray();
-                nextNumber = int.Parse(stringArray[stringArray.Length - 1] + string.Empty);
+                nextNumber = stringFullNumber == "1" ? 1 : 0;
                 if (nextNumber == 1)
                 {
                     if (sayKilometer)
@@ -384,7 +383,7 @@ public class TGSay : MonoBehaviour
             case SAY_FEET_FEETS_METER_METERS:
 
                 stringArray = stringFullNumber.ToCharArray();
-                nextNumber = int.Parse(stringArray[stringArray.Length - 1] + string.Empty);
+                nextNumber = stringFullNumber == "1" ? 1 : 0;
 
                 if (nextNumber == 1)
                 {
@@ -423,9 +422,9 @@ public class TGSay : MonoBehaviour
                         myAudio.clip = instrutorSpeaking ? numbersInstrutor[nextNumberToSay] : numbersTower[nextNumberToSay];
                         next_state_after_wait = SAY_HUNDRED;
                         break;
-                    // In the ten-thousands position, only 1 and 2 produce a tens clip; other
-                    // digits play nothing. This case does not set next_state_after_wait, so the
-                    // value from the previous step carries over.
+                    // In the ten-thousands position, 1 reads a teen clip with the next digit and
+                    // 2-9 a tens clip; 0 plays nothing. This case does not set next_state_after_wait,
+                    // so the value from the previous step carries over.
                     case 5:
                         if (nextNumberToSay == 1)
                         {
@@ -437,7 +436,7 @@ public class TGSay : MonoBehaviour
                         else
                         if (nextNumberToSay == 0) { }
                         else
-                        if (nextNumberToSay == 2)
+                        if (nextNumberToSay > 1)
                         {
                             myAudio.clip = instrutorSpeaking ? numbersInstrutor[SAY_MILES_PER_HOUR + nextNumberToSay] : numbersTower[SAY_MILES_PER_HOUR + nextNumberToSay];
                         }
@@ -445,14 +444,7 @@ public class TGSay : MonoBehaviour
                     case 4:
                         if (nextNumberToSay != 0)
                         {
-                            if (nextNumberToSay > 1)
-                            {
-                                myAudio.clip = instrutorSpeaking ? numbersInstrutor[SAY_MILES_PER_HOUR + nextNumberToSay] : numbersTower[SAY_MILES_PER_HOUR + nextNumberToSay];
-                            }
-                            else
-                            {
-                                myAudio.clip = instrutorSpeaking ? numbersInstrutor[nextNumberToSay] : numbersTower[nextNumberToSay];
-                            }
+                            myAudio.clip = instrutorSpeaking ? numbersInstrutor[nextNumberToSay] : numbersTower[nextNumberToSay];
                         }
                         next_state_after_wait = SAY_THOUSAND;
                         break;

@@ -187,9 +187,9 @@ public class TGWheelController : MonoBehaviour
         if (isGrounded)
         {
             suspensionCompression = Vector3.Distance(transform.position, worldPosition) / myWheelCollider.suspensionDistance;
-            // Degrees turned from distance over circumference, with the sign from the world-space
-            // z velocity. Example: travel 0.5, circumference 2 gives 90 degrees.
-            wheelRotateSpeed = (travelDistance / averageMeshesCircunference) * 360 * Mathf.Sign(myRigidBody.velocity.z);
+            // Degrees turned from distance over circumference, with the sign from the velocity along
+            // the aircraft's nose. Example: travel 0.5, circumference 2 gives 90 degrees.
+            wheelRotateSpeed = (travelDistance / averageMeshesCircunference) * 360 * Mathf.Sign(Vector3.Dot(myRigidBody.velocity, aircraft.aircraftTransform.forward));
             for (int i = 0; i < visualWheels.Length; i++)
             {
                 visualWheels[i].transform.Rotate(Vector3.forward * wheelRotateSpeed);

@@ -522,9 +522,6 @@ public class TOD_RainManager : MonoBehaviour {
 			ThunderAudioSource.transform.parent = transform;
 		}
 
-		// DisableThunder is turned into a point on the ThunderTimer clock. For example, 10 s
-		// between thunders and DisableThunder 2 gives a reset at ThunderTimer 12.
-		this.DisableThunder += TimeBetweenThunders;
 		// Keeps the base interval, so the Medium multiplier is applied to it rather than
 		// compounding on an already multiplied value.
 		this.AuxThunderTimer = TimeBetweenThunders;
@@ -755,14 +752,16 @@ public class TOD_RainManager : MonoBehaviour {
 					}
 					else
 					{
-						// The flash starts 0.15 s before the bolt is hidden. The blinking flag
+						// The bolt is hidden DisableThunder s after it spawned (10 s between thunders
+						// and DisableThunder 2 give a reset at ThunderTimer 12). The flash starts
+						// 0.15 s before the bolt is hidden. The blinking flag
 						// stops a second WhiteBlink from overlapping the first.
-						if(ThunderTimer >= DisableThunder - 0.15f && !blinking)
+						if(ThunderTimer >= TimeBetweenThunders + DisableThunder - 0.15f && !blinking)
 						{
 							StartCoroutine(WhiteBlink());
 						}
 	
-						if(ThunderTimer >= DisableThunder)
+						if(ThunderTimer >= TimeBetweenThunders + DisableThunder)
 						{
 							this.ResetThunder();
 						}

@@ -70,14 +70,14 @@ public class TopBarMenu : MonoBehaviour {
     }
 
 	void updatePlayerStats() {
-		// FlightHours is in seconds; this gives minutes despite the name.
-		int hourPlayed = (int)GameManager.FlightHours / 60;
+		// FlightHours is in seconds; this gives minutes.
+		int minutesPlayed = (int)GameManager.FlightHours / 60;
 
         if (textHour != null)
-		    textHour.text = "Flight Hours: " + getClock(hourPlayed);
+		    textHour.text = "Flight Hours: " + getClock(minutesPlayed);
 
         if (textHourLevel != null)
-		    textHourLevel.text = hourPlayed < 10 ? "Student" : hourPlayed < 40 ? "Private" : hourPlayed < 150 ? "Commercial" : hourPlayed < 500 ? "ACE" : "ACE I";
+		    textHourLevel.text = minutesPlayed / 60 < 10 ? "Student" : minutesPlayed / 60 < 40 ? "Private" : minutesPlayed / 60 < 150 ? "Commercial" : minutesPlayed / 60 < 500 ? "ACE" : "ACE I";
 
 		if (flightHourScreenManager != null)
 			flightHourScreenManager.updateEarns(true);

@@ -1,0 +1,133 @@
+using System.Collections.Generic;
+using System.Linq;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// Faults of shared/slips.md that no job's test reaches, each built from the few objects it needs.
+/// </summary>
+public class SlipTests
+{
+    static T Make<T>(string name, GameObject parent = null) where T : Component
+    {
+        var go = new GameObject(name, typeof(RectTransform));
+        if (parent != null) go.transform.SetParent(parent.transform, false);
+        return go.AddComponent<T>();
+    }
+
+    [Fact]
+    public void FadeDisabledInALeftSceneShowsInTheNext()
+    {
+        EngineLoop.Reset();
+        var first = Make<Fadeout>("Fade");
+        Fadeout.Disable();
+        Object.Destroy(first.gameObject);
+        EngineLoop.Step();
+        Assert.True(Make<Fadeout>("Fade").gameObject.activeSelf);
+        Scene.NoErrors();
+    }
+
+    [Fact]
+    public void ExpiredMissionMessageLeavesTheScreen()
+    {
+        EngineLoop.Reset();
+        var ui = Make<Image>("Feedback").gameObject;
+        var text = Make<TextMeshProUGUI>("Text", ui);
+        var feedback = ui.AddComponent<MissionFeedbackUI>();
+        feedback.shiftMessageTimer = 1f;
+        EngineLoop.Step();
+        feedback.AddMessage(new MissionFeedbackMessage(1, "first"));
+        feedback.AddMessage(new MissionFeedbackMessage(2, "second"));
+        EngineLoop.Run(1.2f);
+        Assert.Equal("second", text.text);
+        Scene.NoErrors();
+    }
+
+    [Fact]
+    public void CalloutReadsTensOfThousandsAndPluralUnits()
+    {
+        EngineLoop.Reset();
+        AudioClip Clip(string name) => new AudioClip { name = name, length = 0.1f };
+        AudioClip[] Pair(string name) { var c = Clip(name); return new[] { c, c }; }
+        var say = Make<TGSay>("Say");
+        say.myAudio = say.gameObject.AddComponent<AudioSource>();
+        say.numbersTower = Enumerable.Range(0, 28).Select(i => Clip((i < 20 ? i : (i - 18) * 10).ToString())).ToArray();
+        say.reachTheSpeedOf = Pair("reach"); say.thousand = Pair("thousand"); say.hundred = Pair("hundred");
+        say.kilometerPerHour = Pair("kilometer per hour"); say.kilometersPerHour = Pair("kilometers per hour");
+        say.saySpeed(35021, true, false);
+        var spoken = new List<string>();
+        for (int i = 0; i < 240; i++)
+        {
+            EngineLoop.Step();
+            if (say.myAudio.isPlaying && (spoken.Count == 0 || spoken[^1] != say.myAudio.clip.name)) spoken.Add(say.myAudio.clip.name);
+        }
+        Assert.Equal("reach 30 5 thousand 20 1 kilometers per hour", string.Join(" ", spoken));
+        Scene.NoErrors();
+    }
+
+    [Fact]
+    public void LandingSquareHidesWhenTurnedOff()
+    {
+        EngineLoop.Reset();
+        var cam = new GameObject("Camera") { tag = "MainCamera" };
+        cam.AddComponent<Camera>();
+        var go = new GameObject("Helper");
+        go.SetActive(false);
+        var helper = go.AddComponent<LandingHelperWorld>();
+        helper.landingSquare = (RectTransform)Make<Image>("Square", go).transform;
+        go.SetActive(true);
+        helper.initLandingHelper(cam.transform);
+        Assert.False(helper.landingSquareImage.enabled);
+        helper.SetSquareActive(true);
+        helper.SetSquareActive(false);
+        Assert.False(helper.landingSquareImage.enabled);
+        Scene.NoErrors();
+    }
+
+    [Fact]
+    public void OtherCurrenciesLeaveTheFuelBar()
+    {
+        EngineLoop.Reset();
+        PlayerPrefs.Clear();
+        TGTools.Billing.SetCurrencyAmount(TGInAppsCurrencyName.fuelCurrency, 5);
+        var bar = Make<FuelBarController>("FuelBar");
+        bar.MyImg = Make<Image>("Fill", bar.gameObject);
+        bar.Timertext = Make<TextMeshProUGUI>("Timer", bar.gameObject);
+        EngineLoop.Step();
+        TGTools.Billing.AddCurrencyAmount(TGInAppsCurrencyName.gold, 100);
+        Assert.Equal(0.5f, bar.MyImg.fillAmount);
+        Assert.NotEqual("FULL", bar.Timertext.text);
+        Scene.NoErrors();
+    }
+
+    [Fact]
+    public void ReviveAdDoesNotEarnTheEndScreenBonus()
+    {
+        EngineLoop.Reset();
+        PlayerPrefs.Clear();
+        var end = Make<HudEndMissionManager>("End");
+        end.painelWatchVideo = new GameObject("Watch"); end.painelVideoWatched = new GameObject("Watched");
+        end.painelMember = new GameObject("Member"); end.painelNotMember = new GameObject("NotMember");
+        end.textTimePlayed = Make<TextMeshProUGUI>("T1", end.gameObject); end.textVideoWatched = Make<TextMeshProUGUI>("T2", end.gameObject);
+        end.textPremiumClub = Make<TextMeshProUGUI>("T3", end.gameObject); end.textTotal = Make<TextMeshProUGUI>("T4", end.gameObject);
+        end.updateScreen();
+        TGTools.Ads.ShowFullAd(TGInAppsCurrencyName.gold, 0);
+        Assert.False(end.painelVideoWatched.activeSelf);
+        TGTools.Ads.ShowFullAd(TGInAppsCurrencyName.REWARDED, 0);
+        Assert.True(end.painelVideoWatched.activeSelf);
+        Scene.NoErrors();
+    }
+
+    [Fact]
+    public void DiagonalGridStepInsideTheCityLoadsNothingOutside()
+    {
+        var grid = new CityInfo.BoundsGrid(new Bounds(Vector3.zero, new Vector3(1000, 10, 1000)), 10, 10);
+        int requests = 0;
+        grid.OnOutOfBoundsRequested += () => requests++;
+        grid.UpdatePosition(new Vector3(50, 0, 50));
+        grid.UpdatePosition(new Vector3(150, 0, 150));
+        Assert.Equal(0, requests);
+    }
+}
