@@ -35,11 +35,18 @@ public static class HostCommands
                 case "axis":
                     Input.SetAxis(a[1], float.Parse(a[2], Inv));
                     return "ok";
+                case "mouse":
+                    Input.SetMouseButton(int.Parse(a[1], Inv), a[2] == "down");
+                    return "ok";
                 case "tilt":
                     Input.acceleration = new Vector3(float.Parse(a[1], Inv), float.Parse(a[2], Inv), float.Parse(a[3], Inv));
                     return "ok";
                 case "click":
-                    return Click(Find(a[1]));
+                    return Click(Find(a[1]), a.Length > 3 ? new Vector2(float.Parse(a[2], Inv), float.Parse(a[3], Inv)) : (Vector2?)null);
+                case "drag":
+                    return Drag(Find(a[1]), new Vector2(float.Parse(a[2], Inv), float.Parse(a[3], Inv)), new Vector2(float.Parse(a[4], Inv), float.Parse(a[5], Inv)));
+                case "scroll":
+                    return Scroll(Find(a[1]), float.Parse(a[2], Inv));
                 case "call":
                     return Call(Component(a[1], a[2]), a[3], a.Skip(4).ToArray());
                 case "set":
@@ -90,8 +97,12 @@ public static class HostCommands
         return go;
     }
 
+    /// <summary> The component typeName on the object at path; with path "-", the game's static class typeName. </summary>
     static object Component(string path, string typeName)
     {
+        if (path == "-")
+            return typeof(GameManager).Assembly.GetType(typeName) ?? typeof(Transform).Assembly.GetType(typeName)
+                ?? typeof(Transform).Assembly.GetType("UnityEngine." + typeName) ?? throw new ArgumentException("no class " + typeName);
         GameObject go = Find(path);
         if (typeName == "GameObject")
             return go;
@@ -102,44 +113,76 @@ public static class HostCommands
         throw new ArgumentException("no " + typeName + " on " + path);
     }
 
-    static string Click(GameObject go)
+    /// <summary> A press and release on the object at PATH, at screen point at (default: where the object shows). </summary>
+    static string Click(GameObject go, Vector2? at)
     {
         if (!go.activeInHierarchy)
             return "inactive: " + go.name;
-        var button = go.GetComponent<Button>();
-        var toggle = go.GetComponent<Toggle>();
+        var selectable = go.GetComponent<Selectable>();
+        if (selectable != null && (!selectable.interactable || !selectable.enabled))
+            return "not interactable: " + go.name;
         var handlers = go.GetComponents<MonoBehaviour>();
-        var data = new PointerEventData(EventSystem.current) { position = Camera.main != null ? (Vector2)Camera.main.WorldToScreenPoint(go.transform.position) : Vector2.zero };
+        var data = Pointer(go, at);
         bool done = false;
         foreach (var h in handlers.OfType<IPointerDownHandler>()) { h.OnPointerDown(data); done = true; }
         foreach (var h in handlers.OfType<IPointerUpHandler>()) { h.OnPointerUp(data); done = true; }
         foreach (var h in handlers.OfType<IPointerClickHandler>()) { h.OnPointerClick(data); done = true; }
-        if (button != null)
-        {
-            if (!button.interactable || !button.enabled)
-                return "not interactable: " + go.name;
-            button.onClick.Invoke();
-            done = true;
-        }
-        if (toggle != null && toggle.interactable)
-        {
-            toggle.isOn = !toggle.isOn;
-            done = true;
-        }
         EngineLoop.Step();
         return done ? "clicked " + go.name : "nothing to click on " + go.name;
     }
 
+    /// <summary> A finger pressed at from, moved to to over ten frames, and lifted there. </summary>
+    static string Drag(GameObject go, Vector2 from, Vector2 to)
+    {
+        if (!go.activeInHierarchy)
+            return "inactive: " + go.name;
+        var handlers = go.GetComponents<MonoBehaviour>();
+        var data = Pointer(go, from);
+        foreach (var h in handlers.OfType<IPointerDownHandler>()) h.OnPointerDown(data);
+        EngineLoop.Step();
+        for (int i = 1; i <= 10; i++)
+        {
+            data.position = Vector2.Lerp(from, to, i / 10f);
+            foreach (var h in handlers.OfType<IDragHandler>()) h.OnDrag(data);
+            EngineLoop.Step();
+        }
+        foreach (var h in handlers.OfType<IPointerUpHandler>()) h.OnPointerUp(data);
+        EngineLoop.Step();
+        return "dragged " + go.name;
+    }
+
+    /// <summary> The pointer over the object at PATH while the mouse wheel turns by delta for one frame. </summary>
+    static string Scroll(GameObject go, float delta)
+    {
+        var handlers = go.GetComponents<MonoBehaviour>();
+        var data = Pointer(go, null);
+        foreach (var h in handlers.OfType<IPointerEnterHandler>()) h.OnPointerEnter(data);
+        Input.SetMouseScroll(new Vector2(0, delta));
+        EngineLoop.Step();
+        foreach (var h in handlers.OfType<IPointerExitHandler>()) h.OnPointerExit(data);
+        EngineLoop.Step();
+        return "scrolled " + go.name;
+    }
+
+    /// <summary> Pointer data at a screen point; by default where the object shows (UI: its rect's pivot; else through the main camera). </summary>
+    static PointerEventData Pointer(GameObject go, Vector2? at)
+    {
+        Vector2 position = at ?? (go.transform is RectTransform ? (Vector2)go.transform.position
+            : Camera.main != null ? (Vector2)Camera.main.WorldToScreenPoint(go.transform.position) : Vector2.zero);
+        return new PointerEventData(EventSystem.current) { position = position };
+    }
+
     static string Call(object target, string method, string[] args)
     {
-        MethodInfo m = target.GetType().GetMethods(All).FirstOrDefault(x => x.Name == method && x.GetParameters().Count(p => !p.IsOptional) <= args.Length && x.GetParameters().Length >= args.Length);
+        Type type = target as Type ?? target.GetType();
+        MethodInfo m = type.GetMethods(All).FirstOrDefault(x => x.Name == method && x.GetParameters().Count(p => !p.IsOptional) <= args.Length && x.GetParameters().Length >= args.Length);
         if (m == null)
             throw new ArgumentException("no method " + method + " taking " + args.Length + " argument(s)");
         ParameterInfo[] ps = m.GetParameters();
         object[] values = new object[ps.Length];
         for (int i = 0; i < ps.Length; i++)
             values[i] = i < args.Length ? Convert(args[i], ps[i].ParameterType) : ps[i].DefaultValue;
-        object result = m.Invoke(target, values);
+        object result = m.Invoke(target is Type ? null : target, values);
         if (result is IEnumerator routine && target is MonoBehaviour mb)
             mb.StartCoroutine(routine);
         EngineLoop.Step();
@@ -172,21 +215,29 @@ public static class HostCommands
         {
             if (target == null)
                 throw new ArgumentException("null before " + member);
-            Type t = target.GetType();
+            // an index reads an element of an array or list, e.g. "gearDown.0.audioSource"
+            if (target is IList list && int.TryParse(member, NumberStyles.Integer, Inv, out int index))
+            {
+                target = list[index];
+                continue;
+            }
+            // a Type (path "-") reads the class's static members
+            Type t = target as Type ?? target.GetType();
+            object instance = target is Type ? null : target;
             PropertyInfo p = t.GetProperty(member, All);
             if (p != null && p.GetIndexParameters().Length == 0)
-                target = p.GetValue(target);
+                target = p.GetValue(instance);
             else
             {
                 FieldInfo f = FindField(t, member);
                 if (f != null)
-                    target = f.GetValue(target);
+                    target = f.GetValue(instance);
                 else
                 {
                     MethodInfo m = t.GetMethod(member, All, null, Type.EmptyTypes, null);
                     if (m == null)
                         throw new ArgumentException("no member " + member + " on " + t.Name);
-                    target = m.Invoke(target, null);
+                    target = m.Invoke(instance, null);
                 }
             }
         }
@@ -218,6 +269,29 @@ public static class HostCommands
             float[] v = s.Split(',').Select(x => float.Parse(x, Inv)).ToArray();
             return new Vector3(v[0], v[1], v[2]);
         }
+        if (type.IsArray || (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)))
+        {
+            // "1,2,3"; structs "a,b;c,d" or as printed, "[(a, b), (c, d)]"
+            Type e = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
+            var list = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(e));
+            s = s.Trim('[', ']').Replace("), (", ";").Replace("(", "").Replace(")", "");
+            foreach (string item in s.Split(e.IsValueType && !e.IsPrimitive ? ';' : ',', StringSplitOptions.RemoveEmptyEntries))
+                list.Add(Convert(item, e));
+            if (!type.IsArray) return list;
+            Array array = Array.CreateInstance(e, list.Count);
+            list.CopyTo(array, 0);
+            return array;
+        }
+        if (type.IsValueType && !type.IsPrimitive)
+        {
+            // a struct by its public fields in order: "1,2,0"
+            object o = Activator.CreateInstance(type);
+            FieldInfo[] fs = type.GetFields(BindingFlags.Public | BindingFlags.Instance);
+            string[] v = s.Split(',');
+            for (int i = 0; i < fs.Length && i < v.Length; i++)
+                fs[i].SetValue(o, Convert(v[i], fs[i].FieldType));
+            return o;
+        }
         if (type == typeof(GameObject)) return Find(s);
         if (typeof(Component).IsAssignableFrom(type)) return Find(s).GetComponent(type);
         throw new ArgumentException("can't convert '" + s + "' to " + type.Name);
@@ -234,6 +308,10 @@ public static class HostCommands
             case string s: return s;
             case UnityEngine.Object o: return o.name;
             case IEnumerable e: return "[" + string.Join(", ", e.Cast<object>().Select(Format)) + "]";
+            case object o when o.GetType().Assembly == typeof(GameManager).Assembly && !o.GetType().IsEnum
+                && (o.GetType().IsValueType || o.GetType().IsSerializable):
+                // the game's plain data (structs, [Serializable] classes) by their public fields in order
+                return "(" + string.Join(", ", o.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance).Select(f => Format(f.GetValue(o)))) + ")";
             default: return System.Convert.ToString(v, Inv);
         }
     }
@@ -246,6 +324,11 @@ public static class HostCommands
         {
             if (!go.activeInHierarchy)
                 continue;
+            Canvas canvas = null;
+            for (Transform t = go.transform; t != null && canvas == null; t = t.parent)
+                canvas = t.GetComponent<Canvas>();
+            if (canvas != null && !canvas.enabled)
+                continue;  // a disabled canvas shows nothing
             foreach (var t in go.GetComponents<Text>())
                 if (t.enabled && !string.IsNullOrEmpty(t.text))
                     lines.Add(PathOf(go) + ": " + t.text);
@@ -253,6 +336,8 @@ public static class HostCommands
                 if (t.enabled && !string.IsNullOrEmpty(t.text))
                     lines.Add(PathOf(go) + ": " + t.text);
         }
+        foreach (GUI.DrawnLabel label in GUI.labels)
+            lines.Add("GUI: " + label.text);
         return string.Join("\n", lines);
     }
 

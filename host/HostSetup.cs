@@ -14,5 +14,7 @@ public static class HostSetup
         CityPrefabs.Register();
         GamePrefabs.Register();
         MissionPrefabs.Register();
+        MenuPrefabs.Register();
+        MultiplayerParts.Register();
     }
 }

@@ -113,8 +113,8 @@ public class FuelBarController : MonoBehaviour
         timer = (float)timespan.TotalSeconds;
 
         int QuantityOfTimeAdds = 0;
-        // Each 600 s step past the due time counts as one unit, capped at 11 steps; a due time
-        // 1300 s ago (timer -1300) gives 3 units and 500 s left.
+        // Each 600 s step past the due time counts as one unit, up to a full tank of 10; a due
+        // time 1300 s ago (timer -1300) gives 3 units and 500 s left.
         for (int i = 0; i < 11; i++)
         {
             if (timer <= 0f)
@@ -129,7 +129,7 @@ public class FuelBarController : MonoBehaviour
         // Adding currency raises onUpdateCurrency, which saves the new due time; otherwise the bar
         // is refreshed directly.
         if (QuantityOfTimeAdds > 0)
-            TGTools.Billing.AddCurrencyAmount(TGInAppsCurrencyName.fuelCurrency, QuantityOfTimeAdds);
+            TGTools.Billing.AddCurrencyAmount(TGInAppsCurrencyName.fuelCurrency, Mathf.Min(QuantityOfTimeAdds, 10 - TGTools.Billing.GetCurrencyAmount(TGInAppsCurrencyName.fuelCurrency)));
         else
             Billing_onUpdateCurrency(TGInAppsCurrencyName.fuelCurrency, TGTools.Billing.GetCurrencyAmount(TGInAppsCurrencyName.fuelCurrency));
     }

@@ -18,10 +18,10 @@ public class Gambiarras : MonoBehaviour {
     [ContextMenu("DestroyDisabledObjecs")]
     public void DestroyObjs() {
        // Inactive roots are destroyed with their children, so later entries in this array may
-       // already be destroyed.
+       // already be destroyed: those are skipped.
        Transform[] containings = GetComponentsInChildren<Transform>(true);
         for (int i = 0; i < containings.Length; i++) {
-            if (!containings[i].gameObject.activeSelf) {
+            if (containings[i] != null && !containings[i].gameObject.activeSelf) {
                 DestroyImmediate(containings[i].gameObject);
             }
         }

@@ -190,18 +190,11 @@ public class GameManager : MonoBehaviour {
 			TerrainTransform = terrain.transform;
 			// apenas a missao de carga usa o liveryID forcado
 			liveryID = (gameMode == "MISSION" ? GetMissionLivery(isCargo, aircraft) : PlayerPrefs.GetInt("MENU_FREE_FLIGHT_LAST_LIVERY_OF_" + airplaneName, 0));
-			if (MultiplayerPlayButton.IsMultiplayerGame)
-			{
-				multiplayerPlayerObj = multiplayerManager.Initialize("MultiplayerPlayerPrefab");
-				multiplayerPlayerObj.GetComponent<PlayerMutiplayerController>().Initialize(airplaneName, liveryID, airplane.transform, aircraft);
-			}
 			aircraft.aircraftConfig.LoadTexture(liveryID, true, true, aircraft.isHelicopter);
 
 			// The brake is held from spawn until the first fade finishes, when
 			// RestoreAirplaneMovement releases it and unsubscribes.
 			aircraftUI.onBrakePress(true);
-
-			aircraft.instrumentsManager.aircraftDestroyed += OnAircraftDestroyed;
 
 			// Checked after aircraft has already been used above, so the scene fallback is reached
 			// only if those calls did not throw.
@@ -226,6 +219,14 @@ public class GameManager : MonoBehaviour {
 		AircraftTransform = aircraft.transform;
 		MainCamTransform = Camera.main.transform;
 		aircraft.StartCustom (true);
+		// StartCustom makes a new instruments manager, so the crash event is subscribed after it.
+		aircraft.instrumentsManager.aircraftDestroyed += OnAircraftDestroyed;
+		// Also after it: the multiplayer player relays the state events of this instruments manager.
+		if (MultiplayerPlayButton.IsMultiplayerGame)
+		{
+			multiplayerPlayerObj = multiplayerManager.Initialize("MultiplayerPlayerPrefab");
+			multiplayerPlayerObj.GetComponent<PlayerMutiplayerController>().Initialize(airplaneName, liveryID, airplane.transform, aircraft);
+		}
 		// Fuel and Payload are fractions from 0 to 1. For example, a payload of 0.5 with a range
 		// of 1000 to 3000 kg gives 2000 kg.
 		aircraft.instrumentsManager.SetFuel (GameManager.MenuConfigs.Fuel * aircraft.fuelManager.maxCapacity);

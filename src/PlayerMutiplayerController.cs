@@ -120,13 +120,18 @@ public class PlayerMutiplayerController : Photon.MonoBehaviour
     [PunRPC]
     void LightStateChanged(TGAircraftLight.LightTypes LightType, bool State)
     {
+        // "All" reaches this client's own view too, which has no copy; a remote copy exists only once near.
+        if (AIInstantiatedAircraft == null)
+        {
+            return;
+        }
         AIInstantiatedAircraft.instrumentsManager.SetLightState(LightType, State);
     }
 
     [PunRPC]
     void GearStateChanged(TGLandingGear.TGLandingGearState GearState, int GearIndex)
     {
-        if (!AIInstantiatedAircraft.isActiveAndEnabled)
+        if (AIInstantiatedAircraft == null || !AIInstantiatedAircraft.isActiveAndEnabled)
         {
             return;
         }
@@ -136,7 +141,7 @@ public class PlayerMutiplayerController : Photon.MonoBehaviour
     [PunRPC]
     void FlapStateChanged(int Pos)
     {
-        if (!AIInstantiatedAircraft.isActiveAndEnabled)
+        if (AIInstantiatedAircraft == null || !AIInstantiatedAircraft.isActiveAndEnabled)
         {
             return;
         }
@@ -147,7 +152,7 @@ public class PlayerMutiplayerController : Photon.MonoBehaviour
     [PunRPC]
     void EngineStateChanged(TGEngine.EngineStateEnum EngineState, int EngineIndex)
     {
-        if (!AIInstantiatedAircraft.isActiveAndEnabled)
+        if (AIInstantiatedAircraft == null || !AIInstantiatedAircraft.isActiveAndEnabled)
         {
             return;
         }
@@ -158,7 +163,7 @@ public class PlayerMutiplayerController : Photon.MonoBehaviour
     [PunRPC]
     void SpoilerStateChanged(bool State)
     {
-        if (!AIInstantiatedAircraft.isActiveAndEnabled)
+        if (AIInstantiatedAircraft == null || !AIInstantiatedAircraft.isActiveAndEnabled)
         {
             return;
         }
@@ -169,7 +174,7 @@ public class PlayerMutiplayerController : Photon.MonoBehaviour
     [PunRPC]
     void AirplaneStateChanged(bool destroyed)
     {
-        if (!AIInstantiatedAircraft.isActiveAndEnabled)
+        if (AIInstantiatedAircraft == null || !AIInstantiatedAircraft.isActiveAndEnabled)
         {
             return;
         }
@@ -180,7 +185,7 @@ public class PlayerMutiplayerController : Photon.MonoBehaviour
     [PunRPC]
     void EngineDamageStateChanged(TGEngineDamageManager.EngineDamageTypes DamageTypes, int EngineIndex, bool EngineState)
     {
-        if (!AIInstantiatedAircraft.isActiveAndEnabled)
+        if (AIInstantiatedAircraft == null || !AIInstantiatedAircraft.isActiveAndEnabled)
         {
             return;
         }

@@ -48,6 +48,7 @@ public class TGSpoiler : MonoBehaviour
     public void SetSpoilerPosition(bool open, bool recordReplay = true)
     {
         isOpen = open;
+        aircraft.instrumentsManager.SpoilerStateChanged(open, gameObject.name);
         if (open)
         {
             desiredSpoilerAngle = maxSpoilerAngle;

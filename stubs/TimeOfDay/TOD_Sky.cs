@@ -1,7 +1,9 @@
 // Stand-in for Time of Day's TOD_Sky (plain): the sky's time and date (Cycle), the day and night cloud colours, and
 // the sun computed from them with a plain sun model at the equator: hour angle 15 degrees an hour from noon,
 // declination from the day of the year, cos(zenith) = cos(declination) * cos(hour angle). It is night while the
-// sun is below the horizon (zenith over 90 degrees: from about 18h to 6h). Instance is the enabled sky.
+// sun is below the horizon (zenith over 90 degrees: from about 18h to 6h). Instance is the enabled sky. Each frame it
+// lights the scene as the sky does: the directional light under it shines with the sun's height (cos of the zenith),
+// down to a dim moonlight at night.
 using System;
 using UnityEngine;
 
@@ -42,4 +44,11 @@ public class TOD_Sky : MonoBehaviour
     }
 
     public bool IsNight => SunZenith > 90f;
+
+    internal override void EngineFrame(float dt)
+    {
+        foreach (Light light in GetComponentsInChildren<Light>())
+            if (light.type == LightType.Directional)
+                light.intensity = Mathf.Max(0.05f, Mathf.Cos(SunZenith * Mathf.Deg2Rad));
+    }
 }

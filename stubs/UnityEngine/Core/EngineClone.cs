@@ -129,6 +129,21 @@ namespace UnityEngine
             return fs;
         }
 
+        // Unity's serializer leaves no serialized field of a [Serializable] class null: a new script gets an instance of it.
+        internal static void SerializedDefaults(Component c)
+        {
+            if (!(c is MonoBehaviour)) return;
+            for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(Flags))
+                {
+                    Type ft = f.FieldType;
+                    if ((f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !f.IsNotSerialized && !f.IsInitOnly && ft.IsClass
+                        && ft.IsSerializable && !ft.IsAbstract && !ft.IsArray && !ft.IsGenericType && !typeof(Object).IsAssignableFrom(ft)
+                        && !Framework(ft) && ft.GetConstructor(Type.EmptyTypes) != null && f.GetValue(c) == null)
+                        f.SetValue(c, Activator.CreateInstance(ft));
+                }
+        }
+
         static bool Framework(Type t)
         {
             string n = t.Assembly.GetName().Name;

@@ -2,7 +2,7 @@
 // tests. It keeps the live scene objects, builds scenes and prefabs with the host's builders, and sends the messages.
 // One Step is a frame of 1/60 s of game time (scaled by Time.timeScale):
 //   async loads due complete; Start for new scripts; fixed steps of Time.fixedDeltaTime (FixedUpdate, EngineFixed,
-//   Physics.Simulate, WaitForFixedUpdate coroutines); Update; Invoke calls; coroutines; LateUpdate; EngineFrame;
+//   Physics.Simulate, WaitForFixedUpdate coroutines); Update; Invoke calls; coroutines; LateUpdate; OnGUI; EngineFrame;
 //   WaitForEndOfFrame coroutines; then the destroys due and a scene load asked by SceneManager.
 // While a scene builder runs, Awake/OnEnable wait until it returns (as Unity reads a whole scene first), so builders can
 // wire fields after AddComponent. Objects made while a prefab builder runs form an asset: no messages, not in the scene.
@@ -147,6 +147,12 @@ namespace UnityEngine
                     MonoBehaviour mb = s_Behaviours[i];
                     if (mb.m_LateUpdate != null && Live(mb)) EngineMessages.Run(mb.m_LateUpdate);
                 }
+                count = s_Behaviours.Count;
+                for (int i = 0; i < count; i++)
+                {
+                    MonoBehaviour mb = s_Behaviours[i];
+                    if (mb.m_Messages.OnGUI != null && Live(mb)) EngineMessages.Call(mb, mb.m_Messages.OnGUI, null);
+                }
                 Hooks(true, Time.deltaTime);
                 Coroutine.Resume(Coroutine.Phase.EndOfFrame);
                 EndOfFrame();
@@ -161,8 +167,13 @@ namespace UnityEngine
         {
             s_Defer = 0;
             s_PrefabBuild = 0;
-            foreach (GameObject go in s_Objects.ToArray())
-                if (!go.m_Destroyed && !go.m_IsAsset && (object)go.m_Transform.parent == null) DestroyNow(go);
+            // an OnDestroy may make a new object (e.g. a service found again after its root went): destroy those too
+            for (int pass = 0; pass < 10; pass++)
+            {
+                GameObject[] roots = s_Objects.Where(go => !go.m_Destroyed && !go.m_IsAsset && (object)go.m_Transform.parent == null).ToArray();
+                if (roots.Length == 0) break;
+                foreach (GameObject go in roots) DestroyNow(go);
+            }
             s_Objects.Clear();
             s_Behaviours.Clear();
             s_Hooked.Clear();
@@ -300,6 +311,7 @@ namespace UnityEngine
         {
             Component c = (Component)Activator.CreateInstance(type);
             c.m_GameObject = go;
+            EngineClone.SerializedDefaults(c);
             bool[] hooks = HooksOf(type);
             if ((hooks[0] || hooks[1]) && !go.m_IsAsset) s_Hooked.Add(c);
             if (c is Transform tr)

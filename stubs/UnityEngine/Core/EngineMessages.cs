@@ -11,7 +11,7 @@ namespace UnityEngine
     {
         internal sealed class Set
         {
-            public MethodInfo Awake, OnEnable, Start, FixedUpdate, Update, LateUpdate, OnDisable, OnDestroy;
+            public MethodInfo Awake, OnEnable, Start, FixedUpdate, Update, LateUpdate, OnGUI, OnDisable, OnDestroy;
         }
 
         const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
@@ -27,7 +27,7 @@ namespace UnityEngine
             {
                 Awake = Find(type, "Awake", 0, null), OnEnable = Find(type, "OnEnable", 0, null), Start = Find(type, "Start", 0, null),
                 FixedUpdate = Find(type, "FixedUpdate", 0, null), Update = Find(type, "Update", 0, null),
-                LateUpdate = Find(type, "LateUpdate", 0, null), OnDisable = Find(type, "OnDisable", 0, null),
+                LateUpdate = Find(type, "LateUpdate", 0, null), OnGUI = Find(type, "OnGUI", 0, null), OnDisable = Find(type, "OnDisable", 0, null),
                 OnDestroy = Find(type, "OnDestroy", 0, null),
             };
             s_Sets[type] = s;
