@@ -1,9 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// Registers the aircraft prefabs the game loads by name (GameManager, MenuSpawnController): a Cessna 182
-/// ("cessna_182"), an Airbus A320 ("a320") and a Bell 206 ("bell_206"), each put together from the game's
-/// parts with data chosen so that it flies like the real one.
+/// Registers the aircraft prefabs the game loads by name (GameManager, MenuSpawnController): the Cessna 182 and 172
+/// ("cessna_182", "cessna_172"), the Airbus A320 and its freighter ("a320", "a320_f") and the Bell 206 ("bell_206"),
+/// each put together from the game's parts with data chosen so that it flies like the real one.
 /// </summary>
 public static class AircraftPrefabs
 {
@@ -49,8 +49,9 @@ public static class AircraftPrefabs
 
         var aileron = kit.Surface("aileron", TGControllerSurface.AILERON, 20f, 0.25f, false);
         var elevator = kit.Surface("elevator", TGControllerSurface.ELEVATOR, 32f, 0.5f, true);
-        // Full travel up to 55 kt (the stick can stall the wing); above it the reach falls steeply as the air load grows.
-        elevator.KeyboardResponse = AircraftParts.Linear(0f, 1f, 55f, 1f, 70f, 0.4f, 85f, 0.16f, 100f, 0.11f, 130f, 0.06f, 160f, 0.04f);
+        // Full travel up to 55 kt, so the stick can stall the wing; above it the reach falls steeply. TGAutoPilot's altitude
+        // hold gives full elevator per 1 m/s of climb-rate error, and a crisper elevator at cruise makes it porpoise.
+        elevator.KeyboardResponse = AircraftParts.Linear(0f, 1f, 55f, 1f, 70f, 0.5f, 85f, 0.22f, 100f, 0.15f, 130f, 0.09f, 160f, 0.06f);
         elevator.MaxTrimDeflectionDegrees = 10f;
         elevator.TrimEffectiveness = 1f;
         var rudder = kit.Surface("rudder", TGControllerSurface.RUDDER, 20f, 0.35f, true);
@@ -60,15 +61,14 @@ public static class AircraftPrefabs
         var flapR = kit.Flap("flap_R", new Vector3(1.8f, 1.0f, -0.8f), TGFlap.FlapType.Trailing, flapAngles, 6f, 1.6f, 0.15f, -0.15f);
 
         bool[] washInner = { true, false, false };
-        kit.Wing("wing_R_inner", new Vector3(0.5f, 1.0f, 0.4f), new Vector3(-1.5f, 0f, 1.7f), false, wingFoil, 2.7f, 1.6f, 1.6f, 0f, 3, true,
-            null, new[] { flapR }, null, engine, washInner);
-        kit.Wing("wing_R_outer", new Vector3(3.2f, 1.08f, 0.4f), new Vector3(-1.5f, 0f, 1.7f), false, wingFoil, 2.8f, 1.6f, 1.1f, 0f, 3, true,
-            new[] { aileron });
-        kit.Wing("wing_L_inner", new Vector3(-0.5f, 1.0f, 0.4f), new Vector3(-1.5f, 0f, -1.7f), true, wingFoil, 2.7f, 1.6f, 1.6f, 0f, 3, true,
-            null, new[] { flapL }, null, engine, washInner);
-        kit.Wing("wing_L_outer", new Vector3(-3.2f, 1.08f, 0.4f), new Vector3(-1.5f, 0f, -1.7f), true, wingFoil, 2.8f, 1.6f, 1.1f, 0f, 3, true,
-            new[] { aileron });
-        kit.Wing("stabilizer", new Vector3(-1.7f, 0.5f, -4.2f), new Vector3(2f, 0f, 0f), false, tailFoil, 3.4f, 1.0f, 1.0f, 0f, 4, false,
+        for (int side = 1; side >= -1; side -= 2)
+        {
+            var inner = kit.Wing(side > 0 ? "wing_R_inner" : "wing_L_inner", new Vector3(0.5f * side, 1.0f, 0.4f), new Vector3(-1.5f, 0f, 1.7f * side),
+                side < 0, wingFoil, 2.7f, 1.6f, 1.6f, 0f, 3, true, null, new[] { side > 0 ? flapR : flapL }, null, engine, washInner);
+            kit.Wing(side > 0 ? "wing_R_outer" : "wing_L_outer", AircraftKit.TipOf(inner), new Vector3(-1.5f, 0f, 1.7f * side), side < 0,
+                wingFoil, 2.8f, 1.6f, 1.1f, 0f, 3, true, new[] { aileron });
+        }
+        kit.Wing("stabilizer", new Vector3(-1.7f, 0.5f, -4.2f), new Vector3(0f, 0f, 0f), false, tailFoil, 3.4f, 1.0f, 1.0f, 0f, 4, false,
             new[] { elevator }, null, null, engine, new[] { false, true, true, false });
         kit.Wing("fin", new Vector3(0f, 0.5f, -4.4f), new Vector3(0f, 0f, 90f), false, tailFoil, 1.6f, 1.3f, 0.9f, 0.5f, 2, false,
             new[] { rudder });
@@ -106,6 +106,10 @@ public static class AircraftPrefabs
         kit.Livery("a320_livery_white", "WHITE");
         kit.Livery("a320_livery_blue", "BLUE");
         kit.Livery("a320_livery_cargo", "CARGO", true);
+        kit.body.angularDrag = 1f;
+        // The passenger windows and the windowless freighter fuselage: the livery's cargo flag shows one of them.
+        kit.aircraft.aircraftConfig.AIRPLANE_OPACITY_DEFAULT = AircraftParts.Mesh(AircraftParts.Child(kit.model, "windows", Vector3.zero), new Vector3(4f, 1f, 30f));
+        kit.aircraft.aircraftConfig.AIRPLANE_OPACITY_CARGO = AircraftParts.Mesh(AircraftParts.Child(kit.model, "windows_cargo", Vector3.zero), new Vector3(4f, 1f, 30f));
         kit.Collider("fuselage", new Vector3(0f, 0f, 2f), new Vector3(4f, 4f, 20f));
         kit.Collider("nose", new Vector3(0f, 0.2f, 14.75f), new Vector3(3.6f, 3.2f, 5.5f));
         kit.Collider("tailcone", new Vector3(0f, 1.2f, -13f), new Vector3(3f, 3.4f, 10f));
@@ -141,7 +145,7 @@ public static class AircraftPrefabs
         TGControlSurface Elevator(string side, bool invert)
         {
             var elevator = kit.Surface("elevator_" + side, TGControllerSurface.ELEVATOR, 30f, 0.35f, invert);
-            elevator.KeyboardResponse = AircraftParts.Linear(0f, 1f, 350f, 0.5f);
+            elevator.KeyboardResponse = AircraftParts.Linear(0f, 1f, 150f, 1f, 200f, 0.35f, 250f, 0.22f, 350f, 0.1f);
             elevator.MaxTrimDeflectionDegrees = 8f;
             elevator.TrimEffectiveness = 1f;
             return elevator;
@@ -161,7 +165,7 @@ public static class AircraftPrefabs
                 6f, 6.5f, 4.2f, 2.8f, 3, true, null, new[] { flap }, new[] { innerSpoiler });
             kit.Wing("wing_" + s + "_outer", AircraftKit.TipOf(inner), new Vector3(-2f, 0f, 5f * side), side < 0, wingFoil,
                 9f, 4.2f, 1.5f, 4.2f, 4, true, new[] { aileron }, new[] { slat }, new[] { outerSpoiler });
-            kit.Wing("stabilizer_" + s, new Vector3(1f * side, 1.0f, -15f), new Vector3(3.5f, 0f, 0f), side < 0, tailFoil,
+            kit.Wing("stabilizer_" + s, new Vector3(1f * side, 1.0f, -15f), new Vector3(3.8f, 0f, 0f), side < 0, tailFoil,
                 6.3f, 3.3f, 1.6f, 3f, 3, false, new[] { Elevator(s, side > 0) });
         }
         kit.Wing("fin", new Vector3(0f, 2.0f, -15.5f), new Vector3(0f, 0f, 90f), false, tailFoil, 7f, 5.5f, 2.0f, 4.5f, 3, false,

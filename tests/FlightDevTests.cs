@@ -209,6 +209,9 @@ public class FlightDevTests
             foreach (var cs in a.controlSurfaces) if (cs.AxisName == TGControllerSurface.ELEVATOR) cs.KeyboardResponse = AircraftParts.Linear(v);
         }
         a.instrumentsManager.SetGearStateImmediate(false);
+        if (Environment.GetEnvironmentVariable("NOTAILWASH") != null)
+            foreach (var w in a.wings) if (w.name == "stabilizer") w.propWashes = new TGPropWash[0];
+        if (Environment.GetEnvironmentVariable("NOAT") != null) a.autoPilot.SetSpeedControl(false, 0);
         string ad = Environment.GetEnvironmentVariable("ADRAG");
         if (ad != null) a.aircraftRigidBody.angularDrag = float.Parse(ad);
         string mbv = Environment.GetEnvironmentVariable("MBV");
@@ -218,8 +221,24 @@ public class FlightDevTests
         a.aircraftRigidBody.velocity = a.transform.forward * spd;
         Hold(a, TGControllerSurface.THROTTLE, 0.6f);
         a.autoPilot.SetDesiredHeight(true, a.transform.position.y);
-        a.autoPilot.SetSpeedControl(true, spd * 3.6f);
+        a.autoPilot.SetSpeedControl(Environment.GetEnvironmentVariable("NOAT") == null, spd * 3.6f);
         a.autoPilot.SetHeadingControl(true, 30f);
         Run(a, 60f, null, float.Parse(Environment.GetEnvironmentVariable("EVERY") ?? "1"));
+    }
+
+    [Fact]
+    public void DevTrim()
+    {
+        var a = Boot("cessna_182");
+        if (Environment.GetEnvironmentVariable("NOTAILWASH") != null)
+            foreach (var w in a.wings) if (w.name == "stabilizer") w.propWashes = new TGPropWash[0];
+        string inc = Environment.GetEnvironmentVariable("TAILINC");
+        if (inc != null) foreach (var w in a.wings) if (w.name == "stabilizer") w.transform.localRotation = Quaternion.Euler(float.Parse(inc), 0, 0);
+        a.transform.position = new Vector3(0, 300, 0);
+        a.aircraftRigidBody.velocity = a.transform.forward * 56f;
+        a.SetEngineRPMs(a.aircraftEngines[0].MaxRPM);
+        float thr = float.Parse(Environment.GetEnvironmentVariable("THR") ?? "1");
+        float el = float.Parse(Environment.GetEnvironmentVariable("EL") ?? "0");
+        Run(a, 12f, () => { Hold(a, TGControllerSurface.THROTTLE, thr); Input.SetAxis("ELEVATOR", el); }, 2f);
     }
 }

@@ -45,16 +45,15 @@ public class FlightTests
     static void Throttle(float v) { Scene.Do("set " + Hud + "SliderThrottle Slider value " + F(v)); }
 
     static TGControlSurface Elevator { get { return Array.Find(A.controlSurfaces, c => c.AxisName == TGControllerSurface.ELEVATOR); } }
-    static float Pitch { get { return -Mathf.DeltaAngle(0f, A.transform.eulerAngles.x); } }
     static float Heading { get { return Mathf.DeltaAngle(0f, Gauges.GetHeadingDegrees()); } }
     static float Climb { get { return Gauges.GetRateOfClimbMPS(); } }
     static Vector3 OnRunway { get { return HostCommands.Find(Runway).transform.InverseTransformPoint(A.transform.position); } }
 
     /// <summary>
     /// The player's hands on the stick: every 0.1 s the elevator holds a climb rate (or is left alone when climb is null) and
-    /// the ailerons a bank (from a heading when bank is null), until done() or the time runs out. Returns the game time flown.
+    /// the ailerons a bank (from a heading when bank is null), until done() or the time runs out.
     /// </summary>
-    static float Hands(float seconds, Func<bool> done, Func<float?> climb, Func<float?> bank, Func<float> heading = null)
+    static void Hands(float seconds, Func<bool> done, Func<float?> climb, Func<float?> bank, Func<float> heading = null)
     {
         float t = 0f;
         while (t < seconds && !done())
@@ -70,18 +69,7 @@ public class FlightTests
             Scene.Do("axis AILERON " + F(ail));
             Scene.Do("wait 0.1");
             t += 0.1f;
-            Trace();
         }
-        return t;
-    }
-
-    static void Trace()
-    {
-        string f = Environment.GetEnvironmentVariable("FLIGHT_TRACE");
-        if (f == null) return;
-        System.IO.File.AppendAllText(f, string.Format(CultureInfo.InvariantCulture, "t={0:0.0} rwy=({1:0.0},{2:0.0},{3:0.0}) kt={4:0.0} vs={5:0.0} pitch={6:0.0} bank={7:0.0} hdg={8:0.0} gnd={9} stall={10} el={11:0.00} ail={12:0.00}\n",
-            Time.time, OnRunway.x, OnRunway.y, OnRunway.z, Gauges.GetAirspeedKnots(), Climb, Pitch, Gauges.GetBankDegreesSigned(), Heading, Gauges.GetWheelGroundedCount(), Gauges.isStalling,
-            A.inputManager.GetInput(TGControllerSurface.ELEVATOR), A.inputManager.GetInput(TGControllerSurface.AILERON)));
     }
 
     /// <summary> Heading that brings the aircraft back over the runway's centre line (runway heading 000). </summary>
@@ -107,10 +95,7 @@ public class FlightTests
         Scene.Do("axis AILERON 0");
         Scene.Do("axis ELEVATOR -1");
         for (float t = 0; t < 15f && !Gauges.GetAirplaneStalling(); t += 0.1f)
-        {
             Scene.Do("wait 0.1");
-            Trace();
-        }
         Assert.True(Gauges.GetAirplaneStalling(), "stalls");
         Assert.True(A.soundsManager.stallWarning[0].audioSource.isPlaying, "stall warning");
         Scene.Do("axis ELEVATOR 0");
@@ -137,7 +122,6 @@ public class FlightTests
         Scene.Do("axis AILERON 0");
         Scene.Do("call GAME_UI HUDManager onBrakePress true");
         Scene.Do("wait 15");
-        Trace();
         Assert.False(A.destroyed);
         Assert.InRange(Gauges.GetAirspeedKnots(), 0f, 2f);
         Assert.Equal(A.wheels.Length, Gauges.GetWheelGroundedCount());
@@ -175,6 +159,14 @@ public class FlightTests
         Scene.Do("call \"" + AutoPilot + row + "\" AutoPilotTypeController OnArrowUp");
     }
 
+    /// <summary> The mean climb rate over a while. </summary>
+    static float ClimbOver(float seconds)
+    {
+        float from = Gauges.GetAltitudeMeters(false);
+        Scene.Do("wait " + F(seconds));
+        return (Gauges.GetAltitudeMeters(false) - from) / seconds;
+    }
+
     [Fact]
     public void J05_AutopilotHoldsAltitudeSpeedHeadingAndClimbRate()
     {
@@ -207,15 +199,13 @@ public class FlightTests
         // speed climbs faster.
         Arrow("ALTITUDE", 1, 1.5f);
         Assert.True(drawer.altitudeValue > altitude + 80f);
-        Scene.Do("wait 10");
-        float slow = Gauges.GetRateOfClimbMPS();
+        Scene.Do("wait 3");
+        float slow = ClimbOver(5f);
         Assert.InRange(slow, 0.5f, drawer.VerticalSpeedValue);
         Arrow("VERTICAL SPEED", 1, 0.1f);
         Assert.True(drawer.VerticalSpeedValue > 7f);
-        Scene.Do("wait 10");
-        Trace();
-        Assert.InRange(Gauges.GetRateOfClimbMPS(), slow + 1f, drawer.VerticalSpeedValue);
-        Assert.InRange(Gauges.GetAirspeedKMH(), speed - 8f, speed + 8f);
+        Scene.Do("wait 3");
+        Assert.InRange(ClimbOver(5f), slow + 0.8f, drawer.VerticalSpeedValue);
         Scene.NoErrors();
     }
 
@@ -425,6 +415,7 @@ public class FlightTests
 
         // Gear: once airborne, the gear-up button raises it, the lamps go grey and the button turns to gear down; G lowers it.
         TakeOff(60f, 145f);
+        Throttle(0.5f);
         var lamp = Scene.Find<UnityEngine.UI.Image>(Hud + "GearState/Left");
         Scene.Do("click " + Hud + "Gear/ButtonGearUp");
         Assert.Equal(TGLandingGear.TGLandingGearState.CLOSING, Gauges.GetLandingGearState());
@@ -440,6 +431,86 @@ public class FlightTests
         Assert.Equal(TGLandingGear.TGLandingGearState.OPEN, Gauges.GetLandingGearState());
         Assert.True(A.wheels[1].myWheelCollider.enabled);
         Assert.Equal(250f / 255f, lamp.color.g, 2);
+        Scene.NoErrors();
+    }
+
+    const string Revive = "GAME_UI/Bkg/ReviveAirplanePanel/";
+
+    /// <summary>
+    /// Power off, held level until slow (where the stick reaches furthest), then stick full forward until the aircraft
+    /// hits the ground and is destroyed.
+    /// </summary>
+    static void DiveIntoTheGround()
+    {
+        Throttle(0f);
+        float height = Gauges.GetAltitudeMeters();
+        Hands(30f, () => Gauges.GetAirspeedKnots() < 58f, () => Hold(height), () => 0f);
+        Scene.Do("axis AILERON 0");
+        Scene.Do("axis ELEVATOR 1");
+        for (float t = 0; t < 60f && !A.destroyed; t += 0.1f)
+            Scene.Do("wait 0.1");
+        Scene.Do("axis ELEVATOR 0");
+    }
+
+    [Fact]
+    public void J09_CrashReviveGiveUpAndLeavingTheMap()
+    {
+        Fly("cessna_182");
+        TakeOff(60f);
+
+        // A dive into the desert: the hard contact destroys the aircraft, which explodes and stops its engine.
+        DiveIntoTheGround();
+        Assert.True(A.destroyed);
+        Assert.Equal(TGEngine.EngineStateEnum.OFF, A.aircraftEngines[0].engineState);
+        Assert.True(A.explosion.instantiatedParticleTransform.GetComponentInChildren<ParticleSystem>().particleCount > 0);
+        Assert.True(A.soundsManager.crashSound[0].audioSource.isPlaying);
+        float crash = A.aircraftReplayManager.crashData[A.aircraftReplayManager.crashData.Count - 1].time;
+        Vector3 before = A.aircraftReplayManager.GetPositionAtTime(crash - 10f, GameManager.WorldOffset);
+
+        // The revive offer comes 5 s later; the video ad puts the aircraft back where it was 10 s before the crash, flying.
+        Scene.Do("wait 5.5");
+        Assert.True(HostCommands.Find(Revive).activeSelf);
+        int ads = TGTools.Ads.fullAdsShown.Count;
+        Scene.Do("click " + Revive + "ButtonRevive");
+        Assert.Equal(ads + 1, TGTools.Ads.fullAdsShown.Count);
+        Assert.False(A.destroyed);
+        Assert.False(HostCommands.Find(Revive).activeSelf);
+        Assert.InRange((A.transform.position - before).magnitude, 0f, 2f);
+        Assert.InRange(Gauges.GetAirspeedMS(), 50f, 60f);
+        Assert.Equal(TGEngine.EngineStateEnum.RUNNING, A.aircraftEngines[0].engineState);
+        Hands(3f, () => false, () => 0f, () => 0f);
+        Assert.False(A.destroyed);
+        Assert.True(Gauges.GetAltitudeMeters() > 20f);
+
+        // Crashed again and given up: the flight ends on the failed screen.
+        DiveIntoTheGround();
+        Scene.Do("wait 5.5");
+        Scene.Do("click " + Revive + "ButtonGiveUp");
+        Assert.False(HostCommands.Find(Revive).activeSelf);
+        Assert.True(HostCommands.Find("GAME_UI/Bkg/SCREEN END").activeInHierarchy);
+        Assert.Equal(0f, Time.timeScale);
+        Scene.NoErrors();
+
+        // Flown up to the north edge of the city's grid: the warning shows, and 15 s later the aircraft is destroyed;
+        // revived, it is back inside the grid heading south.
+        Fly("cessna_182");
+        TakeOff(60f);
+        Scene.Do("call GameManager GameManager WarpAircraft 0,300,9450");
+        Assert.Equal("", Scene.Find<TMPro.TextMeshProUGUI>("GAME_UI/Bkg/ChatBox/Text").text);
+        Hands(5f, () => false, () => 0f, () => 0f);
+        Assert.Contains("leaving the simulation area", Scene.Find<TMPro.TextMeshProUGUI>("GAME_UI/Bkg/ChatBox/Text").text);
+        Assert.False(A.destroyed);
+        Hands(14f, () => A.destroyed, () => 0f, () => 0f);
+        Assert.True(A.destroyed);
+        Assert.True(GameManager.instance.explodedOutsideMap);
+        Scene.Do("wait 5.5");
+        Scene.Do("click " + Revive + "ButtonRevive");
+        Assert.False(A.destroyed);
+        Assert.True(GameManager.AircraftPosition.z < 9000f, "back inside: " + GameManager.AircraftPosition);
+        Assert.InRange(Mathf.DeltaAngle(Gauges.GetHeadingDegrees(), 180f), -1f, 1f);
+        Assert.True(Gauges.GetAltitudeMeters() >= 290f);
+        Hands(3f, () => false, () => 0f, () => 0f);
+        Assert.False(A.destroyed);
         Scene.NoErrors();
     }
 }

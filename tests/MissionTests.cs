@@ -17,6 +17,7 @@ public class MissionTests
         Scene.Load("GameScene", ("GAME_MODE", "MISSION"), ("OPTIONS_CONTROLLER", controller),
             ("MISSION_SELECTED_PREFAB", mission), ("MISSION_AIRCRAFT", "cessna_182"));
         Assert.Equal(mission, Mission.Instance.name);
+        stick = elevator;
         Do("axis ELEVATOR " + elevator);
     }
 
@@ -41,37 +42,21 @@ public class MissionTests
 
     static void Wait(float seconds) { Do($"wait {seconds}"); }
 
-    /// <summary> Runs quarter seconds until the mission reaches the module (or its end), at most maxSeconds. </summary>
-    /// <summary> Runs quarter seconds until the mission reaches the module (or its end), at most maxSeconds. </summary>
-    static void WaitFor2(string module, float maxSeconds)
-    {
-        var log = new System.Text.StringBuilder();
-        for (float t = 0; t < maxSeconds && Current() != module; t += 0.25f)
-        {
-            Wait(0.25f);
-            log.AppendLine(GameManager.AircraftPosition + " " + Aircraft.aircraftRigidBody.velocity + " " + Aircraft.instrumentsManager.IsOnGround() + " " + Aircraft.aircraftTransform.eulerAngles + " " + Aircraft.instrumentsManager.GetAirspeedKnots());
-        }
-        Assert.True(module == Current(), log.ToString());
-    }
-
-    static void WaitFor(string module, float maxSeconds)
-    {
-        for (float t = 0; t < maxSeconds && Current() != module; t += 0.25f)
-            Wait(0.25f);
-        Assert.Equal(module, Current());
-    }
+    /// <summary> Where the player holds the stick (ELEVATOR, positive pushes the nose down). </summary>
+    static float stick;
 
     /// <summary>
-    /// The player holds the nose at a pitch (degrees, up positive) with the stick for a while, or until the mission
-    /// reaches a module, or the aircraft is destroyed.
+    /// The player holds the nose at a pitch (degrees, up positive) with the stick, finding the stick position that holds
+    /// it as a pilot would, for a while, or until the mission reaches a module, or the aircraft is destroyed.
     /// </summary>
     static void FlyLevel(float seconds, string until = null, float pitchTo = 0)
     {
         float prev = Pitch();
         for (float t = 0; t < seconds && Current() != until && !Aircraft.destroyed; t += 0.1f)
         {
-            float pitch = Pitch();
-            Do($"axis ELEVATOR {Mathf.Clamp(0.3f + 0.1f * (pitch - pitchTo) + 0.5f * (pitch - prev), -1f, 1f)}");
+            float pitch = Pitch(), error = pitch - pitchTo;
+            stick = Mathf.Clamp(stick + 0.02f * error, -1f, 1f);
+            Do($"axis ELEVATOR {Mathf.Clamp(stick + 0.1f * error + 0.5f * (pitch - prev), -1f, 1f)}");
             prev = pitch;
             Wait(0.1f);
         }
@@ -122,10 +107,15 @@ public class MissionTests
         Assert.Contains("SCREEN END/Title: MISSION ACCOMPLISHED", Do("texts"));
         Scene.NoErrors();
 
-        // Fly again, and dive into the desert: the aircraft crashes and the mission fails five seconds later.
+        // Fly again and leave the map: after 15 s of warnings the aircraft blows up and the mission fails 5 s later.
         Assert.Contains("clicked", Do("click \"GAME_UI/Bkg/SCREEN END/ButtonsAccomplished/ButtonRestart\""));
         Assert.Equal("Waypoint 1", Current());
-        FlyLevel(15, null, -30);
+        Warp(GameManager.AircraftPosition + new Vector3(0, 0, -6500));
+        Wait(2);
+        Assert.Contains("ChatBox/Text: You're leaving the simulation area", Do("texts"));
+        Wait(13.5f);
+        Assert.False(Aircraft.destroyed);
+        Wait(1);
         Assert.True(Aircraft.destroyed);
         Wait(5.5f);
         AssertFailed();
@@ -139,7 +129,7 @@ public class MissionTests
         Assert.Equal("Distance From Area", Current());
         Assert.Contains("Distance from training area", Do("texts"));
         Warp(Spot("Start", new Vector3(0, 0, -3000)));
-        Wait(15.5f);
+        FlyLevel(15.5f);
         AssertFailed();
 
         // Reaching it completes it; leaving the check area for 5 s fails.
@@ -147,38 +137,38 @@ public class MissionTests
         Warp(Spot("Check Area", new Vector3(0, 0, -500)));
         Assert.Equal("Check Area", Current());
         Warp(Spot("Check Area", new Vector3(0, 0, 1500)));
-        Wait(4.5f);
+        FlyLevel(4.5f);
         Assert.Contains("Fail Timer:", Do("texts"));
-        Wait(1);
+        FlyLevel(1);
         AssertFailed();
 
         // 4 s in the area completes it; below 600 ft for 3 s fails the fly over.
         Fly(School);
         Warp(Spot("Check Area", new Vector3(0, 0, -300)));
-        Wait(4.3f);
+        FlyLevel(4.3f);
         Assert.Equal("Fly Over", Current());
         Warp(Spot("Check Area", new Vector3(0, -200, 0)));
-        Wait(3.3f);
+        FlyLevel(3.3f);
         AssertFailed();
 
         // 4 s above completes the fly over; above 1500 ft for 3 s fails the fly under.
         Fly(School);
         Warp(Spot("Check Area", new Vector3(0, 0, -300)));
-        Wait(8.6f);
+        FlyLevel(8.6f);
         Assert.Equal("Fly Under", Current());
         Warp(Spot("Check Area", new Vector3(0, 300, 0)));
-        Wait(3.3f);
+        FlyLevel(3.3f);
         AssertFailed();
 
         // 4 s below completes the fly under; the autopilot turns to 270 until the fix, where it is switched off.
         Fly(School);
         Warp(Spot("Check Area", new Vector3(0, 0, -300)));
-        Wait(13f);
+        FlyLevel(13f);
         Assert.Equal("Approach Fix", Current());
         TGAutoPilot autopilot = Aircraft.autoPilot;
         Assert.True(autopilot.headingController.enabled && autopilot.altitudeController.enabled && autopilot.throttleController.enabled);
         Assert.Equal(270f, autopilot._desiredHeading);
-        Wait(8);
+        FlyLevel(8);
         Assert.InRange(Aircraft.instrumentsManager.GetHeadingDegrees(), 250f, 340f);
         Warp(Spot("Approach Fix"));
         Assert.Equal("Landing", Current());
@@ -191,7 +181,7 @@ public class MissionTests
         Assert.Equal("Landing On Vehicle", Current());
         Do("key G");
         Do($"set {GameScene.ThrottleSlider} Slider value 0.5");
-        Wait(3.2f);
+        FlyLevel(3.2f);
         Do("axis ELEVATOR 1");
         Warp(bus.position - GameManager.WorldOffset + new Vector3(0, MissionPrefabs.BusDeck + Aircraft.groundPosition.y + 0.2f, -3));
         // On the roof the player brakes when ahead of its middle and gives throttle when behind.
@@ -215,19 +205,19 @@ public class MissionTests
         var group = Mission.Instance.transform.Find("Enemy Group").GetComponent<EnemyGroupModule>();
         Transform enemy1 = group.transform.Find("Enemy 1"), enemy2 = group.transform.Find("Enemy 2");
         Vector3 from = enemy1.position - GameManager.WorldOffset;
-        Wait(1.2f);
+        FlyLevel(1.2f);
         Assert.True((enemy1.position - GameManager.WorldOffset - from).z > 40);
         Assert.Equal(enemy1, group.NearestTarget);
         Assert.True(UnityEngine.Object.FindObjectOfType<FSTargetHUD>().GetComponent<UnityEngine.UI.Image>().enabled);
         Assert.Contains("ChatBox/Text: Destroyed: 0/2", Do("texts"));
         Assert.Contains("clicked", Do("click " + GameScene.Hud + "/ButtonFireMissile"));
-        Wait(3.5f);
+        FlyLevel(3.5f);
         Assert.True(enemy1.GetComponent<FSWayPointFollow>().IsDestroyed);
         Assert.Contains("ChatBox/Text: Destroyed: 1/2", Do("texts"));
-        Wait(1);
+        FlyLevel(1);
         Assert.Equal(enemy2, group.NearestTarget);
         Do("click " + GameScene.Hud + "/ButtonFireMissile");
-        Wait(5);
+        FlyLevel(5);
         Assert.True(enemy2.GetComponent<FSWayPointFollow>().IsDestroyed);
         Assert.Equal("end", Current());
         Assert.Contains("MissionComplete(Clone)/Line1: ACCOMPLISHED", Do("texts"));
@@ -236,26 +226,27 @@ public class MissionTests
         // Staying more than 5 km from the enemies warns every 3 s and fails after 15 s.
         Fly(Patrol);
         Warp(GameManager.AircraftPosition + new Vector3(0, 0, -6000));
-        Wait(3.2f);
+        FlyLevel(3.2f);
         Assert.Contains("MissionFeedback/Message: You are getting too far from the enemies.", Do("texts"));
-        Wait(12.2f);
+        FlyLevel(12.2f);
         AssertFailed();
 
         // The escort ends with the cargo plane's path; it fails when the player stays 1500 m behind for 10 s.
         Fly(Escort);
         Assert.Equal("Escorting", Current());
-        Wait(15);
+        FlyLevel(15);
         Assert.Equal("Escorting", Current());
-        WaitFor("end", 15);
+        FlyLevel(15, "end");
+        Assert.Equal("end", Current());
         Assert.Contains("MissionComplete(Clone)/Line1: ACCOMPLISHED", Do("texts"));
         Scene.NoErrors();
 
         Fly(Escort);
-        Wait(2);
+        FlyLevel(2);
         Warp(GameManager.AircraftPosition + new Vector3(0, 0, -2500));
-        Wait(9);
+        FlyLevel(9);
         Assert.Equal("Escorting", Current());
-        Wait(1.5f);
+        FlyLevel(1.5f);
         AssertFailed();
     }
 
@@ -263,7 +254,7 @@ public class MissionTests
     public void J22_CinematicsMoveTheCutsceneCamerasAndHandBack()
     {
         Fly(AirShow);
-        Wait(5);
+        FlyLevel(5);
         Assert.Equal("Airplane Cinematic", Current());
         var rig = UnityEngine.Object.FindObjectOfType<CutsceneManager>();
         var brain = Camera.main.GetComponent<CinemachineBrain>();
@@ -272,19 +263,19 @@ public class MissionTests
         Vector3 seen = Camera.main.transform.position;
         Assert.InRange(Vector3.Distance(seen, GameManager.AircraftTransform.position), 20f, 30f);
         float bias = rig.cameraOrbit.orbitalTransposer.m_Heading.m_HeadingBias;
-        Wait(1);
+        FlyLevel(1);
         Assert.InRange(rig.cameraOrbit.orbitalTransposer.m_Heading.m_HeadingBias - bias, 35f, 45f);
 
-        Wait(2.5f);
+        FlyLevel(2.5f);
         Assert.Equal("Track Cinematic", Current());
         Assert.Equal(rig.cameraDrone.cameraBase, brain.ActiveVirtualCamera);
         seen = Camera.main.transform.position;
-        Wait(1);
+        FlyLevel(1);
         Assert.InRange(Vector3.Distance(seen, Camera.main.transform.position), 90f, 110f);
         Vector3 toAircraft = (GameManager.AircraftTransform.position - Camera.main.transform.position).normalized;
         Assert.True(Vector3.Dot(Camera.main.transform.forward, toAircraft) > 0.99f);
 
-        Wait(6);
+        FlyLevel(6);
         Assert.Equal("Waypoint Finish", Current());
         Assert.False(brain.enabled);
         Assert.True(Vector3.Distance(Camera.main.transform.position, GameManager.AircraftTransform.position) < 30);
