@@ -181,6 +181,16 @@ public static class GameScene
         hud.landingHelper = BuildLandingHelper(screen, hud);
         hud.LandingHelperWorld = Resources.Load<GameObject>(GamePrefabs.LandingHelperWorld);
 
+        var viewer = Ui.Add<DamageViewerController>(screen, "DamageViewer");
+        viewer.OilLeakImg = Ui.Image(viewer.gameObject, "OilLeak");
+        viewer.PistonFailImg = Ui.Image(viewer.gameObject, "PistonFailure");
+        viewer.EngineFireImg = Ui.Image(viewer.gameObject, "EngineFire");
+        viewer.EngineDmgImg = Ui.Image(viewer.gameObject, "EngineDamage");
+        viewer.HeaderText = Ui.Tmp(viewer.gameObject, "Header", "ENGINE FAILURE");
+        viewer.BoxBackground = Ui.Image(viewer.gameObject, "Box");
+        foreach (Behaviour b in new Behaviour[] { viewer.OilLeakImg, viewer.PistonFailImg, viewer.EngineFireImg, viewer.EngineDmgImg, viewer.HeaderText, viewer.BoxBackground })
+            b.enabled = false;
+
         var feedback = Ui.Add<MissionFeedbackUI>(screen, "MissionFeedback");
         feedback.shiftMessageTimer = 5;
         feedback.gameObject.AddComponent<Image>();
