@@ -73,7 +73,7 @@ public static class CityPrefabs
         return go;
     }
 
-    static GameObject Node(GameObject parent, string name, Vector3 position)
+    internal static GameObject Node(GameObject parent, string name, Vector3 position)
     {
         var go = new GameObject(name);
         go.transform.SetParent(parent.transform, false);

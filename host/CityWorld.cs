@@ -37,7 +37,7 @@ public static class CityWorld
         world.TopRightPosition = info.bounds.max;
 
         // Buildings: placeholders named after the building prefab that SpawnBuildings loads.
-        GameObject buildings = Node(city, "Buildings", Vector3.zero);
+        GameObject buildings = CityPrefabs.Node(city, "Buildings", Vector3.zero);
         var temp = buildings.AddComponent<TempBuildingInfos>();
         temp.buildings = new System.Collections.Generic.List<TempBuildingInfo>();
         AddBuilding(buildings, temp, "predioespelhado", new Vector3(700f, 0f, 500f));
@@ -45,14 +45,14 @@ public static class CityWorld
         AddBuilding(buildings, temp, "casacinza", new Vector3(-600f, 0f, -800f));
         AddBuilding(buildings, temp, "igreja", Kvgt + new Vector3(-300f, 0f, 400f));
 
-        GameObject trees = Node(city, "Trees", Vector3.zero);
+        GameObject trees = CityPrefabs.Node(city, "Trees", Vector3.zero);
         var treeInfos = trees.AddComponent<GameTreeInfos>();
         treeInfos.TreePositions = new[] { new Vector3(300f, 0f, -400f), Kvgt + new Vector3(200f, 0f, 300f) };
         treeInfos.TreeColors = new[] { new Vector3(0.3f, 0.5f, 0.2f), new Vector3(0.35f, 0.45f, 0.2f) };
         treeInfos.TreeSector = new[] { 54, 48 };
         for (int i = 0; i < treeInfos.TreePositions.Length; i++)
         {
-            GameObject area = Node(trees, "TreeArea" + i, treeInfos.TreePositions[i]);
+            GameObject area = CityPrefabs.Node(trees, "TreeArea" + i, treeInfos.TreePositions[i]);
             area.AddComponent<MeshFilter>();
             area.AddComponent<MeshRenderer>().sharedMaterial = new Material { name = "trees" };
             area.AddComponent<TreeArea>().MeshName = City + "/trees/tree_area_" + i;
@@ -60,7 +60,7 @@ public static class CityWorld
 
         // Ground sectors: the middle of a cell each; the one north of the city is outside the grid and shows when
         // the camera nears that edge.
-        GameObject sectors = Node(city, "Sectors", Vector3.zero);
+        GameObject sectors = CityPrefabs.Node(city, "Sectors", Vector3.zero);
         world.terrains = new[]
         {
             AddSector(sectors, "sector_5_5", new Vector3(1000f, 0f, 1000f), 0),
@@ -68,17 +68,17 @@ public static class CityWorld
             AddSector(sectors, "sector_outer_north", new Vector3(0f, 0f, 11000f), 2),
         };
 
-        GameObject lights = Node(city, "City Lights", Vector3.zero);
+        GameObject lights = CityPrefabs.Node(city, "City Lights", Vector3.zero);
         var cityLights = lights.AddComponent<CityLights>();
         cityLights.omnidirectionalCityLightsMat = new Material { name = "CityLightsOmni" };
         cityLights.amberColor = new Color(1f, 0.7f, 0.3f);
         cityLights.whiteColor = Color.white;
 
         Transform airports = city.transform.Find(City + "_airports");
-        GameObject kvgt = Node(airports.gameObject, "KVGT", Kvgt);
+        GameObject kvgt = CityPrefabs.Node(airports.gameObject, "KVGT", Kvgt);
         var airport = kvgt.AddComponent<AirportInfo>();
         airport.PrefabPath = City + "/props/KVGT_props";
-        airport.PropsParent = Node(city, "Props", Vector3.zero).transform;
+        airport.PropsParent = CityPrefabs.Node(city, "Props", Vector3.zero).transform;
         airport.runways = new[] { new RunwayInfo
         {
             threshold1 = "12L", Threshold1Position = Kvgt + new Vector3(-600f, 0f, 350f), Threshold1Rotation = 120f,
@@ -99,13 +99,13 @@ public static class CityWorld
 
     static void AddBuilding(GameObject parent, TempBuildingInfos temp, string name, Vector3 position)
     {
-        Node(parent, name, position).AddComponent<SpawnBuildings>().cityName = City;
+        CityPrefabs.Node(parent, name, position).AddComponent<SpawnBuildings>().cityName = City;
         temp.buildings.Add(new TempBuildingInfo { buildingType = BuildingInfo.BuildingIndexByName[name], Position = position, LocalScale = Vector3.one });
     }
 
     static TerrainInfo AddSector(GameObject parent, string name, Vector3 position, int material)
     {
-        GameObject go = Node(parent, name, position);
+        GameObject go = CityPrefabs.Node(parent, name, position);
         go.AddComponent<MeshFilter>();
         go.AddComponent<MeshRenderer>();
         var collider = go.AddComponent<MeshCollider>();
@@ -242,14 +242,6 @@ public static class CityWorld
         var renderer = go.AddComponent<MeshRenderer>();
         if (material != null)
             renderer.sharedMaterial = new Material { name = material };
-        return go;
-    }
-
-    static GameObject Node(GameObject parent, string name, Vector3 position)
-    {
-        var go = new GameObject(name);
-        go.transform.SetParent(parent.transform, false);
-        go.transform.position = position;
         return go;
     }
 }

@@ -17,39 +17,33 @@ public class MenuTests
 
     static string Text(string path) { return Scene.Find<TextMeshProUGUI>(path).text; }
 
-    static void Do(params string[] commands)
-    {
-        foreach (string command in commands)
-            Assert.DoesNotMatch("^(error|inactive|not interactable|nothing)", Scene.Do(command));
-    }
-
     [Fact]
     public void J23_FamilyAircraftLiveryAndCargoAreShownAndKept()
     {
         Scene.Load("MenuScene");
-        Do("wait 1.5");
+        Scene.DoAll("wait 1.5");
         var showroom = Scene.Find<MenuSpawnController>("Showroom");
         Assert.Equal("cessna_172", showroom.lastAircraftLoaded);  // a new player's aircraft
 
-        Do($"click \"{Aircraft}/Family\"", $"click \"{Aircraft}/Families/Viewport/Content/arbus320\"", "wait 1.5");
+        Scene.DoAll($"click \"{Aircraft}/Family\"", $"click \"{Aircraft}/Families/Viewport/Content/arbus320\"", "wait 1.5");
         Assert.Equal("a320", showroom.aircraft.name);
         var models = Scene.Find<Transform>($"{Aircraft}/Models/Viewport/Content").Cast<Transform>().Select(t => t.name);
         Assert.Equal(new[] { "a320", "a320_f" }, models.OrderBy(n => n));
-        Do($"click \"{Aircraft}/Livery\"", $"click \"{Aircraft}/Liveries/Viewport/Content/blue\"", "wait 0.1");
+        Scene.DoAll($"click \"{Aircraft}/Livery\"", $"click \"{Aircraft}/Liveries/Viewport/Content/blue\"", "wait 0.1");
         Material paint = showroom.aircraft.aircraftConfig.AIRPLANE_AIRPLANE.sharedMaterial;
         Assert.Equal("a320_livery_blue", paint.GetTexture("_MainTex").name);
 
         // the cargo variant lists only the cargo liveries and shows the cargo paint on the same aircraft
-        Do($"click \"{Aircraft}/Model\"", $"click \"{Aircraft}/Models/Viewport/Content/a320_f\"", "wait 0.1");
+        Scene.DoAll($"click \"{Aircraft}/Model\"", $"click \"{Aircraft}/Models/Viewport/Content/a320_f\"", "wait 0.1");
         Assert.Equal(new[] { "cargo" }, Scene.Find<Transform>($"{Aircraft}/Liveries/Viewport/Content").Cast<Transform>().Select(t => t.name));
         Assert.Equal("a320_livery_cargo", showroom.aircraft.aircraftConfig.AIRPLANE_AIRPLANE.sharedMaterial.GetTexture("_MainTex").name);
-        Do($"click \"{Aircraft}/Model\"", $"click \"{Aircraft}/Models/Viewport/Content/a320\"", "wait 0.1");
+        Scene.DoAll($"click \"{Aircraft}/Model\"", $"click \"{Aircraft}/Models/Viewport/Content/a320\"", "wait 0.1");
 
         // kept for the flight (GameManager reads these) and for the next start
         Assert.Equal("a320", PlayerPrefs.GetString("MENU_FREE_FLIGHT_LAST_AIRCRAFT_SELECTED"));
         Assert.Equal("arbus320", PlayerPrefs.GetString("MENU_FREE_FLIGHT_LAST_FAMILY_SELECTED"));
         Assert.Equal(1, PlayerPrefs.GetInt("MENU_FREE_FLIGHT_LAST_LIVERY_OF_a320"));
-        Do("load MenuScene", "wait 1.5");
+        Scene.DoAll("load MenuScene", "wait 1.5");
         showroom = Scene.Find<MenuSpawnController>("Showroom");
         Assert.Equal(("a320", 1), (showroom.lastAircraftLoaded, showroom.lastLiveryLoaded));
         Scene.NoErrors();
@@ -59,21 +53,21 @@ public class MenuTests
     public void J24_TheMapIsDraggedZoomedAndASpawnPointPicked()
     {
         Scene.Load("MenuScene");
-        Do("wait 0.5");
+        Scene.DoAll("wait 0.5");
         Assert.Equal(("lasvegas", "KLAS"), (PlayerPrefs.GetString("FREEFLIGHT_CITY"), PlayerPrefs.GetString("FREEFLIGHT_AIRPORT")));
         var camera = Scene.Find<Camera>("Spawn Camera");
         float wholeAirport = camera.orthographicSize;
-        Do($"scroll \"{Map}\" 4");
+        Scene.DoAll($"scroll \"{Map}\" 4");
         Assert.Equal(wholeAirport - 500, camera.orthographicSize);
         Vector3 before = camera.transform.position;
-        Do($"drag \"{Map}\" 1260 440 1290 380");  // right and down: the map follows the finger
+        Scene.DoAll($"drag \"{Map}\" 1260 440 1290 380");  // right and down: the map follows the finger
         Assert.True(camera.transform.position.x < before.x && camera.transform.position.z > before.z);
 
         // tap the last spawn point where the map shows it (the map is 600 px wide for twice the camera's size)
         Transform spawn = HostCommands.Find("Spawn Map/Spawns/lasvegas_spawns/KLAS").transform.Cast<Transform>().Last();
         Vector3 centre = HostCommands.Find(Map).transform.position, offset = spawn.position - camera.transform.position;
         float scale = 300 / camera.orthographicSize;
-        Do($"click \"{Map}\" {centre.x + offset.x * scale} {centre.y + offset.z * scale}");
+        Scene.DoAll($"click \"{Map}\" {centre.x + offset.x * scale} {centre.y + offset.z * scale}");
 
         Assert.Equal(spawn.name, Text("Menu Canvas/Free Flight/Location/Spawn Info/Label"));
         int index = Scene.Find<ClickSpawn>(Map).selectedButtom.IndexAtAirportInfo;  // Fly saves it as DESIRED_SPAWNPOINT
@@ -89,13 +83,13 @@ public class MenuTests
         Scene.Load("MenuScene");
         try
         {
-            Do("wait 1.5", "click \"Menu Canvas/Free Flight/Tabs/Weather\"", $"set \"{Weather}/Preset/Slider\" Slider value 7");
+            Scene.DoAll("wait 1.5", "click \"Menu Canvas/Free Flight/Tabs/Weather\"", $"set \"{Weather}/Preset/Slider\" Slider value 7");
             Assert.Equal("Stormy", Text($"{Weather}/Preset/Name"));
             Assert.Equal(TOD_WeatherManager.WeatherPreset.Stormy, GameManager.MenuConfigs.WeatherPreset);
             Assert.Equal(TOD_WeatherManager.RainType.Heavy, Scene.Find<TOD_WeatherManager>("Sky Dome").Rain);
 
             // 29 February 2000 (a leap year), 6:30 PM
-            Do($"call \"{Weather}/Date/Month\" VerticalScrollSnap GoToScreen 1", $"call \"{Weather}/Date/Year\" VerticalScrollSnap GoToScreen 50",
+            Scene.DoAll($"call \"{Weather}/Date/Month\" VerticalScrollSnap GoToScreen 1", $"call \"{Weather}/Date/Year\" VerticalScrollSnap GoToScreen 50",
                 $"call \"{Weather}/Date/Day\" VerticalScrollSnap GoToScreen 28", $"set \"{Weather}/Time/Slider\" Slider value 18.5");
             var sky = Scene.Find<TOD_Sky>("Sky Dome");
             var menu = GameManager.MenuConfigs;
@@ -106,11 +100,11 @@ public class MenuTests
 
             // wind: a touch half way to the pad's upper left edge, as a tenth of a second later the sock follows
             Vector3 pad = HostCommands.Find($"{Weather}/Wind/Pad").transform.position;
-            Do($"click \"{Weather}/Wind/Pad\" {pad.x + 75} {pad.y + 75}");
+            Scene.DoAll($"click \"{Weather}/Wind/Pad\" {pad.x + 75} {pad.y + 75}");
             Assert.Equal(0.5f, menu.windSpeed, 3);
             Assert.Equal(45f, menu.windDegrees, 1);
 
-            Do("click \"Menu Canvas/Free Flight/Tabs/Payload\"", "wait 0.1", $"set \"{Payload}/Load/Slider\" Slider value 0.5", $"set \"{Payload}/Fuel/Slider\" Slider value 40");
+            Scene.DoAll("click \"Menu Canvas/Free Flight/Tabs/Payload\"", "wait 0.1", $"set \"{Payload}/Load/Slider\" Slider value 0.5", $"set \"{Payload}/Fuel/Slider\" Slider value 40");
             Assert.Equal((0.5f, 0.4f), (menu.Payload, menu.Fuel));
             Assert.Equal("Fuel\n40%", Text($"{Payload}/Fuel/Text"));
             Vector2 weights = Scene.Find<MenuSpawnController>("Showroom").aircraft.instrumentsManager.GetMinMaxWeightKG_UI();
@@ -132,7 +126,7 @@ public class MenuTests
         {
             Scene.Load("MenuScene");
             int restores = TGTools.Billing.restoreRequests;
-            Do($"click \"{TopBar}/Options\"", $"set \"{Options}/Master Volume\" Slider value 0.5", $"set \"{Options}/Music Volume\" Slider value 0.2",
+            Scene.DoAll($"click \"{TopBar}/Options\"", $"set \"{Options}/Master Volume\" Slider value 0.5", $"set \"{Options}/Music Volume\" Slider value 0.2",
                 $"click \"{Options}/Metric\"", $"click \"{Options}/Joystick\"", $"set \"{Options}/Automatic Quality\" Slider value 0",
                 $"set \"{Options}/Video Quality\" Slider value 2", $"click \"{Options}/Restore Purchases\"", $"click \"{Options}/Rate Us\"",
                 $"click \"{Options}/More Games\"", $"click \"{TopBar}/Options\"");
@@ -141,7 +135,7 @@ public class MenuTests
 
             QualitySettings.SetQualityLevel(5);
             GameManager.MenuConfigs = new GameManager.MenuConfiguration();  // a new start of the game
-            Do("load MenuScene", "wait 0.1");
+            Scene.DoAll("load MenuScene", "wait 0.1");
             Assert.Equal(0.5f * 0.2f, Scene.Find<AudioSource>("Menu Audio/Music").volume, 3);
             Assert.Equal(0.5f, GameManager.MaxAircraftVolume, 3);
             Assert.Equal(2, QualitySettings.GetQualityLevel());
@@ -161,12 +155,12 @@ public class MenuTests
         Scene.Load("MenuScene", ("TOTAL_FLIGHT_HOURS", 45000f), ("MISSION_Private 1 - First Flight", 1), ("ACHIEVMENT_cessna_182", 1));
         const string chooser = "Menu Canvas/Screens/Country Chooser";
         Assert.True(HostCommands.Find(chooser).activeSelf);  // a new player is asked for a flag
-        Do($"click \"{chooser}/Flags/Brazil\"", $"click \"{chooser}/OK\"");
+        Scene.DoAll($"click \"{chooser}/Flags/Brazil\"", $"click \"{chooser}/OK\"");
         Assert.Equal("flag_brazil", Scene.Find<Image>($"{TopBar}/Flag").sprite.name);
         TGTools.Billing.SetPurchasedInApp(Array.Find(TGInApps.INAPPS, p => p.bundle == "arbus320"));
 
         GameManager.MenuConfigs = new GameManager.MenuConfiguration();
-        Do("load MenuScene", "wait 0.1", $"click \"{TopBar}/Profile\"");
+        Scene.DoAll("load MenuScene", "wait 0.1", $"click \"{TopBar}/Profile\"");
         Assert.False(HostCommands.Find(chooser).activeSelf);
         Assert.Equal("flag_brazil", Scene.Find<Image>("Menu Canvas/Welcome/Flag").sprite.name);
         Assert.Equal("", Text("Menu Canvas/Welcome/Player Name"));  // not signed in: the game has no name to show

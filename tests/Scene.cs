@@ -35,6 +35,19 @@ public static class Scene
         return HostCommands.Run(command);
     }
 
+    /// <summary> Runs host commands as typed; each must have found and done what it names. </summary>
+    public static void DoAll(params string[] commands)
+    {
+        foreach (string command in commands)
+            Assert.DoesNotMatch("^(error|inactive|not interactable|nothing)", Do(command));
+    }
+
+    /// <summary> Records ownership of a store product, as only a test may. </summary>
+    public static void Grant(string bundle)
+    {
+        TGTools.Billing.SetPurchasedInApp(Array.Find(TGInApps.INAPPS, p => p.bundle == bundle));
+    }
+
     public static T Find<T>(string path) where T : Component
     {
         return HostCommands.Find(path).GetComponent<T>();

@@ -16,43 +16,32 @@ public class StoreTests
     static bool Active(string path) { return HostCommands.Find(path).activeInHierarchy; }
     static int Fuel => TGTools.Billing.GetCurrencyAmount(TGInAppsCurrencyName.fuelCurrency);
 
-    static void Do(params string[] commands)
-    {
-        foreach (string command in commands)
-            Assert.DoesNotMatch("^(error|inactive|not interactable|nothing)", Scene.Do(command));
-    }
-
-    static void Grant(string bundle)
-    {
-        TGTools.Billing.SetPurchasedInApp(Array.Find(TGInApps.INAPPS, p => p.bundle == bundle));
-    }
-
     [Fact]
     public void J26_FlyTakesTheChoicesToTheFlightAndSpendsFuel()
     {
         Scene.Load("MenuScene");
-        Do($"click \"{TopBar}/Free Flight\"", "wait 1.5", $"click \"{Aircraft}/Family\"", $"click \"{Aircraft}/Families/Viewport/Content/arbus320\"");
+        Scene.DoAll($"click \"{TopBar}/Free Flight\"", "wait 1.5", $"click \"{Aircraft}/Family\"", $"click \"{Aircraft}/Families/Viewport/Content/arbus320\"");
         Assert.Equal(("$2.99", "Buy Airbus A320"), (Text("Menu Canvas/Fly Button/Buy/Price"), Text("Menu Canvas/Fly Button/Buy/Description")));
-        Do("click " + Fly);
+        Scene.DoAll("click " + Fly);
         Assert.Equal(new[] { "arbus320" }, TGTools.Billing.purchaseRequests);  // the store can't be reached: not bought
         Assert.Equal(("MenuScene", 10), (EngineLoop.CurrentScene, Fuel));
 
         // a family earned with flight hours shows the hours it needs, and is granted once they are flown
-        Do($"click \"{Aircraft}/Family\"", $"click \"{Aircraft}/Families/Viewport/Content/helicoptercivil\"");
+        Scene.DoAll($"click \"{Aircraft}/Family\"", $"click \"{Aircraft}/Families/Viewport/Content/helicoptercivil\"");
         Assert.Equal("10 HOURS", Text("Menu Canvas/Fly Button/Hours/Text"));
         PlayerPrefs.SetFloat("TOTAL_FLIGHT_HOURS", 10 * 3600);
-        Do($"click \"{Aircraft}/Family\"", $"click \"{Aircraft}/Families/Viewport/Content/helicoptercivil\"", "wait 1.5");
+        Scene.DoAll($"click \"{Aircraft}/Family\"", $"click \"{Aircraft}/Families/Viewport/Content/helicoptercivil\"", "wait 1.5");
         Assert.True(TGTools.Billing.IsPurchased("helicoptercivil"));
         Assert.True(Active("Menu Canvas/Fly Button/Fly") && !Active("Menu Canvas/Fly Button/Hours"));
 
         // livery, the helipad on the map, half the fuel
-        Do($"click \"{Aircraft}/Livery\"", $"click \"{Aircraft}/Liveries/Viewport/Content/yellow\"");
+        Scene.DoAll($"click \"{Aircraft}/Livery\"", $"click \"{Aircraft}/Liveries/Viewport/Content/yellow\"");
         var camera = Scene.Find<Camera>("Spawn Camera");
         Vector3 map = HostCommands.Find("Menu Canvas/Free Flight/Location/Map").transform.position;
         Vector3 offset = (HostCommands.Find("Spawn Map/Spawns/lasvegas_spawns/KLAS/Helipad").transform.position - camera.transform.position) * (300 / camera.orthographicSize);
-        Do($"click \"Menu Canvas/Free Flight/Location/Map\" {map.x + offset.x} {map.y + offset.z}", "click \"Menu Canvas/Free Flight/Tabs/Payload\"",
+        Scene.DoAll($"click \"Menu Canvas/Free Flight/Location/Map\" {map.x + offset.x} {map.y + offset.z}", "click \"Menu Canvas/Free Flight/Tabs/Payload\"",
             "set \"Menu Canvas/Free Flight/Payload/Fuel/Slider\" Slider value 50");
-        Do("click " + Fly, "wait 0.5");
+        Scene.DoAll("click " + Fly, "wait 0.5");
 
         Assert.Equal(("GameScene", 9), (EngineLoop.CurrentScene, Fuel));
         TGAircraft aircraft = GameManager.instance.aircraft;
@@ -71,25 +60,25 @@ public class StoreTests
         const string bar = "Menu Canvas/Screens/Top Bar/Fuel", offer = "Menu Canvas/Screens/Fuel Offer";
         Scene.Load("MenuScene");
         TGTools.Billing.SetCurrencyAmount(TGInAppsCurrencyName.fuelCurrency, 0);
-        Do($"click \"{TopBar}/Free Flight\"", "wait 1", "click " + Fly);
+        Scene.DoAll($"click \"{TopBar}/Free Flight\"", "wait 1", "click " + Fly);
         Assert.Equal("MenuScene", EngineLoop.CurrentScene);
         Assert.True(Active(offer));
-        Do($"click \"{offer}/Watch Video\"");
+        Scene.DoAll($"click \"{offer}/Watch Video\"");
         Assert.Equal(1, Fuel);
         Assert.False(Active(offer));
         Assert.Equal(0.1f, Scene.Find<Image>(bar + "/Fill").fillAmount, 3);
 
-        Do($"set \"{bar}\" FuelBarController timer 0.5", "wait 1");
+        Scene.DoAll($"set \"{bar}\" FuelBarController timer 0.5", "wait 1");
         Assert.Equal(2, Fuel);
         Assert.Equal("00:09:59", Text(bar + "/Timer"));
 
         // closed for 1300 s past the due time: three units, the next in 500 s; closed for hours: full, not over
         PlayerPrefs.SetString("FuelTime", DateTime.Now.AddSeconds(-1300).ToBinary().ToString());
-        Do("load MenuScene");
+        Scene.DoAll("load MenuScene");
         Assert.Equal(5, Fuel);
         Assert.InRange(Scene.Find<FuelBarController>(bar).timer, 495, 500);
         PlayerPrefs.SetString("FuelTime", DateTime.Now.AddHours(-3).ToBinary().ToString());
-        Do("load MenuScene");
+        Scene.DoAll("load MenuScene");
         Assert.Equal((10, "FULL"), (Fuel, Text(bar + "/Timer")));
         Scene.NoErrors();
     }
@@ -99,7 +88,7 @@ public class StoreTests
     {
         // a player who finished the first mission and flies with the joystick (no calibration screen first)
         Scene.Load("MenuScene", ("MISSION_Private 1 - First Flight", 1), ("OPTIONS_CONTROLLER", "JOYSTICK"));
-        Do($"click \"{TopBar}/Missions\"");
+        Scene.DoAll($"click \"{TopBar}/Missions\"");
         string texts = Scene.Do("texts");
         foreach (string category in new[] { "Private", "Exhibition", "War" })
             Assert.Contains($"{Missions}/Tree/{category}/{category} 1/Text", texts);
@@ -108,14 +97,14 @@ public class StoreTests
             (Look("Private/Private 1").name, Look("Private/Private 2").name, Look("War/War 1").name, Look("War/War 2").name));
 
         // a locked mission offers the unlock of all missions
-        Do($"click \"{Missions}/Tree/War/War 2\"");
+        Scene.DoAll($"click \"{Missions}/Tree/War/War 2\"");
         Assert.Equal(("Mission 2", "Escort", "$4.99"), (Text($"{Missions}/Info/Number"), Text($"{Missions}/Info/Name"), Text("Menu Canvas/Fly Button/Buy/Price")));
 
-        Do($"click \"{Missions}/Tree/Private/Private 2\"");
+        Scene.DoAll($"click \"{Missions}/Tree/Private/Private 2\"");
         Assert.Equal(("Flight School", "Hold the area, keep your altitude, find the runway and let the autopilot fly."),
             (Text($"{Missions}/Info/Name"), Text($"{Missions}/Info/Description")));
         Assert.True(Active("Menu Canvas/Fly Button/Fly"));
-        Do("click " + Fly, "wait 0.5");
+        Scene.DoAll("click " + Fly, "wait 0.5");
 
         Assert.Equal(("GameScene", 9), (EngineLoop.CurrentScene, Fuel));
         Assert.Equal(("MISSION", "cessna_182"), (PlayerPrefs.GetString("GAME_MODE"), GameManager.instance.aircraft.name.Replace("(Clone)", "")));
@@ -131,38 +120,38 @@ public class StoreTests
         Assert.Equal(("Welcome", "3"), (Text("Menu Canvas/Header"), Text(badge + "/Count")));
         Assert.True(Active("Menu Canvas/Background Closed") && !Active("Menu Canvas/Fly Button"));  // an owned aircraft needs no button at home
         RectTransform arrow = Scene.Find<RectTransform>("Menu Canvas/Welcome/Tutorial/Arrow");
-        Do("wait 0.5");
+        Scene.DoAll("wait 0.5");
         Assert.InRange(arrow.anchoredPosition.y, 14.5f, 15.5f);
-        Do("wait 1.5");
+        Scene.DoAll("wait 1.5");
         Assert.InRange(arrow.anchoredPosition.y, 4, 5.5f);  // back at the start each 55 units
 
-        Do($"click \"{TopBar}/Missions\"");
+        Scene.DoAll($"click \"{TopBar}/Missions\"");
         Assert.Equal("Missions", Text("Menu Canvas/Header"));
         Assert.True(Active(Missions) && !Active("Menu Canvas/Free Flight") && Active("Menu Canvas/Background Open"));
-        Do("key Escape");
+        Scene.DoAll("key Escape");
         Assert.Equal("Welcome", Text("Menu Canvas/Header"));
         Assert.False(Scene.Find<Toggle>(TopBar + "/Missions").isOn);
 
         // offers and the subscription screen: prices, purchases asked of the store
-        Do($"click \"{TopBar}/Offers\"", $"click \"{Offers}/Airbus A320\"", $"click \"{TopBar}/Fuel\"", "click \"Menu Canvas/Screens/Fuel Offer/Premium\"");
+        Scene.DoAll($"click \"{TopBar}/Offers\"", $"click \"{Offers}/Airbus A320\"", $"click \"{TopBar}/Fuel\"", "click \"Menu Canvas/Screens/Fuel Offer/Premium\"");
         Assert.Equal("$39.99", Text("TGSubscriptionCanvas/Subscribe/Price"));
-        Do("click \"TGSubscriptionCanvas/Plans/Premium Club (1 week)\"", "click TGSubscriptionCanvas/Subscribe", "key Escape");
+        Scene.DoAll("click \"TGSubscriptionCanvas/Plans/Premium Club (1 week)\"", "click TGSubscriptionCanvas/Subscribe", "key Escape");
         Assert.Equal(new[] { "arbus320", "premiumclubweekly" }, TGTools.Billing.purchaseRequests);
         Assert.False(TGTools.Subscription.canvasVisible || TGTools.Billing.IsPremiumClub());
 
         // what the player owns: an aircraft bought while in missions opens free flight; the locks and badges follow
-        Do($"click \"{TopBar}/Missions\"");
-        Grant("arbus320");
+        Scene.DoAll($"click \"{TopBar}/Missions\"");
+        Scene.Grant("arbus320");
         Assert.True(Scene.Find<Toggle>(TopBar + "/Free Flight").isOn);
         Assert.Equal("2", Text(badge + "/Count"));
-        Do($"click \"{TopBar}/Offers\"");
+        Scene.DoAll($"click \"{TopBar}/Offers\"");
         Assert.False(Scene.Find<Button>(Offers + "/Airbus A320").interactable);
-        Grant("premiumclubmonthly");
+        Scene.Grant("premiumclubmonthly");
         Assert.True(HostCommands.Find(Offers + "/Premium Club/Member").activeSelf && !HostCommands.Find(Offers + "/Premium Club/Price").activeSelf);
         Assert.Equal("1", Text(badge + "/Count"));  // the missions unlock is still on offer
-        Do($"click \"{TopBar}/Multiplayer\"");
+        Scene.DoAll($"click \"{TopBar}/Multiplayer\"");
         Assert.False(Active("Menu Canvas/Screens/Multiplayer/Buy Multiplayer"));
-        Do($"click \"{TopBar}/Missions\"");
+        Scene.DoAll($"click \"{TopBar}/Missions\"");
         Assert.False(Active($"{Missions}/Aircraft Selection/Buttons/helicoptercivil/Lock") || Active($"{Missions}/Aircraft Selection/Buttons/arbus320/Lock"));
         Scene.NoErrors();
     }
