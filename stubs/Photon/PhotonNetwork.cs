@@ -216,7 +216,7 @@ public static class PhotonNetwork
             SetView(go.AddComponent<PhotonView>(), ++lastViewID, instantiationId);
 
         instantiated.Add(new KeyValuePair<int, GameObject>(localPlayer.ID, go));
-        SendToObject(go, "OnPhotonInstantiate", new PhotonMessageInfo(localPlayer));
+        go.SendMessageInternal("OnPhotonInstantiate", new PhotonMessageInfo(localPlayer));
         return go;
     }
 
@@ -330,27 +330,10 @@ public static class PhotonNetwork
     }
 
     /// <summary>Sends a PUN callback to the scripts (enabled or not) of every active GameObject, as PUN does.</summary>
-    static void SendMonoMessage(string methodName, params object[] args)
+    static void SendMonoMessage(string methodName, object arg = null)
     {
         foreach (GameObject go in EngineLoop.AllGameObjects.ToList())
             if (go != null && go.activeInHierarchy)
-                SendToObject(go, methodName, args);
-    }
-
-    static void SendToObject(GameObject go, string methodName, params object[] args)
-    {
-        foreach (UnityEngine.MonoBehaviour script in go.GetComponents<UnityEngine.MonoBehaviour>())
-        {
-            if (script == null)
-                continue;
-            MethodInfo method = FindMethod(script.GetType(), methodName);
-            if (method == null)
-                continue;
-            int count = method.GetParameters().Length;
-            if (count == 0)
-                Invoke(method, script, null);
-            else if (count == args.Length)
-                Invoke(method, script, args);
-        }
+                go.SendMessageInternal(methodName, arg);
     }
 }
