@@ -121,12 +121,10 @@ public static class HostCommands
         var selectable = go.GetComponent<Selectable>();
         if (selectable != null && (!selectable.interactable || !selectable.enabled))
             return "not interactable: " + go.name;
-        var handlers = go.GetComponents<MonoBehaviour>();
         var data = Pointer(go, at);
-        bool done = false;
-        foreach (var h in handlers.OfType<IPointerDownHandler>()) { h.OnPointerDown(data); done = true; }
-        foreach (var h in handlers.OfType<IPointerUpHandler>()) { h.OnPointerUp(data); done = true; }
-        foreach (var h in handlers.OfType<IPointerClickHandler>()) { h.OnPointerClick(data); done = true; }
+        bool done = ExecuteEvents.Execute(go, data, ExecuteEvents.pointerDownHandler);
+        done |= ExecuteEvents.Execute(go, data, ExecuteEvents.pointerUpHandler);
+        done |= ExecuteEvents.Execute(go, data, ExecuteEvents.pointerClickHandler);
         EngineLoop.Step();
         return done ? "clicked " + go.name : "nothing to click on " + go.name;
     }
@@ -136,17 +134,16 @@ public static class HostCommands
     {
         if (!go.activeInHierarchy)
             return "inactive: " + go.name;
-        var handlers = go.GetComponents<MonoBehaviour>();
         var data = Pointer(go, from);
-        foreach (var h in handlers.OfType<IPointerDownHandler>()) h.OnPointerDown(data);
+        ExecuteEvents.Execute(go, data, ExecuteEvents.pointerDownHandler);
         EngineLoop.Step();
         for (int i = 1; i <= 10; i++)
         {
             data.position = Vector2.Lerp(from, to, i / 10f);
-            foreach (var h in handlers.OfType<IDragHandler>()) h.OnDrag(data);
+            ExecuteEvents.Execute(go, data, ExecuteEvents.dragHandler);
             EngineLoop.Step();
         }
-        foreach (var h in handlers.OfType<IPointerUpHandler>()) h.OnPointerUp(data);
+        ExecuteEvents.Execute(go, data, ExecuteEvents.pointerUpHandler);
         EngineLoop.Step();
         return "dragged " + go.name;
     }
@@ -154,12 +151,11 @@ public static class HostCommands
     /// <summary> The pointer over the object at PATH while the mouse wheel turns by delta for one frame. </summary>
     static string Scroll(GameObject go, float delta)
     {
-        var handlers = go.GetComponents<MonoBehaviour>();
         var data = Pointer(go, null);
-        foreach (var h in handlers.OfType<IPointerEnterHandler>()) h.OnPointerEnter(data);
+        ExecuteEvents.Execute(go, data, ExecuteEvents.pointerEnterHandler);
         Input.SetMouseScroll(new Vector2(0, delta));
         EngineLoop.Step();
-        foreach (var h in handlers.OfType<IPointerExitHandler>()) h.OnPointerExit(data);
+        ExecuteEvents.Execute(go, data, ExecuteEvents.pointerExitHandler);
         EngineLoop.Step();
         return "scrolled " + go.name;
     }
