@@ -21,7 +21,6 @@ public class GameplayTests
     }
 
     static string Text(string path) { return Scene.Do("get \"" + path + "\" TextMeshProUGUI text"); }
-    static bool Active(string path) { return HostCommands.Find(path).activeInHierarchy; }
     static TGAircraft Aircraft { get { return GameManager.instance.aircraft; } }
 
     /// <summary> Full throttle down the runway, then a pull on the stick until airborne. </summary>
@@ -249,7 +248,7 @@ public class GameplayTests
         Scene.Do("wait 1");
         Scene.Do("click " + Hud + "/ButtonPause");
         Assert.Equal(0f, Time.timeScale);
-        Assert.True(Active("GAME_UI/Bkg/SCREEN PAUSE"));
+        Assert.True(Scene.Active("GAME_UI/Bkg/SCREEN PAUSE"));
         Assert.False(TGTools.Ads.bannerVisible);
         float flown = Aircraft.flightUpdateTime;
         Scene.Do("wait 1");
@@ -260,14 +259,14 @@ public class GameplayTests
         Assert.Equal("4X", Text(Paused + "/SimulationSpeedText"));
         Scene.Do("click \"" + Paused + "/ButtonResume\"");
         Assert.Equal(4f, Time.timeScale);
-        Assert.False(Active("GAME_UI/Bkg/SCREEN PAUSE"));
+        Assert.False(Scene.Active("GAME_UI/Bkg/SCREEN PAUSE"));
         Assert.True(TGTools.Ads.bannerVisible);
 
         // Left idle on the runway, the game pauses itself after 5 minutes.
         Scene.Do("wait 70");
-        Assert.False(Active("GAME_UI/Bkg/SCREEN PAUSE"));
+        Assert.False(Scene.Active("GAME_UI/Bkg/SCREEN PAUSE"));
         Scene.Do("wait 7");
-        Assert.True(Active("GAME_UI/Bkg/SCREEN PAUSE"));
+        Assert.True(Scene.Active("GAME_UI/Bkg/SCREEN PAUSE"));
         Assert.Equal(0f, Time.timeScale);
 
         Scene.Do("click \"" + Paused + "/ButtonRestart\"");
@@ -312,8 +311,8 @@ public class GameplayTests
         Assert.Equal((long)total, TGTools.Social.reportedScores[TGTools.TGLeaderBoardID.hours]);
         Assert.Equal(GameManager.PlayerRanks.Private, GameManager.PlayerRank);
         // Billing answers unpaid: no club bonus, the club is offered.
-        Assert.False(Active("GAME_UI/Bkg/SCREEN END/Hours/Member"));
-        Assert.True(Active("GAME_UI/Bkg/SCREEN END/Hours/NotMember"));
+        Assert.False(Scene.Active("GAME_UI/Bkg/SCREEN END/Hours/Member"));
+        Assert.True(Scene.Active("GAME_UI/Bkg/SCREEN END/Hours/NotMember"));
 
         // The rewarded video doubles the flight's time.
         Scene.Do("click \"GAME_UI/Bkg/SCREEN END/Hours/WatchVideo/ButtonWatchVideo\"");

@@ -15,7 +15,6 @@ public class MenuTests
     const string Options = "Menu Canvas/Screens/Options";
     const string TopBar = "Menu Canvas/Screens/Top Bar";
 
-    static string Text(string path) { return Scene.Find<TextMeshProUGUI>(path).text; }
 
     [Fact]
     public void J23_FamilyAircraftLiveryAndCargoAreShownAndKept()
@@ -69,7 +68,7 @@ public class MenuTests
         float scale = 300 / camera.orthographicSize;
         Scene.DoAll($"click \"{Map}\" {centre.x + offset.x * scale} {centre.y + offset.z * scale}");
 
-        Assert.Equal(spawn.name, Text("Menu Canvas/Free Flight/Location/Spawn Info/Label"));
+        Assert.Equal(spawn.name, Scene.Text("Menu Canvas/Free Flight/Location/Spawn Info/Label"));
         int index = Scene.Find<ClickSpawn>(Map).selectedButtom.IndexAtAirportInfo;  // Fly saves it as DESIRED_SPAWNPOINT
         var klas = Resources.Load<GameObject>("Cities/lasvegas").transform.Find("lasvegas_airports/KLAS").GetComponent<AirportInfo>();
         Assert.Equal(spawn.name, klas.nameSpawn[index]);
@@ -84,7 +83,7 @@ public class MenuTests
         try
         {
             Scene.DoAll("wait 1.5", "click \"Menu Canvas/Free Flight/Tabs/Weather\"", $"set \"{Weather}/Preset/Slider\" Slider value 7");
-            Assert.Equal("Stormy", Text($"{Weather}/Preset/Name"));
+            Assert.Equal("Stormy", Scene.Text($"{Weather}/Preset/Name"));
             Assert.Equal(TOD_WeatherManager.WeatherPreset.Stormy, GameManager.MenuConfigs.WeatherPreset);
             Assert.Equal(TOD_WeatherManager.RainType.Heavy, Scene.Find<TOD_WeatherManager>("Sky Dome").Rain);
 
@@ -95,7 +94,7 @@ public class MenuTests
             var menu = GameManager.MenuConfigs;
             Assert.Equal((29, 2, 2000, 18.5f), (menu.SkyDay, menu.SkyMonth, menu.SkyYear, menu.SkyHour));
             Assert.Equal((29, 2, 2000, 18.5f), (sky.Cycle.Day, sky.Cycle.Month, sky.Cycle.Year, sky.Cycle.Hour));
-            Assert.Equal("6:30\nPM", Text($"{Weather}/Time/Text"));
+            Assert.Equal("6:30\nPM", Scene.Text($"{Weather}/Time/Text"));
             Assert.True(sky.IsNight);
 
             // wind: a touch half way to the pad's upper left edge, as a tenth of a second later the sock follows
@@ -106,9 +105,9 @@ public class MenuTests
 
             Scene.DoAll("click \"Menu Canvas/Free Flight/Tabs/Payload\"", "wait 0.1", $"set \"{Payload}/Load/Slider\" Slider value 0.5", $"set \"{Payload}/Fuel/Slider\" Slider value 40");
             Assert.Equal((0.5f, 0.4f), (menu.Payload, menu.Fuel));
-            Assert.Equal("Fuel\n40%", Text($"{Payload}/Fuel/Text"));
+            Assert.Equal("Fuel\n40%", Scene.Text($"{Payload}/Fuel/Text"));
             Vector2 weights = Scene.Find<MenuSpawnController>("Showroom").aircraft.instrumentsManager.GetMinMaxWeightKG_UI();
-            Assert.Equal("Payload\n" + ((weights.x + weights.y) / 2000).ToString("0.00") + " TON", Text($"{Payload}/Load/Text"));
+            Assert.Equal("Payload\n" + ((weights.x + weights.y) / 2000).ToString("0.00") + " TON", Scene.Text($"{Payload}/Load/Text"));
             Assert.Equal(5, HostCommands.Find("Showroom/Cargo/Hangar Cargo").transform.Cast<Transform>().Count(t => t.gameObject.activeSelf));
             Scene.NoErrors();
         }
@@ -163,16 +162,16 @@ public class MenuTests
         Scene.DoAll("load MenuScene", "wait 0.1", $"click \"{TopBar}/Profile\"");
         Assert.False(HostCommands.Find(chooser).activeSelf);
         Assert.Equal("flag_brazil", Scene.Find<Image>("Menu Canvas/Welcome/Flag").sprite.name);
-        Assert.Equal("", Text("Menu Canvas/Welcome/Player Name"));  // not signed in: the game has no name to show
-        Assert.Equal(("Private", "Flight Hours: 12:30"), (Text($"{TopBar}/Hours/Level"), Text($"{TopBar}/Hours/Time")));
+        Assert.Equal("", Scene.Text("Menu Canvas/Welcome/Player Name"));  // not signed in: the game has no name to show
+        Assert.Equal(("Private", "Flight Hours: 12:30"), (Scene.Text($"{TopBar}/Hours/Level"), Scene.Text($"{TopBar}/Hours/Time")));
 
         const string profile = "Menu Canvas/Screens/Profile";
-        Assert.Equal(("-", "12.5", "2"), (Text($"{profile}/Ranking"), Text($"{profile}/Flight Hours"), Text($"{profile}/Aircraft Owned")));
+        Assert.Equal(("-", "12.5", "2"), (Scene.Text($"{profile}/Ranking"), Scene.Text($"{profile}/Flight Hours"), Scene.Text($"{profile}/Aircraft Owned")));
         Assert.False(HostCommands.Find($"{profile}/Skill Level/Student/Card Locked").activeSelf);
         Assert.True(HostCommands.Find($"{profile}/Skill Level/Private/Card Locked").activeSelf);
         string[] done = Scene.Find<MenuProfile>(profile).GetComponentsInChildren<AchievmentLine>().Where(l => l.isThisLineDone).Select(l => l.name).ToArray();
         Assert.Equal(new[] { "First Flight", "Fly 1 hour", "Fly 10 hours", "Fly the Cessna 182" }, done);
-        Assert.Equal("33%", Text($"{profile}/Achievements/Percentage"));
+        Assert.Equal("33%", Scene.Text($"{profile}/Achievements/Percentage"));
         Scene.NoErrors();
     }
 

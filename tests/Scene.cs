@@ -48,6 +48,10 @@ public static class Scene
         TGTools.Billing.SetPurchasedInApp(Array.Find(TGInApps.INAPPS, p => p.bundle == bundle));
     }
 
+    public static string Text(string path) { return Find<TMPro.TextMeshProUGUI>(path).text; }
+
+    public static bool Active(string path) { return HostCommands.Find(path).activeInHierarchy; }
+
     public static T Find<T>(string path) where T : Component
     {
         return HostCommands.Find(path).GetComponent<T>();

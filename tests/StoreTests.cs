@@ -12,8 +12,6 @@ public class StoreTests
     const string Fly = "\"Menu Canvas/Fly Button\"", TopBar = "Menu Canvas/Screens/Top Bar", Aircraft = "Menu Canvas/Free Flight/Aircraft";
     const string Missions = "Menu Canvas/Missions", Offers = "Menu Canvas/Screens/Offers/Scroll/Content";
 
-    static string Text(string path) { return Scene.Find<TextMeshProUGUI>(path).text; }
-    static bool Active(string path) { return HostCommands.Find(path).activeInHierarchy; }
     static int Fuel => TGTools.Billing.GetCurrencyAmount(TGInAppsCurrencyName.fuelCurrency);
 
     [Fact]
@@ -21,18 +19,18 @@ public class StoreTests
     {
         Scene.Load("MenuScene");
         Scene.DoAll($"click \"{TopBar}/Free Flight\"", "wait 1.5", $"click \"{Aircraft}/Family\"", $"click \"{Aircraft}/Families/Viewport/Content/arbus320\"");
-        Assert.Equal(("$2.99", "Buy Airbus A320"), (Text("Menu Canvas/Fly Button/Buy/Price"), Text("Menu Canvas/Fly Button/Buy/Description")));
+        Assert.Equal(("$2.99", "Buy Airbus A320"), (Scene.Text("Menu Canvas/Fly Button/Buy/Price"), Scene.Text("Menu Canvas/Fly Button/Buy/Description")));
         Scene.DoAll("click " + Fly);
         Assert.Equal(new[] { "arbus320" }, TGTools.Billing.purchaseRequests);  // the store can't be reached: not bought
         Assert.Equal(("MenuScene", 10), (EngineLoop.CurrentScene, Fuel));
 
         // a family earned with flight hours shows the hours it needs, and is granted once they are flown
         Scene.DoAll($"click \"{Aircraft}/Family\"", $"click \"{Aircraft}/Families/Viewport/Content/helicoptercivil\"");
-        Assert.Equal("10 HOURS", Text("Menu Canvas/Fly Button/Hours/Text"));
+        Assert.Equal("10 HOURS", Scene.Text("Menu Canvas/Fly Button/Hours/Text"));
         PlayerPrefs.SetFloat("TOTAL_FLIGHT_HOURS", 10 * 3600);
         Scene.DoAll($"click \"{Aircraft}/Family\"", $"click \"{Aircraft}/Families/Viewport/Content/helicoptercivil\"", "wait 1.5");
         Assert.True(TGTools.Billing.IsPurchased("helicoptercivil"));
-        Assert.True(Active("Menu Canvas/Fly Button/Fly") && !Active("Menu Canvas/Fly Button/Hours"));
+        Assert.True(Scene.Active("Menu Canvas/Fly Button/Fly") && !Scene.Active("Menu Canvas/Fly Button/Hours"));
 
         // livery, the helipad on the map, half the fuel
         Scene.DoAll($"click \"{Aircraft}/Livery\"", $"click \"{Aircraft}/Liveries/Viewport/Content/yellow\"");
@@ -62,15 +60,15 @@ public class StoreTests
         TGTools.Billing.SetCurrencyAmount(TGInAppsCurrencyName.fuelCurrency, 0);
         Scene.DoAll($"click \"{TopBar}/Free Flight\"", "wait 1", "click " + Fly);
         Assert.Equal("MenuScene", EngineLoop.CurrentScene);
-        Assert.True(Active(offer));
+        Assert.True(Scene.Active(offer));
         Scene.DoAll($"click \"{offer}/Watch Video\"");
         Assert.Equal(1, Fuel);
-        Assert.False(Active(offer));
+        Assert.False(Scene.Active(offer));
         Assert.Equal(0.1f, Scene.Find<Image>(bar + "/Fill").fillAmount, 3);
 
         Scene.DoAll($"set \"{bar}\" FuelBarController timer 0.5", "wait 1");
         Assert.Equal(2, Fuel);
-        Assert.Equal("00:09:59", Text(bar + "/Timer"));
+        Assert.Equal("00:09:59", Scene.Text(bar + "/Timer"));
 
         // closed for 1300 s past the due time: three units, the next in 500 s; closed for hours: full, not over
         PlayerPrefs.SetString("FuelTime", DateTime.Now.AddSeconds(-1300).ToBinary().ToString());
@@ -79,7 +77,7 @@ public class StoreTests
         Assert.InRange(Scene.Find<FuelBarController>(bar).timer, 495, 500);
         PlayerPrefs.SetString("FuelTime", DateTime.Now.AddHours(-3).ToBinary().ToString());
         Scene.DoAll("load MenuScene");
-        Assert.Equal((10, "FULL"), (Fuel, Text(bar + "/Timer")));
+        Assert.Equal((10, "FULL"), (Fuel, Scene.Text(bar + "/Timer")));
         Scene.NoErrors();
     }
 
@@ -98,12 +96,12 @@ public class StoreTests
 
         // a locked mission offers the unlock of all missions
         Scene.DoAll($"click \"{Missions}/Tree/War/War 2\"");
-        Assert.Equal(("Mission 2", "Escort", "$4.99"), (Text($"{Missions}/Info/Number"), Text($"{Missions}/Info/Name"), Text("Menu Canvas/Fly Button/Buy/Price")));
+        Assert.Equal(("Mission 2", "Escort", "$4.99"), (Scene.Text($"{Missions}/Info/Number"), Scene.Text($"{Missions}/Info/Name"), Scene.Text("Menu Canvas/Fly Button/Buy/Price")));
 
         Scene.DoAll($"click \"{Missions}/Tree/Private/Private 2\"");
         Assert.Equal(("Flight School", "Hold the area, keep your altitude, find the runway and let the autopilot fly."),
-            (Text($"{Missions}/Info/Name"), Text($"{Missions}/Info/Description")));
-        Assert.True(Active("Menu Canvas/Fly Button/Fly"));
+            (Scene.Text($"{Missions}/Info/Name"), Scene.Text($"{Missions}/Info/Description")));
+        Assert.True(Scene.Active("Menu Canvas/Fly Button/Fly"));
         Scene.DoAll("click " + Fly, "wait 0.5");
 
         Assert.Equal(("GameScene", 9), (EngineLoop.CurrentScene, Fuel));
@@ -117,8 +115,8 @@ public class StoreTests
     {
         Scene.Load("MenuScene");
         const string badge = TopBar + "/Offers/Badge";
-        Assert.Equal(("Welcome", "3"), (Text("Menu Canvas/Header"), Text(badge + "/Count")));
-        Assert.True(Active("Menu Canvas/Background Closed") && !Active("Menu Canvas/Fly Button"));  // an owned aircraft needs no button at home
+        Assert.Equal(("Welcome", "3"), (Scene.Text("Menu Canvas/Header"), Scene.Text(badge + "/Count")));
+        Assert.True(Scene.Active("Menu Canvas/Background Closed") && !Scene.Active("Menu Canvas/Fly Button"));  // an owned aircraft needs no button at home
         RectTransform arrow = Scene.Find<RectTransform>("Menu Canvas/Welcome/Tutorial/Arrow");
         Scene.DoAll("wait 0.5");
         Assert.InRange(arrow.anchoredPosition.y, 14.5f, 15.5f);
@@ -126,15 +124,15 @@ public class StoreTests
         Assert.InRange(arrow.anchoredPosition.y, 4, 5.5f);  // back at the start each 55 units
 
         Scene.DoAll($"click \"{TopBar}/Missions\"");
-        Assert.Equal("Missions", Text("Menu Canvas/Header"));
-        Assert.True(Active(Missions) && !Active("Menu Canvas/Free Flight") && Active("Menu Canvas/Background Open"));
+        Assert.Equal("Missions", Scene.Text("Menu Canvas/Header"));
+        Assert.True(Scene.Active(Missions) && !Scene.Active("Menu Canvas/Free Flight") && Scene.Active("Menu Canvas/Background Open"));
         Scene.DoAll("key Escape");
-        Assert.Equal("Welcome", Text("Menu Canvas/Header"));
+        Assert.Equal("Welcome", Scene.Text("Menu Canvas/Header"));
         Assert.False(Scene.Find<Toggle>(TopBar + "/Missions").isOn);
 
         // offers and the subscription screen: prices, purchases asked of the store
         Scene.DoAll($"click \"{TopBar}/Offers\"", $"click \"{Offers}/Airbus A320\"", $"click \"{TopBar}/Fuel\"", "click \"Menu Canvas/Screens/Fuel Offer/Premium\"");
-        Assert.Equal("$39.99", Text("TGSubscriptionCanvas/Subscribe/Price"));
+        Assert.Equal("$39.99", Scene.Text("TGSubscriptionCanvas/Subscribe/Price"));
         Scene.DoAll("click \"TGSubscriptionCanvas/Plans/Premium Club (1 week)\"", "click TGSubscriptionCanvas/Subscribe", "key Escape");
         Assert.Equal(new[] { "arbus320", "premiumclubweekly" }, TGTools.Billing.purchaseRequests);
         Assert.False(TGTools.Subscription.canvasVisible || TGTools.Billing.IsPremiumClub());
@@ -143,16 +141,16 @@ public class StoreTests
         Scene.DoAll($"click \"{TopBar}/Missions\"");
         Scene.Grant("arbus320");
         Assert.True(Scene.Find<Toggle>(TopBar + "/Free Flight").isOn);
-        Assert.Equal("2", Text(badge + "/Count"));
+        Assert.Equal("2", Scene.Text(badge + "/Count"));
         Scene.DoAll($"click \"{TopBar}/Offers\"");
         Assert.False(Scene.Find<Button>(Offers + "/Airbus A320").interactable);
         Scene.Grant("premiumclubmonthly");
         Assert.True(HostCommands.Find(Offers + "/Premium Club/Member").activeSelf && !HostCommands.Find(Offers + "/Premium Club/Price").activeSelf);
-        Assert.Equal("1", Text(badge + "/Count"));  // the missions unlock is still on offer
+        Assert.Equal("1", Scene.Text(badge + "/Count"));  // the missions unlock is still on offer
         Scene.DoAll($"click \"{TopBar}/Multiplayer\"");
-        Assert.False(Active("Menu Canvas/Screens/Multiplayer/Buy Multiplayer"));
+        Assert.False(Scene.Active("Menu Canvas/Screens/Multiplayer/Buy Multiplayer"));
         Scene.DoAll($"click \"{TopBar}/Missions\"");
-        Assert.False(Active($"{Missions}/Aircraft Selection/Buttons/helicoptercivil/Lock") || Active($"{Missions}/Aircraft Selection/Buttons/arbus320/Lock"));
+        Assert.False(Scene.Active($"{Missions}/Aircraft Selection/Buttons/helicoptercivil/Lock") || Scene.Active($"{Missions}/Aircraft Selection/Buttons/arbus320/Lock"));
         Scene.NoErrors();
     }
 }
