@@ -673,16 +673,9 @@ public static class GameScene
         return go;
     }
 
-    static GameObject Child(GameObject parent, string name)
-    {
-        var go = new GameObject(name);
-        go.transform.SetParent(parent.transform, false);
-        return go;
-    }
-
     static AudioSource Source(GameObject parent, string name, string clip)
     {
-        var source = Child(parent, name).AddComponent<AudioSource>();
+        var source = Ui.Child(parent, name).AddComponent<AudioSource>();
         source.playOnAwake = false;
         source.clip = Resources.Load<AudioClip>(clip);
         return source;

@@ -11,8 +11,8 @@ public static class Scenery
     public static void AddTo(GameObject city)
     {
         float y = CityPrefabs.LasVegasElevation;
-        AddProps(Child(city, "Scenery", new Vector3(0, y, 0)));
-        AddTools(Child(city, "EditorTools", new Vector3(-4000, y, -4000)));
+        AddProps(Ui.Child(city, "Scenery", new Vector3(0, y, 0)));
+        AddTools(Ui.Child(city, "EditorTools", new Vector3(-4000, y, -4000)));
     }
 
     /// <summary> Debug overlays, switched on by a developer: roots, as DontDestroyOnLoad keeps only roots. </summary>
@@ -27,18 +27,18 @@ public static class Scenery
     {
         // (FSBusWheels turns the wheels of the bus of the "Exhibition 1 - Bus Landing" mission.)
         // An advertising blimp drifting north over the Strip at 6 m/s.
-        Child(scenery, "Blimp", new Vector3(-2500, 300, -2000)).AddComponent<MoveForward>().speed = 6;
+        Ui.Child(scenery, "Blimp", new Vector3(-2500, 300, -2000)).AddComponent<MoveForward>().speed = 6;
 
         // A sign hanging at the terminal, rocking 6 degrees either way every 2 seconds.
-        var shake = Child(scenery, "HangingSign", new Vector3(150, 8, 1775)).AddComponent<ObjectShake>();
+        var shake = Ui.Child(scenery, "HangingSign", new Vector3(150, 8, 1775)).AddComponent<ObjectShake>();
         shake.period = 2;
         shake.shake = new AnimationCurve(new Keyframe(0, 0), new Keyframe(0.25f, 6), new Keyframe(0.75f, -6), new Keyframe(1, 0));
 
         // The casino globe turning slowly (its LoadScene is not wired to anything here).
-        Child(scenery, "CasinoGlobe", new Vector3(-2500, 60, 3000)).AddComponent<RAround>();
+        Ui.Child(scenery, "CasinoGlobe", new Vector3(-2500, 60, 3000)).AddComponent<RAround>();
 
         // A news helicopter flying its recorded square circuit over the Strip (world points), closed into a loop.
-        var heli = Child(scenery, "NewsHelicopter", Vector3.zero).AddComponent<SetPositionTo>();
+        var heli = Ui.Child(scenery, "NewsHelicopter", Vector3.zero).AddComponent<SetPositionTo>();
         Vector3 c = scenery.transform.position + new Vector3(-2500, 150, 2000);
         heli.points = new List<Vector3> { c + new Vector3(-400, 0, 400), c + new Vector3(400, 0, 400), c + new Vector3(400, 0, -400), c + new Vector3(-400, 0, -400) };
         heli.next = new List<int> { 1, 2, 3, 0 };
@@ -46,17 +46,17 @@ public static class Scenery
         heli.transform.position = heli.points[0];
 
         // A searchlight on top of the pyramid.
-        Child(scenery, "Searchlight", new Vector3(-2800, 107, 1500)).AddComponent<HolofoteRotate>();
+        Ui.Child(scenery, "Searchlight", new Vector3(-2800, 107, 1500)).AddComponent<HolofoteRotate>();
     }
 
     static void AddTools(GameObject tools)
     {
         // ChangeMaterial: puts the night material on every hangar, the inactive one too.
-        GameObject hangars = Child(tools, "Hangars", Vector3.zero);
+        GameObject hangars = Ui.Child(tools, "Hangars", Vector3.zero);
         var day = new Material { name = "Hangar_Day" };
         for (int i = 1; i <= 3; i++)
         {
-            GameObject h = Child(hangars, "Hangar0" + i, new Vector3(i * 60, 0, 0));
+            GameObject h = Ui.Child(hangars, "Hangar0" + i, new Vector3(i * 60, 0, 0));
             h.AddComponent<MeshFilter>().sharedMesh = new Mesh { name = "Hangar" };
             h.AddComponent<MeshRenderer>().sharedMaterial = day;
             h.SetActive(i != 3);
@@ -69,36 +69,36 @@ public static class Scenery
         // an inactive leftover, clutter to thin out.
         // The new jet bridge is a prefab of the project: made here outside the city, it is an asset of its own.
         var finger = new GameObject("Finger");
-        GameObject buildings = Child(tools, "AirportBuildings", new Vector3(0, 0, 200));
-        Child(buildings, "ControlTower", Vector3.zero).AddComponent<LODGroup>();
-        Child(buildings, "Terminal", new Vector3(50, 0, 0));
+        GameObject buildings = Ui.Child(tools, "AirportBuildings", new Vector3(0, 0, 200));
+        Ui.Child(buildings, "ControlTower", Vector3.zero).AddComponent<LODGroup>();
+        Ui.Child(buildings, "Terminal", new Vector3(50, 0, 0));
         for (int i = 1; i <= 2; i++)
-            Child(buildings, "Finger0" + i, new Vector3(50 + 30 * i, 0, 20)).transform.rotation = Quaternion.Euler(0, 90, 0);
-        GameObject leftover = Child(buildings, "Scaffold", new Vector3(-40, 0, 0));
-        Child(leftover, "Planks", Vector3.zero);
+            Ui.Child(buildings, "Finger0" + i, new Vector3(50 + 30 * i, 0, 20)).transform.rotation = Quaternion.Euler(0, 90, 0);
+        GameObject leftover = Ui.Child(buildings, "Scaffold", new Vector3(-40, 0, 0));
+        Ui.Child(leftover, "Planks", Vector3.zero);
         leftover.SetActive(false);
         for (int i = 1; i <= 4; i++)
         {
-            Child(buildings, "Pole02_" + i, new Vector3(-20 * i, 0, 40));
-            Child(buildings, "SmallContainers_" + i, new Vector3(-20 * i, 0, 60));
+            Ui.Child(buildings, "Pole02_" + i, new Vector3(-20 * i, 0, 40));
+            Ui.Child(buildings, "SmallContainers_" + i, new Vector3(-20 * i, 0, 60));
         }
         buildings.AddComponent<Gambiarras>().FingersOk = new[] { finger };
 
         // RemoveLods: drops the trees onto the city's ground below them.
-        GameObject trees = Child(tools, "Trees", new Vector3(0, 0, -200));
+        GameObject trees = Ui.Child(tools, "Trees", new Vector3(0, 0, -200));
         for (int i = 1; i <= 3; i++)
-            Child(trees, "Tree0" + i, new Vector3(i * 10, 30 + i, 0));
+            Ui.Child(trees, "Tree0" + i, new Vector3(i * 10, 30 + i, 0));
         trees.AddComponent<RemoveLods>();
 
         // SetPositionTo.CopyCurrent: an inactive path recorder; the designer moves it and records.
-        Child(tools, "PathRecorder", new Vector3(0, 100, 0)).AddComponent<SetPositionTo>().gameObject.SetActive(false);
+        Ui.Child(tools, "PathRecorder", new Vector3(0, 100, 0)).AddComponent<SetPositionTo>().gameObject.SetActive(false);
 
         // ReferenceAirportLifeManager.Bake: the taxi road markers of the airport life, kept inactive so
         // that Start does not bake and no second manager drives the trucks.
-        GameObject life = Child(tools, "AirportLifeReference", new Vector3(0, 0, 400));
+        GameObject life = Ui.Child(tools, "AirportLifeReference", new Vector3(0, 0, 400));
         Transform Mark(string name, float x, float z, float heading)
         {
-            GameObject m = Child(life, name, new Vector3(x, 0, z));
+            GameObject m = Ui.Child(life, name, new Vector3(x, 0, z));
             m.transform.rotation = Quaternion.Euler(0, heading, 0);
             return m.transform;
         }
@@ -143,13 +143,5 @@ public static class Scenery
         Ui.Node(panel, "Frame").transform.localScale = new Vector3(0.5f, 1, 1);
         var check = panel.AddComponent<FindDrawCallOnCanvas>();
         check.toReplaceWhenNull = new Sprite { name = "Transparent", packed = true };
-    }
-
-    static GameObject Child(GameObject parent, string name, Vector3 localPosition)
-    {
-        var go = new GameObject(name);
-        go.transform.SetParent(parent.transform, false);
-        go.transform.localPosition = localPosition;
-        return go;
     }
 }

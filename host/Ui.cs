@@ -4,7 +4,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 /// <summary>
-/// Small helpers for the scene builders: the UI objects a Unity scene holds, made from the
+/// Small helpers for the scene builders: plain child objects and the UI objects a Unity scene holds, made from the
 /// stand-in's real components. Events are wired with AddPersistentListener, as the inspector
 /// wires them, so that copies keep them.
 /// </summary>
@@ -20,6 +20,15 @@ public static class Ui
         rt.position = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
         if (EventSystem.current == null)
             new GameObject("EventSystem").AddComponent<EventSystem>();
+        return go;
+    }
+
+    /// <summary> A plain (non-UI) child object at a local position. </summary>
+    public static GameObject Child(GameObject parent, string name, Vector3 localPosition = default(Vector3))
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent(parent.transform, false);
+        go.transform.localPosition = localPosition;
         return go;
     }
 

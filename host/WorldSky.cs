@@ -30,12 +30,12 @@ public static class WorldSky
         wind.WindSpeed = 0f;
         // A day of the sky lasts a day of flight.
         sky.AddComponent<TOD_Time>().DayLengthInMinutes = 24 * 60;
-        var sun = Node(sky, "Light").AddComponent<Light>();
+        var sun = Ui.Child(sky, "Light").AddComponent<Light>();
         sun.type = LightType.Directional;
         sun.shadows = LightShadows.Hard;
         RenderSettings.sun = sun;
-        Node(sky, "Sun").AddComponent<TOD_Billboard>().Size = 20f;
-        Node(sky, "Moon").AddComponent<TOD_Billboard>().Size = 10f;
+        Ui.Child(sky, "Sun").AddComponent<TOD_Billboard>().Size = 20f;
+        Ui.Child(sky, "Moon").AddComponent<TOD_Billboard>().Size = 10f;
 
         // The city and cockpit shading light follows the sun's brightness without casting shadows.
         var shade = new GameObject("Shading Light").AddComponent<Light>();
@@ -91,16 +91,16 @@ public static class WorldSky
             sourceImages = sources,
         };
 
-        rain.groundRaindrops = Node(go, "GroundRaindrops").AddComponent<ParticleSystem>();
+        rain.groundRaindrops = Ui.Child(go, "GroundRaindrops").AddComponent<ParticleSystem>();
 
         // The falling rain hangs under the sky, which does not turn; TOD_Rain keeps it in front of the camera.
-        var rainSheet = Node(sky, "Rain").AddComponent<TOD_Rain>();
+        var rainSheet = Ui.Child(sky, "Rain").AddComponent<TOD_Rain>();
         rainSheet.todAnimation = wind;
-        Node(rainSheet.gameObject, "RainSheet").AddComponent<ParticleSystem>();
-        Node(rainSheet.gameObject, "Wind").AddComponent<ParticleSystem>();
+        Ui.Child(rainSheet.gameObject, "RainSheet").AddComponent<ParticleSystem>();
+        Ui.Child(rainSheet.gameObject, "Wind").AddComponent<ParticleSystem>();
         rain.tod_rain = rainSheet;
 
-        var ripple = Node(go, "WaterRipple").AddComponent<TOD_WaterRipple>();
+        var ripple = Ui.Child(go, "WaterRipple").AddComponent<TOD_WaterRipple>();
         ripple.gameObject.AddComponent<ParticleSystem>();
         rain.todRipple = ripple;
     }
@@ -135,12 +135,5 @@ public static class WorldSky
     static AudioClip Clip(string name, float length)
     {
         return new AudioClip { name = name, length = length };
-    }
-
-    static GameObject Node(GameObject parent, string name)
-    {
-        var go = new GameObject(name);
-        go.transform.SetParent(parent.transform, false);
-        return go;
     }
 }
