@@ -276,12 +276,6 @@ public static class PhotonNetwork
         return null;
     }
 
-    /// <summary>Calls a script's method as the engine calls its messages: an exception is reported, not let through.</summary>
-    internal static void Invoke(MethodInfo method, object target, object[] args)
-    {
-        EngineMessages.Call(target, method, args);
-    }
-
     static bool ReadyForMatchmaking(string operation)
     {
         CheckReset();

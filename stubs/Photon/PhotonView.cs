@@ -63,7 +63,7 @@ public class PhotonView : Photon.MonoBehaviour
                     object[] args = RpcArguments(method.GetParameters(), parameters);
                     if (args == null)
                         continue;
-                    PhotonNetwork.Invoke(method, script, args);
+                    EngineMessages.Call(script, method, args);
                     found = true;
                 }
             }
@@ -107,7 +107,7 @@ public class PhotonView : Photon.MonoBehaviour
         {
             MethodInfo method = PhotonNetwork.FindMethod(script.GetType(), "OnPhotonSerializeView");
             if (method != null && method.GetParameters().Length == 2)
-                PhotonNetwork.Invoke(method, script, args);
+                EngineMessages.Call(script, method, args);
         }
         lastOnSerializeDataSent = stream.ToArray();
         serializeCount++;
