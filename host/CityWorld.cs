@@ -54,7 +54,7 @@ public static class CityWorld
         {
             GameObject area = CityPrefabs.Node(trees, "TreeArea" + i, treeInfos.TreePositions[i]);
             area.AddComponent<MeshFilter>();
-            area.AddComponent<MeshRenderer>().sharedMaterial = new Material { name = "trees" };
+            area.AddComponent<MeshRenderer>().sharedMaterial = Resources.Load<Material>("trees");
             area.AddComponent<TreeArea>().MeshName = City + "/trees/tree_area_" + i;
         }
 
@@ -70,7 +70,7 @@ public static class CityWorld
 
         GameObject lights = CityPrefabs.Node(city, "City Lights", Vector3.zero);
         var cityLights = lights.AddComponent<CityLights>();
-        cityLights.omnidirectionalCityLightsMat = new Material { name = "CityLightsOmni" };
+        cityLights.omnidirectionalCityLightsMat = Resources.Load<Material>("CityLightsOmni");
         cityLights.amberColor = new Color(1f, 0.7f, 0.3f);
         cityLights.whiteColor = Color.white;
 
@@ -241,7 +241,7 @@ public static class CityWorld
         go.AddComponent<MeshFilter>().sharedMesh = mesh;
         var renderer = go.AddComponent<MeshRenderer>();
         if (material != null)
-            renderer.sharedMaterial = new Material { name = material };
+            renderer.sharedMaterial = Resources.Load<Material>(material);
         return go;
     }
 }

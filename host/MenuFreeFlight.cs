@@ -141,7 +141,7 @@ public static partial class MenuScene
         var drag = map.gameObject.AddComponent<CameraDrag>();
         drag.minOrthoSize = 150;
         clickSpawn = map.gameObject.AddComponent<ClickSpawn>();
-        clickSpawn.spawnMaterials = new[] { new Material { name = "spawn_point" }, new Material { name = "spawn_point_selected" } };
+        clickSpawn.spawnMaterials = new[] { Resources.Load<Material>("spawn_point"), Resources.Load<Material>("spawn_point_selected") };
         clickSpawn.spawnInfo = Ui.Node(go, "Spawn Info");
         Rect(clickSpawn.spawnInfo, 0, -390, 400, 50);
         clickSpawn.spawnLabel = Ui.Tmp(clickSpawn.spawnInfo, "Label");

@@ -102,12 +102,12 @@ public static partial class MenuScene
     {
         var ground = Object3D("Ground", spot, Vector3.zero);
         ground.AddComponent<MeshFilter>().sharedMesh = new Mesh { name = "Ground", bounds = new Bounds(Vector3.zero, new Vector3(200, 0, 200)) };
-        ground.AddComponent<MeshRenderer>().sharedMaterial = new Material { name = spot.name + "_ground" };
+        ground.AddComponent<MeshRenderer>().sharedMaterial = Resources.Load<Material>(spot.name + "_ground");
     }
 
     static void Box(GameObject go, Vector3 size)
     {
         go.AddComponent<MeshFilter>().sharedMesh = new Mesh { name = "Box", bounds = new Bounds(Vector3.zero, size) };
-        go.AddComponent<MeshRenderer>().sharedMaterial = new Material { name = "cargo" };
+        go.AddComponent<MeshRenderer>().sharedMaterial = Resources.Load<Material>("cargo");
     }
 }

@@ -53,7 +53,7 @@ public static class Scenery
     {
         // ChangeMaterial: puts the night material on every hangar, the inactive one too.
         GameObject hangars = Ui.Child(tools, "Hangars", Vector3.zero);
-        var day = new Material { name = "Hangar_Day" };
+        var day = Resources.Load<Material>("Hangar_Day");
         for (int i = 1; i <= 3; i++)
         {
             GameObject h = Ui.Child(hangars, "Hangar0" + i, new Vector3(i * 60, 0, 0));
@@ -63,7 +63,7 @@ public static class Scenery
         }
         var change = hangars.AddComponent<ChangeMaterial>();
         change.parent = hangars;
-        change.newMaterial = new Material { name = "Hangar_Night" };
+        change.newMaterial = Resources.Load<Material>("Hangar_Night");
 
         // Gambiarras on the airport buildings: a tower with a LOD group, old jet bridges to replace,
         // an inactive leftover, clutter to thin out.

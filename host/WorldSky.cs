@@ -21,7 +21,7 @@ public static class WorldSky
         var fog = cam.gameObject.AddComponent<TOD_Fog>();
         fog.cam = cam;
         fog.camtr = cam.transform;
-        fog._material = new Material { name = "Fog" };
+        fog._material = Resources.Load<Material>("Fog");
 
         var sky = new GameObject("Sky Dome");
         sky.AddComponent<TOD_Sky>();
@@ -113,7 +113,9 @@ public static class WorldSky
         var mesh = new Mesh { name = "Quad" };
         mesh.bounds = new Bounds(Vector3.zero, new Vector3(1f, 1f, 0f));
         go.AddComponent<MeshFilter>().sharedMesh = mesh;
-        go.AddComponent<MeshRenderer>().sharedMaterial = new Material { name = "CloudOnCamera", color = new Color(0.85f, 0.87f, 0.9f, 1f) };
+        Material material = Resources.Load<Material>("CloudOnCamera");
+        material.color = new Color(0.85f, 0.87f, 0.9f, 1f);
+        go.AddComponent<MeshRenderer>().sharedMaterial = material;
         var effect = go.AddComponent<TGEffectCloudOnCamera>();
         effect.height = 1000f;
         effect.size = 500f;
@@ -127,7 +129,7 @@ public static class WorldSky
         var mesh = new Mesh { name = "Bolt" };
         mesh.bounds = new Bounds(new Vector3(0f, 400f, 0f), new Vector3(60f, 800f, 1f));
         go.AddComponent<MeshFilter>().sharedMesh = mesh;
-        go.AddComponent<MeshRenderer>().sharedMaterial = new Material { name = "Bolt" };
+        go.AddComponent<MeshRenderer>().sharedMaterial = Resources.Load<Material>("Bolt");
         go.SetActive(false);
         return go;
     }

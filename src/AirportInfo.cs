@@ -49,7 +49,8 @@ public class AirportInfo : MonoBehaviour {
             else
             {
                 GameObject myNewHouse = Instantiate(Resources.Load<GameObject>(PrefabPath), PropsParent, true);
-                MyProps = myNewHouse; PropsSpawned = true;
+                MyProps = myNewHouse;
+                PropsSpawned = true;
                 // Prefabs are stored without the world offset, so it is added on spawn.
                 myNewHouse.transform.position += GameManager.WorldOffset;
             }
@@ -149,7 +150,10 @@ public class AirportInfo : MonoBehaviour {
     void DespawnAirport()
     {
         if (reqAirport == null && MyAirport != null)
-            { Destroy(MyAirport); MyAirport = null; }
+        {
+            Destroy(MyAirport);
+            MyAirport = null;
+        }
         else
             reqAirport = null;
     }

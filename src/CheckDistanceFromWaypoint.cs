@@ -35,7 +35,8 @@ public class CheckDistanceFromWaypoint : Module
             // also complete in the same frame.
             if(failcount > FailTime)
             {
-                Mission.Instance.OnMissionFailed(); return;
+                Mission.Instance.OnMissionFailed();
+                return;
             }
             distance = Vector3.Distance(GameManager.instance.aircraft.aircraftTransform.position, transform.position);
             if (distance < DistanceToCheck)

@@ -60,7 +60,9 @@ public class FSVehicleLanding : MonoBehaviour
     {
         if (!initialized) return;
 
-        if (other != SavedCollider) return; SavedCollider = null;
+        if (other != SavedCollider) return;
+
+        SavedCollider = null;
         counter = 0;
     }
 }

@@ -11,10 +11,7 @@ public class LandingOnVehicleModule : Module
     public Transform vehicleTransform;
     public Transform pathParent;
 
-    [Range(1f, 10f)]
-    public int pathResolution = 1;
-
-    public const float pathPointDistance = 250f;
+    public int pathResolution;
 
     public float landingTime = 3;
 
@@ -33,7 +30,7 @@ public class LandingOnVehicleModule : Module
         base.ModuleAwake();
         vehicle = vehicleTransform.GetComponent<FSWayPointFollow>();
         // The bus starts over at the first point when it reaches the end, so its path is closed.
-        vehicle.SetPath(Catmul.GetPathPoints(pathParent, pathPointDistance, pathResolution, true));
+        vehicle.SetPath(Catmul.GetPathPoints(pathParent, 250f, pathResolution, true));
     }
 
     public override void Initialize()

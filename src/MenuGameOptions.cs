@@ -93,7 +93,11 @@ public class MenuGameOptions : MonoBehaviour
         videoQuality = PlayerPrefs.HasKey("OPTIONS_QUALITY") ? PlayerPrefs.GetInt("OPTIONS_QUALITY") : QualitySettings.GetQualityLevel();
         videoQualitySlider.value = videoQuality;
 
-        volumeMaster = masterVolumeSlider.value; volumeMusic = musicVolumeSlider.value; volumeSFX = sfxVolumeSlider.value; qualityAutomatic = (int)qualityAutomaticSlider.value; ConfigAudioVolume();
+        volumeMaster = masterVolumeSlider.value;
+        volumeMusic = musicVolumeSlider.value;
+        volumeSFX = sfxVolumeSlider.value;
+        qualityAutomatic = (int)qualityAutomaticSlider.value;
+        ConfigAudioVolume();
         ConfigVideo();
 
         initialized = true;

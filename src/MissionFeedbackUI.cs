@@ -66,7 +66,8 @@ public class MissionFeedbackUI : MonoBehaviour
         if (messages.Count > 0)
             messages.RemoveAt(0);
 
-        UpdateUIText(); ToggleGraphics();
+        UpdateUIText();
+        ToggleGraphics();
     }
 
     private void ToggleGraphics()

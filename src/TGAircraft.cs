@@ -471,7 +471,8 @@ public class TGAircraft : MonoBehaviour
 		}
 		else if (this.destroyed && !destroy)
 		{
-			this.destroyed = false; instrumentsManager.AircraftDestroyed(false);
+			this.destroyed = false;
+			instrumentsManager.AircraftDestroyed(false);
 			this.explosion.Stop(ParticleSystemStopBehavior.StopEmittingAndClear);
 			if (this.fuelManager != null)
 			{

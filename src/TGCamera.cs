@@ -6,7 +6,6 @@ public class TGCamera : MonoBehaviour
 {
     [SerializeField]
     public TGCameraSettings settings;
-    /// <summary> A target size of zero or less sizes the view from the target's meshes (see TGCameraManager.AddCamera). </summary>
     public const float TARGET_DISTANCE_BASED_ON_AIRCRAFT_SIZE = 0f;
     protected GameObject camera_target_center;
     protected GameObject camera_target_pivot;

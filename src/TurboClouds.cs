@@ -38,7 +38,7 @@ public static class TurboClouds
 		if (GameManager.TerrainTransform != null)
 			root.transform.SetParent(GameManager.TerrainTransform, false);
 
-		material = new Material();
+		material = new Material(Resources.Load<Shader>("TurboClouds"));
 		material.name = "Turbo Clouds";
 		UpdateColor();
 		Mesh quadMesh = new Mesh();

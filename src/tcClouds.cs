@@ -11,7 +11,7 @@ public class tcClouds
     public tcClouds(float x, float y, float z)
     {
         pos = new Vector3(x, y, z);
-        // Every instance adds itself to the shared static list and is never removed from it.
+        // Every instance adds itself to the shared static list; TurboClouds.GenerateTurboClouds clears it.
         quads.Add(this);
     }
 }

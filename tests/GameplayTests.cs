@@ -209,9 +209,10 @@ public class GameplayTests
         Assert.Equal(new[] { "climb_to_1", "tower_number_3", "thousand_1", "tower_number_5", "hundred_1", "feet_1" },
             Say("sayAltitude 3500 true false", say));
         Assert.Equal("Climb to 3500 feets.", say.getText());
-        Assert.Equal(new[] { "reach_the_speed_of_0", "instructor_number_1", "hundred_0", "instructor_number_20", "kilometers_per_hour_0" },
-            Say("saySpeed 120 true true", say));
-        Assert.Equal("Reach the speed of 120 kilometers per hour.", say.getText());
+        // Thirty-five thousand twenty-one: the tens clip for the ten thousands, the units clip for the thousands.
+        Assert.Equal(new[] { "reach_the_speed_of_0", "instructor_number_21", "instructor_number_5", "thousand_0", "instructor_number_20", "instructor_number_1", "kilometers_per_hour_0" },
+            Say("saySpeed 35021 true true", say));
+        Assert.Equal("Reach the speed of 35021 kilometers per hour.", say.getText());
         Scene.NoErrors();
     }
 

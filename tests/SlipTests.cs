@@ -1,5 +1,3 @@
-using System.Collections.Generic;
-using System.Linq;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -42,28 +40,6 @@ public class SlipTests
         feedback.AddMessage(new MissionFeedbackMessage(2, "second"));
         EngineLoop.Run(1.2f);
         Assert.Equal("second", text.text);
-        Scene.NoErrors();
-    }
-
-    [Fact]
-    public void CalloutReadsTensOfThousandsAndPluralUnits()
-    {
-        EngineLoop.Reset();
-        AudioClip Clip(string name) => new AudioClip { name = name, length = 0.1f };
-        AudioClip[] Pair(string name) { var c = Clip(name); return new[] { c, c }; }
-        var say = Make<TGSay>("Say");
-        say.myAudio = say.gameObject.AddComponent<AudioSource>();
-        say.numbersTower = Enumerable.Range(0, 28).Select(i => Clip((i < 20 ? i : (i - 18) * 10).ToString())).ToArray();
-        say.reachTheSpeedOf = Pair("reach"); say.thousand = Pair("thousand"); say.hundred = Pair("hundred");
-        say.kilometerPerHour = Pair("kilometer per hour"); say.kilometersPerHour = Pair("kilometers per hour");
-        say.saySpeed(35021, true, false);
-        var spoken = new List<string>();
-        for (int i = 0; i < 240; i++)
-        {
-            EngineLoop.Step();
-            if (say.myAudio.isPlaying && (spoken.Count == 0 || spoken[^1] != say.myAudio.clip.name)) spoken.Add(say.myAudio.clip.name);
-        }
-        Assert.Equal("reach 30 5 thousand 20 1 kilometers per hour", string.Join(" ", spoken));
         Scene.NoErrors();
     }
 

@@ -1,13 +1,10 @@
-// Stand-in for Photon PUN classic's PhotonPlayer: a player's name, actor number (ID), properties, and whether it
+// Stand-in for Photon PUN classic's PhotonPlayer: a player's name, actor number (ID), and whether it
 // is this client and the room's master client. Only the local player exists in the in-process stand-in.
-using ExitGames.Client.Photon;
-
 public class PhotonPlayer
 {
     public int ID { get; internal set; }
     public string NickName { get; set; }
     public readonly bool IsLocal;
-    public Hashtable CustomProperties { get; } = new Hashtable();
 
     public PhotonPlayer(bool isLocal, int actorID, string name)
     {

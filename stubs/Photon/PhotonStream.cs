@@ -15,7 +15,6 @@ public class PhotonStream
     }
 
     public bool isWriting => write;
-    public bool isReading => !write;
     public int Count => data.Count;
 
     public void SendNext(object obj)

@@ -1,6 +1,4 @@
 // Stand-in for Photon PUN classic's RoomInfo: what the lobby's room list tells of a room.
-using ExitGames.Client.Photon;
-
 public class RoomInfo
 {
     public string Name { get; protected set; }
@@ -8,7 +6,6 @@ public class RoomInfo
     public byte MaxPlayers { get; set; }
     public bool IsVisible { get; set; } = true;
     public bool IsOpen { get; set; } = true;
-    public Hashtable CustomProperties { get; } = new Hashtable();
 
     public override string ToString()
     {

@@ -7,7 +7,6 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) { AddRuntime(call); }
-        public void RemoveListener(UnityAction call) { RemoveRuntime(call); }
         public void Invoke()
         {
             InvokePersistent(new object[0]);
@@ -35,7 +34,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) { AddRuntime(call); }
-        public void RemoveListener(UnityAction<T0> call) { RemoveRuntime(call); }
         public void Invoke(T0 arg0)
         {
             InvokePersistent(new object[] { arg0 });

@@ -1,16 +1,9 @@
 // Stand-in for UnityEngine.Playables.PlayableGraph: the graph a timeline builds; GetResolver gives the table that
-// resolves its exposed references (none unless one was set).
+// resolves its exposed references: none here, so each reference gives its default value.
 namespace UnityEngine.Playables
 {
     public struct PlayableGraph
     {
-        IExposedPropertyTable resolver;
-
-        public IExposedPropertyTable GetResolver() => resolver;
-
-        public void SetResolver(IExposedPropertyTable value)
-        {
-            resolver = value;
-        }
+        public IExposedPropertyTable GetResolver() => null;
     }
 }

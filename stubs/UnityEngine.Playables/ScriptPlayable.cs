@@ -20,8 +20,6 @@ namespace UnityEngine.Playables
             node.inputCount = value;
         }
 
-        public int GetInputCount() => node == null ? 0 : node.inputCount;
-
         public static implicit operator Playable(ScriptPlayable<T> playable)
         {
             return new Playable(playable.node);

@@ -19,7 +19,5 @@ namespace UnityEngine.UI
             foreach (Toggle t in toggles.ToArray())
                 if (t != toggle && t != null && t.isOn) t.isOn = false;
         }
-
-        public bool AnyTogglesOn() { return toggles.Exists(t => t != null && t.isOn); }
     }
 }

@@ -26,10 +26,8 @@ namespace UnityEngine
         static readonly List<KeyValuePair<AsyncOperation, int>> s_Async = new List<KeyValuePair<AsyncOperation, int>>();
 
         static readonly Dictionary<string, Action> s_Scenes = new Dictionary<string, Action>();
-        static readonly List<string> s_SceneOrder = new List<string>();
         static readonly Dictionary<string, Func<GameObject>> s_Prefabs = new Dictionary<string, Func<GameObject>>(StringComparer.OrdinalIgnoreCase);
         static readonly Dictionary<string, GameObject> s_PrefabCache = new Dictionary<string, GameObject>(StringComparer.OrdinalIgnoreCase);
-        internal static readonly Dictionary<string, string> s_TextAssets = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         internal static readonly Dictionary<string, Object> s_Placeholders = new Dictionary<string, Object>(StringComparer.OrdinalIgnoreCase);
 
         static readonly Dictionary<Type, bool[]> s_Hooks = new Dictionary<Type, bool[]>();
@@ -54,7 +52,6 @@ namespace UnityEngine
 
         public static void RegisterScene(string name, Action build)
         {
-            if (!s_Scenes.ContainsKey(name)) s_SceneOrder.Add(name);
             s_Scenes[name] = build;
         }
 
@@ -65,17 +62,11 @@ namespace UnityEngine
             s_PrefabCache.Remove(resourcePath);
         }
 
-        /// <summary>The text of the TextAsset that Resources.Load finds under path.</summary>
-        public static void RegisterTextAsset(string path, string text) { s_TextAssets[path] = text; }
-
         internal static bool HasScene(string name) { return s_Scenes.ContainsKey(name); }
-        internal static int SceneIndex(string name) { return s_SceneOrder.IndexOf(name); }
 
         internal static List<string> RegisteredPaths()
         {
-            List<string> list = new List<string>(s_Prefabs.Keys);
-            list.AddRange(s_TextAssets.Keys);
-            return list;
+            return new List<string>(s_Prefabs.Keys);
         }
 
         // ---- the loop ----
@@ -183,10 +174,8 @@ namespace UnityEngine
             s_Async.Clear();
             Coroutine.Clear();
             s_Scenes.Clear();
-            s_SceneOrder.Clear();
             s_Prefabs.Clear();
             s_PrefabCache.Clear();
-            s_TextAssets.Clear();
             s_Placeholders.Clear();
             s_PendingScene = null;
             s_PendingSceneOp = null;

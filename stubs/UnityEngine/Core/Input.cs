@@ -48,8 +48,6 @@ namespace UnityEngine
         /// <summary>The fingers on the screen from now on (none: released).</summary>
         public static void SetTouches(params Touch[] touches) { s_Touches = touches == null ? new Touch[0] : (Touch[])touches.Clone(); }
 
-        public static void SetMousePosition(Vector3 position) { mousePosition = position; }
-
         /// <summary>Holds or releases a mouse button; a press reads as GetMouseButtonDown during the next frame.</summary>
         public static void SetMouseButton(int button, bool held)
         {

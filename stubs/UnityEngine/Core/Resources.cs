@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine's Resources (plain, in-process): prefabs are the ones the host registered by path
-// (EngineLoop.RegisterPrefab, built once on first load); a TextAsset has the registered text, else it is blank; other
-// assets (Material, Texture2D, Sprite, Mesh, AudioClip, Shader...) are blank placeholders named as asked, one per path
-// and type; an unknown prefab is null, as in Unity. Paths are matched without regard to case.
+// (EngineLoop.RegisterPrefab, built once on first load); other assets (TextAsset, Material, Texture2D, Sprite, Mesh,
+// AudioClip, Shader...) are blank placeholders named as asked, one per path and type; an unknown prefab is null, as in
+// Unity. Paths are matched without regard to case.
 using System;
 using System.Collections.Generic;
 
@@ -22,10 +22,6 @@ namespace UnityEngine
                 if (type.IsInstanceOfType(prefab)) return prefab;
                 if (typeof(Component).IsAssignableFrom(type)) return prefab.GetComponent(type);
             }
-            string text;
-            bool hasText = EngineLoop.s_TextAssets.TryGetValue(path, out text);
-            if (type == typeof(TextAsset) || (hasText && type.IsAssignableFrom(typeof(TextAsset))))
-                return Placeholder(path, typeof(TextAsset), () => new TextAsset(text));
             if (type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type) || type.IsAbstract) return null;
             return Placeholder(path, type, () => (Object)Activator.CreateInstance(type, true));
         }

@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine's TextAsset: a text file of the game's data (the host registers its text with
-// EngineLoop.RegisterTextAsset; otherwise it is blank).
+// Stand-in for UnityEngine's TextAsset: a text file of the game's data (the host makes it with its text; one that
+// Resources.Load makes is blank).
 namespace UnityEngine
 {
     public class TextAsset : Object

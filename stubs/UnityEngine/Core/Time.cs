@@ -17,9 +17,6 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get { return s_UnscaledDelta; } }
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float time { get { return (float)(s_InFixed ? s_FixedTime : s_Time); } }
-        public static float fixedTime { get { return (float)s_FixedTime; } }
-        public static float unscaledTime { get { return (float)s_Unscaled; } }
-        public static float realtimeSinceStartup { get { return (float)s_Unscaled; } }
         public static float timeSinceLevelLoad { get { return (float)((s_InFixed ? s_FixedTime : s_Time) - s_LevelLoad); } }
         public static int frameCount { get { return s_Frame; } }
 

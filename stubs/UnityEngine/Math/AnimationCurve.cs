@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine's AnimationCurve (plain, in-process): keys sorted by time, cubic Hermite between keys
-// using their tangents, and the pre/post wrap modes outside the keyed range (clamped by default).
+// using their tangents, clamped before the first key and wrapped by postWrapMode after the last (clamped by default).
 using System;
 using System.Collections.Generic;
 
@@ -9,7 +9,6 @@ namespace UnityEngine
     public class AnimationCurve
     {
         List<Keyframe> m_Keys = new List<Keyframe>();
-        public WrapMode preWrapMode = WrapMode.ClampForever;
         public WrapMode postWrapMode = WrapMode.ClampForever;
 
         public AnimationCurve() { }
@@ -80,7 +79,7 @@ namespace UnityEngine
             float t0 = m_Keys[0].time, t1 = m_Keys[n - 1].time, span = t1 - t0;
             if (time < t0 || time > t1)
             {
-                WrapMode mode = time < t0 ? preWrapMode : postWrapMode;
+                WrapMode mode = time < t0 ? WrapMode.ClampForever : postWrapMode;
                 if (mode == WrapMode.Loop && span > 0f) time = t0 + Mathf.Repeat(time - t0, span);
                 else if (mode == WrapMode.PingPong && span > 0f) { float r = Mathf.Repeat(time - t0, span * 2f); time = t0 + span - Math.Abs(r - span); }
                 else return time < t0 ? m_Keys[0].value : m_Keys[n - 1].value;

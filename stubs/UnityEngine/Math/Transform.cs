@@ -78,19 +78,6 @@ namespace UnityEngine
         public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
         public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 
-        public Vector3 TransformVector(Vector3 v)
-        {
-            for (Transform t = this; (object)t != null; t = t.m_Parent)
-                v = t.m_LocalRotation * Vector3.Scale(t.m_LocalScale, v);
-            return v;
-        }
-
-        public Vector3 InverseTransformVector(Vector3 v)
-        {
-            if ((object)m_Parent != null) v = m_Parent.InverseTransformVector(v);
-            return DivScale(Quaternion.Inverse(m_LocalRotation) * v, m_LocalScale);
-        }
-
         static Vector3 DivScale(Vector3 v, Vector3 s)
         {
             return new Vector3(s.x != 0f ? v.x / s.x : 0f, s.y != 0f ? v.y / s.y : 0f, s.z != 0f ? v.z / s.z : 0f);

@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine's Collider (plain, in-process): the base of the shapes the physics step and the ray casts
-// see. A collider belongs to the nearest Rigidbody on its object or up its parents (attachedRigidbody); without one it
-// is static. bounds is the world axis-aligned box of the shape.
+// see. A collider belongs to the nearest Rigidbody on its object or up its parents; without one it is static. bounds is the world axis-aligned box of the shape.
 using System;
 
 namespace UnityEngine
@@ -16,8 +15,6 @@ namespace UnityEngine
         [NonSerialized] internal Rigidbody m_Body;       // attached body of the current physics step
 
         public Collider() { Physics.Register(this); }
-
-        public Rigidbody attachedRigidbody { get { return FindBody(); } }
 
         public Bounds bounds
         {

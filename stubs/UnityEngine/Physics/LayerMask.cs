@@ -31,11 +31,6 @@ namespace UnityEngine
             return Array.IndexOf(s_Names, layerName);
         }
 
-        public static string LayerToName(int layer)
-        {
-            return layer >= 0 && layer < 32 ? s_Names[layer] : "";
-        }
-
         public static int GetMask(params string[] layerNames)
         {
             int mask = 0;

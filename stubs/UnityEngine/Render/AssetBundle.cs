@@ -47,7 +47,7 @@ namespace UnityEngine
             string key = type.FullName + "|" + name;
             Object asset;
             if (loaded.TryGetValue(key, out asset) && asset != null) return asset;
-            asset = (Object)Activator.CreateInstance(type);
+            asset = (Object)Activator.CreateInstance(type, true);
             asset.name = name;
             loaded[key] = asset;
             return asset;

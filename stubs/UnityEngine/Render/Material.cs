@@ -12,7 +12,7 @@ namespace UnityEngine
         Dictionary<string, Color> colors = new Dictionary<string, Color>();
         Dictionary<string, Vector2> scales = new Dictionary<string, Vector2>();
 
-        public Material() { }
+        Material() { }
 
         public Material(Shader shader)
         {
