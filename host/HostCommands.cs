@@ -48,9 +48,9 @@ public static class HostCommands
                 case "scroll":
                     return Scroll(Find(a[1]), float.Parse(a[2], Inv));
                 case "call":
-                    return Call(Component(a[1], a[2]), a[3], a.Skip(4).ToArray());
+                    return Call(Changeable(Component(a[1], a[2])), a[3], a.Skip(4).ToArray());
                 case "set":
-                    return Set(Component(a[1], a[2]), a[3], a[4]);
+                    return Set(Changeable(Component(a[1], a[2])), a[3], a[4]);
                 case "get":
                     return Format(Get(Component(a[1], a[2]), a[3]));
                 case "texts":
@@ -101,8 +101,7 @@ public static class HostCommands
     static object Component(string path, string typeName)
     {
         if (path == "-")
-            return typeof(GameManager).Assembly.GetType(typeName) ?? typeof(Transform).Assembly.GetType(typeName)
-                ?? typeof(Transform).Assembly.GetType("UnityEngine." + typeName) ?? throw new ArgumentException("no class " + typeName);
+            return typeof(GameManager).Assembly.GetType(typeName) ?? throw new ArgumentException("no class " + typeName);
         GameObject go = Find(path);
         if (typeName == "GameObject")
             return go;
@@ -111,6 +110,15 @@ public static class HostCommands
                 if (t.Name == typeName)
                     return c;
         throw new ArgumentException("no " + typeName + " on " + path);
+    }
+
+    /// <summary> The target of call or set, unless it is on the object of the studio SDK's services (billing, wallet, ads...): not the player's to change. </summary>
+    static object Changeable(object target)
+    {
+        GameObject go = target as GameObject ?? (target as Component)?.gameObject;
+        if (go != null && go.GetComponent<TGBilling>() != null)
+            throw new ArgumentException("the TGTools services can't be called or set");
+        return target;
     }
 
     /// <summary> A press and release on the object at PATH, at screen point at (default: where the object shows). </summary>

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
 
@@ -12,10 +14,17 @@ using Xunit;
 /// </summary>
 public static class Scene
 {
+    /// <summary> Before any test: the tests keep their prefs in a file of their own, beside their build, never the player's. </summary>
+    [ModuleInitializer]
+    internal static void OwnPrefs()
+    {
+        Environment.SetEnvironmentVariable("FLIGHTSIM_PREFS", Path.Combine(AppContext.BaseDirectory, "prefs.txt"));
+    }
+
     public static void Load(string scene, params (string key, object value)[] prefs)
     {
         EngineLoop.Reset();
-        PlayerPrefs.Clear();
+        PlayerPrefs.DeleteAll();
         foreach (var (key, value) in prefs)
         {
             if (value is int i) PlayerPrefs.SetInt(key, i);

@@ -90,7 +90,7 @@ public class SlipTests
     public void OtherCurrenciesLeaveTheFuelBar()
     {
         EngineLoop.Reset();
-        PlayerPrefs.Clear();
+        PlayerPrefs.DeleteAll();
         TGTools.Billing.SetCurrencyAmount(TGInAppsCurrencyName.fuelCurrency, 5);
         var bar = Make<FuelBarController>("FuelBar");
         bar.MyImg = Make<Image>("Fill", bar.gameObject);
@@ -106,7 +106,7 @@ public class SlipTests
     public void ReviveAdDoesNotEarnTheEndScreenBonus()
     {
         EngineLoop.Reset();
-        PlayerPrefs.Clear();
+        PlayerPrefs.DeleteAll();
         var end = Make<HudEndMissionManager>("End");
         end.painelWatchVideo = new GameObject("Watch"); end.painelVideoWatched = new GameObject("Watched");
         end.painelMember = new GameObject("Member"); end.painelNotMember = new GameObject("NotMember");

@@ -1,6 +1,8 @@
 // Stand-in for the studio SDK's billing service (TGTools.Billing): the store can't be reached, so it answers
 // unpaid. A paid product of TGInApps.INAPPS is owned only once ownership is recorded through SetPurchasedInApp
-// (the game's own grant for flight hours, or a test's call), kept in PlayerPrefs; content that is no paid product
+// (the game's own grant for flight hours, or a test's call), kept in memory for the run only: nothing read from
+// PlayerPrefs, a file, a setting or the date makes a product or the premium club owned, and an aircraft earned by
+// hours is granted again by the game (MenuFlyButton) when the player has them. Content that is no paid product
 // is free. Purchases and restores that are started never complete. The currency wallet is real: each currency is
 // kept in PlayerPrefs, and every change raises onUpdateCurrency with the new amount. fuelCurrency, FUEL and
 // SESSIONS are one fuel; a new player's fuel starts full (10).
@@ -21,7 +23,7 @@ public class TGBilling : MonoBehaviour
     /// <summary>How many times a restore of purchases was asked for.</summary>
     public int restoreRequests;
 
-    static string OwnedKey(string bundle) => "TGINAPP_OWNED_" + bundle;
+    readonly HashSet<string> owned = new HashSet<string>();
 
     static string CurrencyKey(TGInAppsCurrencyName currency)
     {
@@ -47,7 +49,7 @@ public class TGBilling : MonoBehaviour
     {
         if (GetInApp(bundle) == null)
             return true;
-        return PlayerPrefs.GetInt(OwnedKey(bundle), 0) == 1;
+        return owned.Contains(bundle);
     }
 
     /// <summary>True while a premium club subscription is owned.</summary>
@@ -74,8 +76,7 @@ public class TGBilling : MonoBehaviour
     /// <summary>Records ownership of the product and tells the listeners.</summary>
     public void SetPurchasedInApp(TGInAppPurchase inapp)
     {
-        PlayerPrefs.SetInt(OwnedKey(inapp.bundle), 1);
-        PlayerPrefs.Save();
+        owned.Add(inapp.bundle);
         onPurchasedInApp?.Invoke(inapp.bundle);
     }
 

@@ -162,7 +162,7 @@ namespace UnityEngine
         }
 
         /// <summary>Clears everything for a new test: scene objects (sent OnDisable/OnDestroy), registrations, prefabs,
-        /// time, input, logs. PlayerPrefs are kept (see PlayerPrefs.Clear).</summary>
+        /// time, input, logs. PlayerPrefs are kept (see PlayerPrefs.DeleteAll).</summary>
         public static void Reset()
         {
             s_Defer = 0;

@@ -60,8 +60,8 @@ namespace UnityEngine
             return Values.TryGetValue(key, out v) ? v : null;
         }
 
-        /// <summary>For tests: forgets every key and deletes the file; the next use reads $FLIGHTSIM_PREFS again.</summary>
-        public static void Clear()
+        /// <summary>As Unity's DeleteAll: forgets every key and deletes the file; the next use reads $FLIGHTSIM_PREFS again.</summary>
+        public static void DeleteAll()
         {
             string path = s_Path ?? FilePath();
             if (File.Exists(path)) File.Delete(path);
