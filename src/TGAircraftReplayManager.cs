@@ -212,7 +212,7 @@ public class TGAircraftReplayManager
     }
 
 
-    void LeaveReplayMode()
+    void LeaveReplayMode(Vector3 worldOffset)
     {
         if (replayMusic != null)
             replayMusic.Stop();
@@ -220,6 +220,7 @@ public class TGAircraftReplayManager
         aircraft.SetVolumesForced(previousVolumeAircraft, previousVolumeEngine);
 
         infoBox.gameObject.SetActive(false);
+        SetAircraftToReplayTime(worldOffset);
         SetAircraftSpeed(-1f);
         aircraft.isReplay = false;
         cameraManager.SetCameraActive(cameraBeforeReplay);
@@ -250,7 +251,7 @@ public class TGAircraftReplayManager
                 }
                 else
                 {
-                    LeaveReplayMode();
+                    aircraft.replayTime = aircraft.flightUpdateTime;
                 }
 
             }
@@ -322,7 +323,7 @@ public class TGAircraftReplayManager
         }
         else
         {
-            LeaveReplayMode();
+            LeaveReplayMode(worldOffset);
         }
     }
 

@@ -124,6 +124,7 @@ public class GameplayTests
         Assert.False(Aircraft.destroyed);
         Scene.NoErrors();
 
+        Vector3 pressed = Aircraft.transform.position - GameManager.WorldOffset;
         Scene.Do("click " + Hud + "/ButtonPause");
         Scene.Do("click \"" + Paused + "/ButtonBestMoments\"");
         TGCameraManager cameras = GameManager.instance.cameraManager;
@@ -144,6 +145,7 @@ public class GameplayTests
 
         // Back to the flight: the follow camera, the HUD, the recording stopped, the clock running.
         Assert.False(Aircraft.isReplay);
+        Assert.True(Vector3.Distance(pressed, Aircraft.transform.position - GameManager.WorldOffset) < 0.5f);
         Assert.Equal(0, cameras.GetCameraActive());
         Assert.True(Scene.Find<Canvas>("GAME_UI").enabled);
         Assert.False(info.gameObject.activeSelf);
