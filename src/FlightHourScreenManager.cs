@@ -46,7 +46,7 @@ public class FlightHourScreenManager : MonoBehaviour
         {
             topBarMenu = FindObjectOfType<TopBarMenu>();
         }
-        // Treats FlightHours as minutes; hours here is whole hours.
+        // FlightHours is in seconds; hours here is whole minutes.
         int hours = (int)GameManager.FlightHours / 60;
         bool newErnOpen = false;
         // lstErns, lstNotErns and both text arrays must be at least as long as promoItems and
@@ -56,9 +56,9 @@ public class FlightHourScreenManager : MonoBehaviour
             int horas = promoItens.promoItems[i].requiredHours;
             int totalMin = horas * 60;
             lstErnsTexts[i].text = horas + ":" + "00 " + ((horas == 1) ? "HOUR" : "HOURS");
-            // Compares whole hours against required minutes; it is true only past requiredHours
-            // times 60 hours.
-            if (hours > totalMin)
+            // Compares whole minutes against required minutes; it is true once requiredHours are
+            // flown, as the Fly button grants them.
+            if (hours >= totalMin)
             {
                 lstErns[i].SetActive(true);
                 lstNotErns[i].SetActive(false);

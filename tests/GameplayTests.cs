@@ -322,5 +322,9 @@ public class GameplayTests
         Assert.Equal(2 * minutes + " MIN", Text("GAME_UI/Bkg/SCREEN END/Hours/Total"));
         Assert.Equal(total + minutes * 60, PlayerPrefs.GetFloat("TOTAL_FLIGHT_HOURS"));
         Scene.NoErrors();
+
+        // At exactly 10 h the hours screen shows the helicopter earned, as the Fly button grants it.
+        Scene.Load("MenuScene", ("TOTAL_FLIGHT_HOURS", 36000f));
+        Assert.True(Scene.Active("Menu Canvas/Flight Hours Screen/helicoptercivil/Earned"));
     }
 }
