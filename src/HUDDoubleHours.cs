@@ -26,7 +26,7 @@ public class HUDDoubleHours : MonoBehaviour
 
     void Update()
     {
-        time += Time.deltaTime;
+        time += Time.unscaledDeltaTime;
 
 
         if (time > 0.8f)

@@ -315,6 +315,8 @@ public class GameplayTests
         // Billing answers unpaid: no club bonus, the club is offered.
         Assert.False(Scene.Active("GAME_UI/Bkg/SCREEN END/Hours/Member"));
         Assert.True(Scene.Active("GAME_UI/Bkg/SCREEN END/Hours/NotMember"));
+        Scene.Do("wait 1");
+        Assert.True(Scene.Find<RectTransform>("GAME_UI/Bkg/SCREEN END/Hours/WatchVideo/ButtonWatchVideo").localScale.x > 1f);   // pulses while paused
 
         // The rewarded video doubles the flight's time.
         Scene.Do("click \"GAME_UI/Bkg/SCREEN END/Hours/WatchVideo/ButtonWatchVideo\"");
