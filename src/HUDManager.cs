@@ -485,6 +485,7 @@ public class HUDManager : MonoBehaviour
         // Resets any sped-up simulation before leaving for the menu.
         Time.timeScale = 1;
 
+        GameManager.ComputeFlightHours();
         TGTools.PauseGame(false, true);
         TGTools.LoadScene("MenuScene");
     }
@@ -492,6 +493,7 @@ public class HUDManager : MonoBehaviour
     public void RestartGame()
     {
         MenuAudioManager.playClickSound();
+        GameManager.ComputeFlightHours();
         TGTools.PauseGame(false, true);
         TGTools.LoadScene("GameScene");
     }

@@ -275,10 +275,12 @@ public class GameplayTests
         Assert.Equal("GameScene", EngineLoop.CurrentScene);
         Assert.Equal(1f, Time.timeScale);
         Assert.True(Aircraft.flightUpdateTime < 0.1f);
+        Scene.Do("wait 1");
         Scene.Do("click " + Hud + "/ButtonPause");
         Scene.Do("click \"" + Paused + "/ButtonMenu\"");
         Assert.Equal("MenuScene", EngineLoop.CurrentScene);
         Assert.Equal(1f, Time.timeScale);
+        Assert.InRange(PlayerPrefs.GetFloat("TOTAL_FLIGHT_HOURS"), 77.5f, 78.5f);   // both flights counted: 77 s and 1 s
         Scene.NoErrors();
     }
 
