@@ -237,6 +237,7 @@ public class MenuFlyButton : MonoBehaviour
     public void SetAircraftMissionButton(GameObject missionAircraftButton)
     {
         currentMissionAircraftButton = missionAircraftButton;
+        previousStyle = ButtonStyle.Fly;
         // Stores the name of the button's first child as the aircraft for the mission scene.
         PlayerPrefs.SetString("MISSION_AIRCRAFT", currentMissionAircraftButton.transform.GetChild(0).name);
     }

@@ -68,7 +68,7 @@ public class MultiplayerTests
             "set \"Menu Canvas/Free Flight/Weather/Preset/Slider\" Slider value 7", "click \"Menu Canvas/Free Flight/Tabs/Payload\"",
             "set \"Menu Canvas/Free Flight/Payload/Load/Slider\" Slider value 0.5", "click \"Menu Canvas/Fly Button\"", "wait 2");
         Scene.DoAll("click GAME_UI/Bkg/HUD/ButtonPause", $"click \"{Paused}/ButtonBestMoments\"");
-        Scene.DoAll("load MenuScene", $"click \"{TopBar}/Missions\"", "click \"Menu Canvas/Missions/Tree/Private/Private 1\"", "click \"Menu Canvas/Fly Button\"");
+        Scene.DoAll("load MenuScene", $"click \"{TopBar}/Missions\"", "click \"Menu Canvas/Missions/Tree/Private/Private 2\"", "click \"Menu Canvas/Missions/Tree/Private/Private 1\"", "click \"Menu Canvas/Fly Button\"");
 
         Assert.Equal(new[] { "FREE_FLIGHT", "REPLAY", "MISSION" }, AnalyticsEvent.sentEvents.Select(e => e.Key));
         Assert.Equal(new object[] { "lasvegas", "KLAS", "Runway 01R", -1, 50, "Stormy", 0, 0 }, AnalyticsEvent.sentEvents[0].Value.Values);
