@@ -124,6 +124,7 @@ public class GameplayTests
         Assert.False(Aircraft.destroyed);
         Scene.NoErrors();
 
+        Vector3 pressed = Aircraft.transform.position - GameManager.WorldOffset;
         Scene.Do("click " + Hud + "/ButtonPause");
         Scene.Do("click \"" + Paused + "/ButtonBestMoments\"");
         TGCameraManager cameras = GameManager.instance.cameraManager;
@@ -144,6 +145,7 @@ public class GameplayTests
 
         // Back to the flight: the follow camera, the HUD, the recording stopped, the clock running.
         Assert.False(Aircraft.isReplay);
+        Assert.True(Vector3.Distance(pressed, Aircraft.transform.position - GameManager.WorldOffset) < 0.5f);
         Assert.Equal(0, cameras.GetCameraActive());
         Assert.True(Scene.Find<Canvas>("GAME_UI").enabled);
         Assert.False(info.gameObject.activeSelf);
@@ -274,10 +276,12 @@ public class GameplayTests
         Assert.Equal("GameScene", EngineLoop.CurrentScene);
         Assert.Equal(1f, Time.timeScale);
         Assert.True(Aircraft.flightUpdateTime < 0.1f);
+        Scene.Do("wait 1");
         Scene.Do("click " + Hud + "/ButtonPause");
         Scene.Do("click \"" + Paused + "/ButtonMenu\"");
         Assert.Equal("MenuScene", EngineLoop.CurrentScene);
         Assert.Equal(1f, Time.timeScale);
+        Assert.InRange(PlayerPrefs.GetFloat("TOTAL_FLIGHT_HOURS"), 77.5f, 78.5f);   // both flights counted: 77 s and 1 s
         Scene.NoErrors();
     }
 
@@ -314,6 +318,8 @@ public class GameplayTests
         // Billing answers unpaid: no club bonus, the club is offered.
         Assert.False(Scene.Active("GAME_UI/Bkg/SCREEN END/Hours/Member"));
         Assert.True(Scene.Active("GAME_UI/Bkg/SCREEN END/Hours/NotMember"));
+        Scene.Do("wait 1");
+        Assert.True(Scene.Find<RectTransform>("GAME_UI/Bkg/SCREEN END/Hours/WatchVideo/ButtonWatchVideo").localScale.x > 1f);   // pulses while paused
 
         // The rewarded video doubles the flight's time.
         Scene.Do("click \"GAME_UI/Bkg/SCREEN END/Hours/WatchVideo/ButtonWatchVideo\"");
@@ -321,5 +327,9 @@ public class GameplayTests
         Assert.Equal(2 * minutes + " MIN", Text("GAME_UI/Bkg/SCREEN END/Hours/Total"));
         Assert.Equal(total + minutes * 60, PlayerPrefs.GetFloat("TOTAL_FLIGHT_HOURS"));
         Scene.NoErrors();
+
+        // At exactly 10 h the hours screen shows the helicopter earned, as the Fly button grants it.
+        Scene.Load("MenuScene", ("TOTAL_FLIGHT_HOURS", 36000f));
+        Assert.True(Scene.Active("Menu Canvas/Flight Hours Screen/helicoptercivil/Earned"));
     }
 }
