@@ -60,6 +60,25 @@ public class AirportLifeManager : MonoBehaviour {
 
     private void Start() {
         DebugMe(120f);
+        GameManager.OnWorldOffsetChanged += OnWorldOffsetChanged;
+    }
+
+    /// <summary>
+    /// Moves the stored edges and the cars' destinations with the city when the world recentres.
+    /// </summary>
+    public void OnWorldOffsetChanged(Vector3 offset) {
+        Vector3 shift = offset - GameManager.PrevWorldOffset;
+        for (int i = 0; i < edges.Length; i++) {
+            edges[i].start += shift;
+            edges[i].end += shift;
+        }
+        for (int i = 0; cars != null && i < cars.Length; i++) {
+            cars[i].currentDestination += shift;
+        }
+    }
+
+    private void OnDestroy() {
+        GameManager.OnWorldOffsetChanged -= OnWorldOffsetChanged;
     }
 
     private void Update() {

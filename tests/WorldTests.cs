@@ -141,6 +141,8 @@ public class WorldTests
         Scene.Do("wait 0.1");
         var life = Scene.Find<AirportLifeManager>(City + "lasvegas_airports/KLAS/AirportLife");
         Assert.Equal(5, life.edges.Length);
+        GameManager.WorldOffset = new Vector3(0f, 0f, -1000f);
+        Assert.Equal(life.transform.Find("Node0").position, life.edges[0].start);
         var truck = life.cars[0];
         var edges = new System.Collections.Generic.HashSet<int>();
         var headings = new System.Collections.Generic.HashSet<string>();
