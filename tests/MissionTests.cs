@@ -160,17 +160,17 @@ public class MissionTests
         FlyLevel(3.3f);
         AssertFailed();
 
-        // 4 s below completes the fly under; the autopilot turns to 270 until the fix, where it is switched off.
-        Fly(School);
-        Warp(Spot("Check Area", new Vector3(0, 0, -300)));
-        FlyLevel(13f);
+        // Flown hands off from the start, the steps complete on the way north; the autopilot turns to 270 and flies to
+        // the fix, where it is switched off.
+        Fly(School, 0f);
+        Wait(27);
         Assert.Equal("Approach Fix", Current());
         TGAutoPilot autopilot = Aircraft.autoPilot;
         Assert.True(autopilot.headingController.enabled && autopilot.altitudeController.enabled && autopilot.throttleController.enabled);
         Assert.Equal(270f, autopilot._desiredHeading);
-        FlyLevel(8);
+        Wait(8);
         Assert.InRange(Aircraft.instrumentsManager.GetHeadingDegrees(), 250f, 340f);
-        Warp(Spot("Approach Fix"));
+        Wait(36);
         Assert.Equal("Landing", Current());
         Assert.False(autopilot.headingController.enabled || autopilot.altitudeController.enabled || autopilot.throttleController.enabled);
         Scene.NoErrors();
