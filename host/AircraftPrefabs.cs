@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Registers the aircraft prefabs the game loads by name (GameManager, MenuSpawnController): the Cessna 182 and 172
-/// ("cessna_182", "cessna_172"), the Airbus A320 and its freighter ("a320", "a320_f") and the Bell 206 ("bell_206"),
+/// ("cessna_182", "cessna_172"), the Airbus A320 ("a320", which also flies as its freighter) and the Bell 206 ("bell_206"),
 /// each put together from the game's parts with data chosen so that it flies like the real one.
 /// </summary>
 public static class AircraftPrefabs
@@ -12,7 +12,6 @@ public static class AircraftPrefabs
         EngineLoop.RegisterPrefab("cessna_182", () => Cessna("cessna_182", "CESSNA 182", 230f, 1100f, 1400f, 175f, "red"));
         EngineLoop.RegisterPrefab("cessna_172", () => Cessna("cessna_172", "CESSNA 172", 160f, 900f, 1110f, 163f, "blue"));
         EngineLoop.RegisterPrefab("a320", () => A320("a320"));
-        EngineLoop.RegisterPrefab("a320_f", () => A320("a320_f"));
         EngineLoop.RegisterPrefab("bell_206", Bell206);
     }
 

@@ -171,9 +171,9 @@ public class GameManager : MonoBehaviour {
 			else
 				airplaneName = PlayerPrefs.GetString ("MENU_FREE_FLIGHT_LAST_AIRCRAFT_SELECTED", "cessna_182");
 
-			// Mission cargo aircraft use the base prefab name without "_f" and are marked as
-			// cargo, and the livery is then taken from the first cargo entry.
-			if (gameMode == "MISSION" && airplaneName.EndsWith ("_f"))          // Substituindo aviões de carga por cargueiros
+			// Cargo aircraft use the base prefab name without "_f" and are marked as cargo; a mission
+			// takes the first cargo livery, free flight the one the menu saved under the "_f" name.
+			if (airplaneName.EndsWith ("_f"))          // Substituindo aviões de carga por cargueiros
 			{
 				airplaneName = airplaneName.Replace ("_f", string.Empty);
 				isCargo = true;
@@ -189,7 +189,7 @@ public class GameManager : MonoBehaviour {
 			terrain.name = scenarioName;
 			TerrainTransform = terrain.transform;
 			// apenas a missao de carga usa o liveryID forcado
-			liveryID = (gameMode == "MISSION" ? GetMissionLivery(isCargo, aircraft) : PlayerPrefs.GetInt("MENU_FREE_FLIGHT_LAST_LIVERY_OF_" + airplaneName, 0));
+			liveryID = (gameMode == "MISSION" ? GetMissionLivery(isCargo, aircraft) : PlayerPrefs.GetInt("MENU_FREE_FLIGHT_LAST_LIVERY_OF_" + airplaneName + (isCargo ? "_f" : string.Empty), 0));
 			aircraft.aircraftConfig.LoadTexture(liveryID, true, true, aircraft.isHelicopter);
 
 			// The brake is held from spawn until the first fade finishes, when

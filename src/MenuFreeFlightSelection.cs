@@ -369,6 +369,8 @@ public class MenuFreeFlightSelection : MonoBehaviour
         bool aircraftChanged = wasContains && !wasEqual;
 
         aircraftNameSelected = button.name;
+        PlayerPrefs.SetString(playerPrefLastAircraftSelected, aircraftNameSelected);
+        PlayerPrefs.SetString(playerPrefLastAircraftOfFamily + familyNameSelected, aircraftNameSelected);
 
         if (!wasContains)
         {
@@ -417,12 +419,6 @@ public class MenuFreeFlightSelection : MonoBehaviour
     public void aircraftSpawned(TGAircraft aircraft)
     {
         this.aircraft = aircraft;
-        if (aircraft != null)
-        {
-            PlayerPrefs.SetString(playerPrefLastAircraftSelected, aircraft.name);
-            PlayerPrefs.SetString(playerPrefLastAircraftOfFamily + familyNameSelected, aircraft.name);
-        }
-
         dealWithLiveries();
     }
 

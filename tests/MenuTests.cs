@@ -45,6 +45,8 @@ public class MenuTests
         Scene.DoAll("load MenuScene", "wait 1.5");
         showroom = Scene.Find<MenuSpawnController>("Showroom");
         Assert.Equal(("a320", 1), (showroom.lastAircraftLoaded, showroom.lastLiveryLoaded));
+        Scene.DoAll($"click \"{Aircraft}/Model\"", $"click \"{Aircraft}/Models/Viewport/Content/a320_f\"", "load GameScene", "wait 0.1");
+        Assert.Equal("a320_livery_cargo", GameManager.instance.aircraft.aircraftConfig.AIRPLANE_AIRPLANE.sharedMaterial.GetTexture("_MainTex").name);  // the freighter flies
         Scene.NoErrors();
     }
 
