@@ -13,7 +13,7 @@ public static partial class MenuScene
 {
     /// <summary> The cities the map lists, with the airports of each; their spawn points are read from the city
     /// prefabs the game flies in ("Cities/&lt;city&gt;"), so that a spawn's index is the one GameManager reads. </summary>
-    static readonly (string city, string title, string[] airports)[] MapCities = { ("lasvegas", "LAS VEGAS", new[] { "KLAS" }) };
+    static readonly (string city, string title, string[] airports)[] MapCities = { ("lasvegas", "LAS VEGAS", new[] { "KLAS", "KVGT" }) };
 
     /// <summary> Where the map's world lies, away from the showroom. </summary>
     static readonly Vector3 MapOrigin = new Vector3(100000, 0, 0);

@@ -75,8 +75,8 @@ public class CameraDrag : MonoBehaviour, IPointerDownHandler, IPointerUpHandler,
         string airport = PlayerPrefs.GetString("FREEFLIGHT_AIRPORT");
 
         // Skipping an unchanged selection keeps a spawn the player already picked from being
-        // reset.
-        if (lastCity == city && lastAirport == airport)
+        // reset; the first setup still runs to restore the saved spawn.
+        if (lastCity == city && lastAirport == airport && !firstSetup)
             return;
 
         lastCity = city;

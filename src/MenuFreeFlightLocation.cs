@@ -143,7 +143,7 @@ public class MenuFreeFlightLocation : MonoBehaviour
         var children = currentScrollSnap.transform.GetChild(0);
         airport = children.GetChild(currentScrollSnap.CurrentPage).name;
         
-		if(airport == lastAirport) return;
+		if(airport == lastAirport && !firstSetup) return;
         
 		PlayerPrefs.SetString("FREEFLIGHT_AIRPORT", airport);
 

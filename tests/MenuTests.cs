@@ -75,6 +75,10 @@ public class MenuTests
         var klas = Resources.Load<GameObject>("Cities/lasvegas").transform.Find("lasvegas_airports/KLAS").GetComponent<AirportInfo>();
         Assert.Equal(spawn.name, klas.nameSpawn[index]);
         Assert.Equal(spawn.GetSiblingIndex(), PlayerPrefs.GetInt("FREEFLIGHT_SPAWN"));
+        Scene.DoAll("load MenuScene", "wait 0.5");
+        Assert.Equal(klas.nameSpawn[index], Scene.Text("Menu Canvas/Free Flight/Location/Spawn Info/Label"));  // kept for the next start
+        Scene.DoAll("call \"Menu Canvas/Free Flight/Location/Airport/lasvegas/Airports\" HorizontalScrollSnap GoToScreen 1");
+        Assert.Equal(("KVGT", "Runway 12L"), (PlayerPrefs.GetString("FREEFLIGHT_AIRPORT"), Scene.Text("Menu Canvas/Free Flight/Location/Spawn Info/Label")));
         Scene.NoErrors();
     }
 
