@@ -170,6 +170,7 @@ public class MenuTests
         Assert.Equal("flag_brazil", Scene.Find<Image>("Menu Canvas/Welcome/Flag").sprite.name);
         Assert.Equal("", Scene.Text("Menu Canvas/Welcome/Player Name"));  // not signed in: the game has no name to show
         Assert.Equal(("Private", "Flight Hours: 12:30"), (Scene.Text($"{TopBar}/Hours/Level"), Scene.Text($"{TopBar}/Hours/Time")));
+        Assert.Equal(("Private", "Flight Hours: 12:30"), (Scene.Text("Menu Canvas/Welcome/Skill Level"), Scene.Text("Menu Canvas/Welcome/Flight Hours")));
 
         const string profile = "Menu Canvas/Screens/Profile";
         Assert.Equal(("-", "12.5", "2"), (Scene.Text($"{profile}/Ranking"), Scene.Text($"{profile}/Flight Hours"), Scene.Text($"{profile}/Aircraft Owned")));
