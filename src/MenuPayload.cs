@@ -25,6 +25,7 @@ public class MenuPayload : MonoBehaviour
     {
         aircraft = GameObject.FindObjectOfType<TGAircraft>();
         menuSpawnController = GameObject.FindObjectOfType<MenuSpawnController>();
+        ChangePayload();
     }
 
     private void Start()

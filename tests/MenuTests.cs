@@ -115,6 +115,9 @@ public class MenuTests
             Vector2 weights = Scene.Find<MenuSpawnController>("Showroom").aircraft.instrumentsManager.GetMinMaxWeightKG_UI();
             Assert.Equal("Payload\n" + ((weights.x + weights.y) / 2000).ToString("0.00") + " TON", Scene.Text($"{Payload}/Load/Text"));
             Assert.Equal(5, HostCommands.Find("Showroom/Cargo/Hangar Cargo").transform.Cast<Transform>().Count(t => t.gameObject.activeSelf));
+            Scene.DoAll("click \"Menu Canvas/Free Flight/Tabs/Aircraft\"", $"click \"{Aircraft}/Family\"", $"click \"{Aircraft}/Families/Viewport/Content/arbus320\"", "wait 1.5", "click \"Menu Canvas/Free Flight/Tabs/Payload\"");
+            weights = Scene.Find<MenuSpawnController>("Showroom").aircraft.instrumentsManager.GetMinMaxWeightKG_UI();
+            Assert.Equal("Payload\n" + ((weights.x + weights.y) / 2000).ToString("0.00") + " TON", Scene.Text($"{Payload}/Load/Text"));  // follows the new aircraft
             Scene.NoErrors();
         }
         finally
