@@ -70,7 +70,7 @@ public static partial class MenuScene
             Ui.Tmp(check.placa, "Text", locks[i]);
             check.isPremiumClub = i == 1;
             check.isInApp = i == 2;
-            button.gameObject.AddComponent<TGMenuItemButton>();
+            button.gameObject.AddComponent<TGMenuItemButton>().menuBuyButton = flyButton.GetComponent<TGMenuBuyButton>();
             button.onClick.AddPersistentListener<GameObject>(flyButton.SetAircraftMissionButton, button.gameObject);
             button.onClick.AddPersistentListener<int>(selection.setSelectionMask, i);
         }

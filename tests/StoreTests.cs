@@ -98,6 +98,8 @@ public class StoreTests
         Scene.DoAll($"click \"{Missions}/Tree/War/War 2\"");
         Assert.Equal(("Mission 2", "Escort", "$4.99"), (Scene.Text($"{Missions}/Info/Number"), Scene.Text($"{Missions}/Info/Name"), Scene.Text("Menu Canvas/Fly Button/Buy/Price")));
 
+        Scene.DoAll($"click \"{Missions}/Tree/Private/Private 1\"", $"click \"{Missions}/Aircraft Selection/Buttons/arbus320\"", "click " + Fly);
+        Assert.Equal(new[] { "arbus320" }, TGTools.Billing.purchaseRequests);
         Scene.DoAll($"click \"{Missions}/Tree/Private/Private 2\"");
         Assert.Equal(("Flight School", "Hold the area, keep your altitude, find the runway and let the autopilot fly."),
             (Scene.Text($"{Missions}/Info/Name"), Scene.Text($"{Missions}/Info/Description")));
