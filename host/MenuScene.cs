@@ -29,6 +29,8 @@ public static partial class MenuScene
         var backgroundClosed = Ui.Image(canvas, "Background Closed").gameObject;
         var backgroundOpen = Ui.Image(canvas, "Background Open").gameObject;
         var header = Ui.Tmp(canvas, "Header", "Welcome");
+        // the welcome fills in the profile before the top bar may close it (back from a flight it opens a mode)
+        var welcome = Welcome(canvas);
         GameObject screens = Ui.Node(canvas, "Screens");
         topBar = Ui.Add<TopBarMenu>(screens, "Top Bar");
         Rect(topBar.gameObject, 0, 490, 1920, 100);
@@ -39,7 +41,6 @@ public static partial class MenuScene
         var missions = Missions(canvas);
 
         countryChooser = CountryChooserPanel(screens);
-        var welcome = Welcome(canvas);
         var profilePanel = Profile(screens);
         var options = Options(screens);
         var offers = Offers(screens);

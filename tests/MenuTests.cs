@@ -182,6 +182,7 @@ public class MenuTests
         string[] done = Scene.Find<MenuProfile>(profile).GetComponentsInChildren<AchievmentLine>().Where(l => l.isThisLineDone).Select(l => l.name).ToArray();
         Assert.Equal(new[] { "First Flight", "Fly 1 hour", "Fly 10 hours", "Fly the Cessna 182" }, done);
         Assert.Equal("33%", Scene.Text($"{profile}/Achievements/Percentage"));
+        Scene.DoAll($"call \"{TopBar}\" TopBarMenu OnQuitPressedByMissionButton", "load MenuScene");  // back from a flight to the missions
         Scene.NoErrors();
     }
 
