@@ -45,6 +45,8 @@ public class MenuTests
         Scene.DoAll("load MenuScene", "wait 1.5");
         showroom = Scene.Find<MenuSpawnController>("Showroom");
         Assert.Equal(("a320", 1), (showroom.lastAircraftLoaded, showroom.lastLiveryLoaded));
+        Scene.DoAll($"click \"{Aircraft}/Model\"", $"click \"{Aircraft}/Models/Viewport/Content/a320_f\"", "load GameScene", "wait 0.1");
+        Assert.Equal("a320_livery_cargo", GameManager.instance.aircraft.aircraftConfig.AIRPLANE_AIRPLANE.sharedMaterial.GetTexture("_MainTex").name);  // the freighter flies
         Scene.NoErrors();
     }
 
@@ -73,6 +75,10 @@ public class MenuTests
         var klas = Resources.Load<GameObject>("Cities/lasvegas").transform.Find("lasvegas_airports/KLAS").GetComponent<AirportInfo>();
         Assert.Equal(spawn.name, klas.nameSpawn[index]);
         Assert.Equal(spawn.GetSiblingIndex(), PlayerPrefs.GetInt("FREEFLIGHT_SPAWN"));
+        Scene.DoAll("load MenuScene", "wait 0.5");
+        Assert.Equal(klas.nameSpawn[index], Scene.Text("Menu Canvas/Free Flight/Location/Spawn Info/Label"));  // kept for the next start
+        Scene.DoAll("call \"Menu Canvas/Free Flight/Location/Airport/lasvegas/Airports\" HorizontalScrollSnap GoToScreen 1");
+        Assert.Equal(("KVGT", "Runway 12L"), (PlayerPrefs.GetString("FREEFLIGHT_AIRPORT"), Scene.Text("Menu Canvas/Free Flight/Location/Spawn Info/Label")));
         Scene.NoErrors();
     }
 
@@ -109,6 +115,9 @@ public class MenuTests
             Vector2 weights = Scene.Find<MenuSpawnController>("Showroom").aircraft.instrumentsManager.GetMinMaxWeightKG_UI();
             Assert.Equal("Payload\n" + ((weights.x + weights.y) / 2000).ToString("0.00") + " TON", Scene.Text($"{Payload}/Load/Text"));
             Assert.Equal(5, HostCommands.Find("Showroom/Cargo/Hangar Cargo").transform.Cast<Transform>().Count(t => t.gameObject.activeSelf));
+            Scene.DoAll("click \"Menu Canvas/Free Flight/Tabs/Aircraft\"", $"click \"{Aircraft}/Family\"", $"click \"{Aircraft}/Families/Viewport/Content/arbus320\"", "wait 1.5", "click \"Menu Canvas/Free Flight/Tabs/Payload\"");
+            weights = Scene.Find<MenuSpawnController>("Showroom").aircraft.instrumentsManager.GetMinMaxWeightKG_UI();
+            Assert.Equal("Payload\n" + ((weights.x + weights.y) / 2000).ToString("0.00") + " TON", Scene.Text($"{Payload}/Load/Text"));  // follows the new aircraft
             Scene.NoErrors();
         }
         finally
@@ -164,6 +173,7 @@ public class MenuTests
         Assert.Equal("flag_brazil", Scene.Find<Image>("Menu Canvas/Welcome/Flag").sprite.name);
         Assert.Equal("", Scene.Text("Menu Canvas/Welcome/Player Name"));  // not signed in: the game has no name to show
         Assert.Equal(("Private", "Flight Hours: 12:30"), (Scene.Text($"{TopBar}/Hours/Level"), Scene.Text($"{TopBar}/Hours/Time")));
+        Assert.Equal(("Private", "Flight Hours: 12:30"), (Scene.Text("Menu Canvas/Welcome/Skill Level"), Scene.Text("Menu Canvas/Welcome/Flight Hours")));
 
         const string profile = "Menu Canvas/Screens/Profile";
         Assert.Equal(("-", "12.5", "2"), (Scene.Text($"{profile}/Ranking"), Scene.Text($"{profile}/Flight Hours"), Scene.Text($"{profile}/Aircraft Owned")));
@@ -172,6 +182,7 @@ public class MenuTests
         string[] done = Scene.Find<MenuProfile>(profile).GetComponentsInChildren<AchievmentLine>().Where(l => l.isThisLineDone).Select(l => l.name).ToArray();
         Assert.Equal(new[] { "First Flight", "Fly 1 hour", "Fly 10 hours", "Fly the Cessna 182" }, done);
         Assert.Equal("33%", Scene.Text($"{profile}/Achievements/Percentage"));
+        Scene.DoAll($"call \"{TopBar}\" TopBarMenu OnQuitPressedByMissionButton", "load MenuScene");  // back from a flight to the missions
         Scene.NoErrors();
     }
 
