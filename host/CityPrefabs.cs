@@ -52,7 +52,7 @@ public static class CityPrefabs
         var city = new GameObject(name);
         var info = city.AddComponent<CityInfo>();
         info.cityName = name;
-        info.bounds = new Bounds(new Vector3(0, LasVegasElevation, 0), size);
+        info.bounds = new Bounds(new Vector3(0, LasVegasElevation + size.y / 2f, 0), size);
         info.gridSize = grid;
         info.minOuterDistance = 500;
         Surface(city, "Ground", "Dry_Lakebed", new Vector3(0, LasVegasElevation - 0.1f, 0), new Vector3(size.x, 0, size.z));

@@ -131,7 +131,7 @@ public class CheckAirplanePosition : MonoBehaviour {
             RaycastHit hit;
             if (Physics.Raycast(ray, out hit, 40000f, 1 << LayerMask.NameToLayer("TG_GROUND")))
             {
-                GameManager.WarpAircraft(hit.point + Vector3.up * 1000);
+                GameManager.WarpAircraft(hit.point - GameManager.WorldOffset + Vector3.up * 1000);
             }
         }
         else
