@@ -462,7 +462,8 @@ public static class GameScene
 
     /// <summary>
     /// The pause screen: simulation speed, flight hours, resume, restart, menu, best moments, the failures
-    /// ("Background/SimulationPaused/Failures", found by name by HUDManager) and the controller choice.
+    /// ("Background/SimulationPaused/Failures", with HUDManager's references to them as the inspector holds them) and the
+    /// controller choice.
     /// </summary>
     static HUDControllerType PauseScreen(GameObject pause, HUDManager hud, GameObject calibrate, GameObject joystick)
     {
@@ -470,10 +471,11 @@ public static class GameScene
         Ui.Tmp(paused, "Title", "SIMULATION PAUSED");
 
         GameObject failures = Ui.Node(paused, "Failures");
-        Failure(failures, "Oil Leak", hud.SwitchDamageOilLeak);
-        Failure(failures, "Piston Failure", hud.SwitchDamagePitonFailure);
-        Failure(failures, "Engine Fire", hud.SwitchDamageEngineFire);
-        Failure(failures, "Engine Damage", hud.SwitchDamageEngineDamage);
+        hud.failureButtons = new HUDManager.FailureButtonRefs();
+        hud.failureButtons.oilLeak = Failure(failures, "Oil Leak", hud.SwitchDamageOilLeak);
+        hud.failureButtons.pistonFailure = Failure(failures, "Piston Failure", hud.SwitchDamagePitonFailure);
+        hud.failureButtons.engineFire = Failure(failures, "Engine Fire", hud.SwitchDamageEngineFire);
+        hud.failureButtons.engineDamage = Failure(failures, "Engine Damage", hud.SwitchDamageEngineDamage);
 
         Slider speed = Ui.Slider(paused, "SimulationSpeed", 1, 4, 1, true);
         speed.onValueChanged.AddPersistentListener<Slider>(hud.ChangeSimulationSpeed, speed);
@@ -522,11 +524,13 @@ public static class GameScene
         return controller;
     }
 
-    static void Failure(GameObject parent, string name, UnityAction onClick)
+    static HUDManager.FailureButton Failure(GameObject parent, string name, UnityAction onClick)
     {
         Button button = Ui.Button(parent, name, onClick, name.ToUpper());
-        Ui.Image(button.gameObject, "BkgSelecao");
-        Ui.Node(button.gameObject, "BkgSelecaoOn", false).AddComponent<Image>();
+        var failure = new HUDManager.FailureButton { button = button, selectBkg = Ui.Image(button.gameObject, "BkgSelecao") };
+        failure.selectOn = Ui.Node(button.gameObject, "BkgSelecaoOn", false);
+        failure.selectOn.AddComponent<Image>();
+        return failure;
     }
 
     static HUDPauseToggleButton PauseToggle(GameObject parent, string name)

@@ -64,9 +64,10 @@ public class HUDManager : MonoBehaviour
     // Called everytime the scene is loaded and destroyed
     public void OnDestroyCustom()
     {
-        // Both handlers added in AwakeCustom must be removed here, or the aircraft's instruments
+        // The handlers added in AwakeCustom must be removed here, or the aircraft's instruments
         // manager keeps calling into this destroyed HUD after a scene reload.
         GameManager.instance.aircraft.instrumentsManager.landingGearStateChanged -= checkGearState;
+        GameManager.instance.aircraft.instrumentsManager.engineDamaged -= SetFailureButtonState;
         GameManager.instance.aircraft.instrumentsManager.aircraftDestroyed -= OnAircraftDestroyed;
 
         // Ads may be gone during teardown, so the rewarded handler is only removed when it still
@@ -133,6 +134,7 @@ public class HUDManager : MonoBehaviour
         GameManager.instance.aircraft = gameManager.aircraft;
 
         GameManager.instance.aircraft.instrumentsManager.landingGearStateChanged += checkGearState;
+        GameManager.instance.aircraft.instrumentsManager.engineDamaged += SetFailureButtonState;
         
         // Falls back to finding the buttons by name under the pause screen when the serialized
         // refs are incomplete.
@@ -690,7 +692,7 @@ public class HUDManager : MonoBehaviour
         }
     }
 
-    public void SetFailureButtonState(TGEngineDamageManager.EngineDamageTypes damageType, bool state)
+    public void SetFailureButtonState(TGEngineDamageManager.EngineDamageTypes damageType, int engineIndex, bool state)
     {
         switch (damageType)
         {
