@@ -163,8 +163,10 @@ public class HUDManager : MonoBehaviour
             flapManager.setFlapAngles(flapAngles);
         }
 
-        // Runs after hasSpoiler, hasFlap and hasGear (set in StartGearOnUI) are all known, so the
-        // layout leaves out controls this aircraft lacks.
+        layoutManager.hasAutomaticPilot = GameManager.instance.aircraft.instrumentsManager.IsAutoPilotAvailable();
+
+        // Runs after hasSpoiler, hasFlap, hasAutomaticPilot and hasGear (set in StartGearOnUI) are all
+        // known, so the layout leaves out controls this aircraft lacks.
         layoutManager.layoutReorganize();
 
         hudHeaderInfo.aircraft = GameManager.instance.aircraft;
