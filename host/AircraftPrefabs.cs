@@ -91,7 +91,7 @@ public static class AircraftPrefabs
         kit.Station("pilot", 120f);
         kit.Station("passengers", 300f);
         kit.Station("baggage", 90f);
-        kit.AutoPilot(3.5f, 25f, 30f, true);
+        kit.AutoPilot(3.5f, 25f, 10f, true);
         return kit.Finish();
     }
 
@@ -145,7 +145,9 @@ public static class AircraftPrefabs
         TGControlSurface Elevator(string side, bool invert)
         {
             var elevator = kit.Surface("elevator_" + side, TGControllerSurface.ELEVATOR, 30f, 0.35f, invert);
-            elevator.KeyboardResponse = AircraftParts.Linear(0f, 1f, 150f, 1f, 200f, 0.35f, 250f, 0.22f, 350f, 0.1f);
+            // TGAutoPilot's altitude hold moves it as far: enough at 200-300 kt to hold the aircraft level, not so much that
+            // it porpoises.
+            elevator.KeyboardResponse = AircraftParts.Linear(0f, 1f, 150f, 1f, 200f, 0.5f, 250f, 0.35f, 350f, 0.2f);
             elevator.MaxTrimDeflectionDegrees = 8f;
             elevator.TrimEffectiveness = 1f;
             return elevator;
@@ -191,7 +193,7 @@ public static class AircraftPrefabs
 
         kit.Station("passengers", 14000f);
         kit.Station("cargo", 6000f);
-        kit.AutoPilot(8f, 25f, 20f, true);
+        kit.AutoPilot(8f, 25f, 3f, true);
         kit.aircraft.doors.extensionTime = 4f;
         kit.aircraft.doors.retractionTime = 4f;
         return kit.Finish();
