@@ -193,7 +193,15 @@ public class FlightTests
         Scene.Do("wait 30");
         Assert.InRange(Gauges.GetAltitudeMeters(false), altitude - 10f, altitude + 10f);
         Assert.InRange(Gauges.GetAirspeedKMH(), speed - 8f, speed + 8f);
+        Scene.Do("wait 20");
         Assert.InRange(Mathf.DeltaAngle(heading, Gauges.GetHeadingDegrees()), -3f, 3f);
+
+        // Turned about on the heading: the aircraft comes round at the altitude it holds.
+        float level = Gauges.GetAltitudeMeters(false);
+        Arrow("HEADING", 1, 2.3f);
+        Scene.Do("wait 90");
+        Assert.InRange(Mathf.DeltaAngle(drawer.HeadingValue, Gauges.GetHeadingDegrees()), -3f, 3f);
+        Assert.InRange(Gauges.GetAltitudeMeters(false), level - 10f, level + 10f);
 
         // A higher altitude: the aircraft climbs toward it at no more than the drawer's vertical speed; a higher vertical
         // speed climbs faster.
@@ -206,6 +214,22 @@ public class FlightTests
         Assert.True(drawer.VerticalSpeedValue > 7f);
         Scene.Do("wait 3");
         Assert.InRange(ClimbOver(5f), slow + 0.8f, drawer.VerticalSpeedValue);
+
+        // The a320 at 290 kt: its altitude hold brings it down to a lower altitude rather than letting it climb away.
+        Fly("a320");
+        Scene.Do("call GameManager GameManager WarpAircraft 0,800,-9000");
+        Scene.Do("set \"a320(Clone)\" Rigidbody velocity 0,0,150");
+        Scene.Do("wait 0.5");
+        Scene.Do("click " + Hud + "DrawerAutoPilot/ButtonOpen");
+        Scene.Do("click " + AutoPilot + "ALTITUDE/Enable");
+        Scene.Do("click " + AutoPilot + "SPEED/Enable");
+        Arrow("ALTITUDE", -1, 5f);
+        Scene.Do("wait 45");
+        Assert.InRange(Gauges.GetAltitudeMeters(false), 350f, 700f);
+
+        // The helicopter has no autopilot, and no drawer for one.
+        Fly("bell_206");
+        Assert.False(Scene.Active(Hud + "DrawerAutoPilot"));
         Scene.NoErrors();
     }
 
@@ -320,6 +344,7 @@ public class FlightTests
         Assert.InRange(engine.GetRPM(), engine.IdleRPM + 0.75f * span - 30f, engine.IdleRPM + 0.75f * span + 30f);
         Assert.True(engine.engineFire.instantiatedParticleTransform.GetComponentInChildren<ParticleSystem>().isPlaying);
         Assert.True(Blinks("EngineFire"));
+        Assert.True(HostCommands.Find(Failures.Trim('"') + "Engine Fire/BkgSelecaoOn").activeSelf);
         Failure("Oil Leak");
         Assert.InRange(engine.GetRPM(), engine.IdleRPM + 0.25f * span - 30f, engine.IdleRPM + 0.25f * span + 30f);
         Assert.True(Blinks("OilLeak"));
@@ -338,6 +363,7 @@ public class FlightTests
         Assert.False(engine.engineFire.instantiatedParticleTransform.GetComponentInChildren<ParticleSystem>().isPlaying);
         Assert.False(Scene.Find<UnityEngine.UI.Image>(DamageViewer + "Box").enabled);
         Assert.False(Scene.Find<UnityEngine.UI.Image>(DamageViewer + "EngineFire").enabled);
+        Assert.False(HostCommands.Find(Failures.Trim('"') + "Engine Fire/BkgSelecaoOn").activeSelf);
         Scene.NoErrors();
     }
 
@@ -492,7 +518,7 @@ public class FlightTests
         Scene.NoErrors();
 
         // Flown up to the north edge of the city's grid: the warning shows, and 15 s later the aircraft is destroyed;
-        // revived, it is back inside the grid heading south.
+        // revived, it is back just inside the grid at the height it left, heading south.
         Fly("cessna_182");
         TakeOff(60f);
         Scene.Do("call GameManager GameManager WarpAircraft 0,300,9450");
@@ -506,9 +532,9 @@ public class FlightTests
         Scene.Do("wait 5.5");
         Scene.Do("click " + Revive + "ButtonRevive");
         Assert.False(A.destroyed);
-        Assert.True(GameManager.AircraftPosition.z < 9000f, "back inside: " + GameManager.AircraftPosition);
+        Assert.InRange(GameManager.AircraftPosition.z, 8500f, 9000f);
         Assert.InRange(Mathf.DeltaAngle(Gauges.GetHeadingDegrees(), 180f), -1f, 1f);
-        Assert.True(Gauges.GetAltitudeMeters() >= 290f);
+        Assert.InRange(Gauges.GetAltitudeMeters(), 290f, 310f);
         Hands(3f, () => false, () => 0f, () => 0f);
         Assert.False(A.destroyed);
         Scene.NoErrors();
