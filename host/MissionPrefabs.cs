@@ -89,10 +89,10 @@ public static class MissionPrefabs
         autopilot.altitude = Runway.y + 300;
         autopilot.speed = 200;
         autopilot.LockRigidbody = RigidbodyConstraints.None;
-        var fix = Step<WaypointModule>(m, "Approach Fix", P(0, 300, -3400));
+        var fix = Step<WaypointModule>(m, "Approach Fix", P(0, 300, -2650));
         fix.radius = 400;
         fix.message = "The autopilot flies you to the approach fix.";
-        Step<AutopilotStopModule>(m, "Autopilot Stop", P(0, 300, -3400));
+        Step<AutopilotStopModule>(m, "Autopilot Stop", P(0, 300, -2650));
         Landing(m, P(0, 0, 400), "Autopilot off. Land on the runway.");
     }
 

@@ -170,7 +170,7 @@ public class MissionTests
         Assert.Equal(270f, autopilot._desiredHeading);
         Wait(8);
         Assert.InRange(Aircraft.instrumentsManager.GetHeadingDegrees(), 250f, 340f);
-        Wait(36);
+        Wait(44);
         Assert.Equal("Landing", Current());
         Assert.False(autopilot.headingController.enabled || autopilot.altitudeController.enabled || autopilot.throttleController.enabled);
         Scene.NoErrors();
