@@ -112,12 +112,16 @@ public class MenuTests
             Scene.DoAll("click \"Menu Canvas/Free Flight/Tabs/Payload\"", "wait 0.1", $"set \"{Payload}/Load/Slider\" Slider value 0.5", $"set \"{Payload}/Fuel/Slider\" Slider value 40");
             Assert.Equal((0.5f, 0.4f), (menu.Payload, menu.Fuel));
             Assert.Equal("Fuel\n40%", Scene.Text($"{Payload}/Fuel/Text"));
-            Vector2 weights = Scene.Find<MenuSpawnController>("Showroom").aircraft.instrumentsManager.GetMinMaxWeightKG_UI();
-            Assert.Equal("Payload\n" + ((weights.x + weights.y) / 2000).ToString("0.00") + " TON", Scene.Text($"{Payload}/Load/Text"));
+            // half the showroom aircraft's payload range, in tons
+            string HalfLoad()
+            {
+                Vector2 weights = Scene.Find<MenuSpawnController>("Showroom").aircraft.instrumentsManager.GetMinMaxWeightKG_UI();
+                return "Payload\n" + ((weights.x + weights.y) / 2000).ToString("0.00") + " TON";
+            }
+            Assert.Equal(HalfLoad(), Scene.Text($"{Payload}/Load/Text"));
             Assert.Equal(5, HostCommands.Find("Showroom/Cargo/Hangar Cargo").transform.Cast<Transform>().Count(t => t.gameObject.activeSelf));
             Scene.DoAll("click \"Menu Canvas/Free Flight/Tabs/Aircraft\"", $"click \"{Aircraft}/Family\"", $"click \"{Aircraft}/Families/Viewport/Content/arbus320\"", "wait 1.5", "click \"Menu Canvas/Free Flight/Tabs/Payload\"");
-            weights = Scene.Find<MenuSpawnController>("Showroom").aircraft.instrumentsManager.GetMinMaxWeightKG_UI();
-            Assert.Equal("Payload\n" + ((weights.x + weights.y) / 2000).ToString("0.00") + " TON", Scene.Text($"{Payload}/Load/Text"));  // follows the new aircraft
+            Assert.Equal(HalfLoad(), Scene.Text($"{Payload}/Load/Text"));  // follows the new aircraft
             Scene.NoErrors();
         }
         finally
