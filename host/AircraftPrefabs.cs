@@ -192,7 +192,7 @@ public static class AircraftPrefabs
 
         kit.Station("passengers", 14000f);
         kit.Station("cargo", 6000f);
-        kit.AutoPilot(8f, 25f, 3f, true);
+        kit.AutoPilot(8f, 25f, 6f, true);
         kit.aircraft.doors.extensionTime = 4f;
         kit.aircraft.doors.retractionTime = 4f;
         return kit.Finish();

@@ -159,6 +159,19 @@ public class FlightTests
         Scene.Do("call \"" + AutoPilot + row + "\" AutoPilotTypeController OnArrowUp");
     }
 
+    /// <summary> The a320 flying north from a point of the city at a speed, on the drawer's altitude and speed holds. </summary>
+    static HUDAutoPilot A320Holding(string at, int speed)
+    {
+        Fly("a320");
+        Scene.Do("call GameManager GameManager WarpAircraft " + at);
+        Scene.Do("set \"a320(Clone)\" Rigidbody velocity 0,0," + speed);
+        Scene.Do("wait 0.5");
+        Scene.Do("click " + Hud + "DrawerAutoPilot/ButtonOpen");
+        Scene.Do("click " + AutoPilot + "ALTITUDE/Enable");
+        Scene.Do("click " + AutoPilot + "SPEED/Enable");
+        return Scene.Find<HUDAutoPilot>(Hud + "DrawerAutoPilot");
+    }
+
     /// <summary> The mean climb rate over a while. </summary>
     static float ClimbOver(float seconds)
     {
@@ -215,14 +228,18 @@ public class FlightTests
         Scene.Do("wait 3");
         Assert.InRange(ClimbOver(5f), slow + 0.8f, drawer.VerticalSpeedValue);
 
+        // The a320 at 250 kt, turned about on the heading: it comes round near the altitude it holds, inside the city.
+        drawer = A320Holding("-9000,800,3400", 130);
+        Scene.Do("click " + AutoPilot + "HEADING/Enable");
+        Scene.Do("wait 20");
+        level = Gauges.GetAltitudeMeters(false);
+        Arrow("HEADING", 1, 2.3f);
+        Scene.Do("wait 180");
+        Assert.InRange(Mathf.DeltaAngle(drawer.HeadingValue, Gauges.GetHeadingDegrees()), -3f, 3f);
+        Assert.InRange(Gauges.GetAltitudeMeters(false), level - 100f, level + 100f);
+
         // The a320 at 290 kt: its altitude hold brings it down to a lower altitude rather than letting it climb away.
-        Fly("a320");
-        Scene.Do("call GameManager GameManager WarpAircraft 0,800,-9000");
-        Scene.Do("set \"a320(Clone)\" Rigidbody velocity 0,0,150");
-        Scene.Do("wait 0.5");
-        Scene.Do("click " + Hud + "DrawerAutoPilot/ButtonOpen");
-        Scene.Do("click " + AutoPilot + "ALTITUDE/Enable");
-        Scene.Do("click " + AutoPilot + "SPEED/Enable");
+        A320Holding("0,800,-9000", 150);
         Arrow("ALTITUDE", -1, 5f);
         Scene.Do("wait 45");
         Assert.InRange(Gauges.GetAltitudeMeters(false), 350f, 700f);
