@@ -27,8 +27,9 @@ public class MenuWelcomeConfig : MonoBehaviour {
     void UpdateSkillLevelAndsHours() {
         // FlightHours is in seconds; rank and hours are written as the top bar writes its own.
         int minutesPlayed = (int)GameManager.FlightHours / 60;
-        PlayerSkillLevel.text = minutesPlayed / 60 < 10 ? "Student" : minutesPlayed / 60 < 40 ? "Private" : minutesPlayed / 60 < 150 ? "Commercial" : minutesPlayed / 60 < 500 ? "ACE" : "ACE I";
-        FlightHours.text = "Flight Hours: " + FindObjectOfType<TopBarMenu>().getClock(minutesPlayed);
+        TopBarMenu topBarMenu = FindObjectOfType<TopBarMenu>();
+        PlayerSkillLevel.text = topBarMenu.getLevel(minutesPlayed);
+        FlightHours.text = "Flight Hours: " + topBarMenu.getClock(minutesPlayed);
         // The stored flag id indexes lstFlags directly; with no saved preference this reads index
         // 0.
         int playerFlagId = PlayerPrefs.GetInt(CountryFlagManager.PLAYER_PREF_FLAG);

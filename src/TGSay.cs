@@ -362,7 +362,6 @@ public class TGSay : MonoBehaviour
         switch (state_say)
         {
             case SAY_MILE_MILES_KILOMETER_KILOMETERS_PER_HOUR:
-                stringArray = stringFullNumber.ToCharArray();
                 nextNumber = stringFullNumber == "1" ? 1 : 0;
                 if (nextNumber == 1)
                 {
@@ -382,7 +381,6 @@ public class TGSay : MonoBehaviour
                 break;
             case SAY_FEET_FEETS_METER_METERS:
 
-                stringArray = stringFullNumber.ToCharArray();
                 nextNumber = stringFullNumber == "1" ? 1 : 0;
 
                 if (nextNumber == 1)

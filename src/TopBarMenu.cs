@@ -77,7 +77,7 @@ public class TopBarMenu : MonoBehaviour {
 		    textHour.text = "Flight Hours: " + getClock(minutesPlayed);
 
         if (textHourLevel != null)
-		    textHourLevel.text = minutesPlayed / 60 < 10 ? "Student" : minutesPlayed / 60 < 40 ? "Private" : minutesPlayed / 60 < 150 ? "Commercial" : minutesPlayed / 60 < 500 ? "ACE" : "ACE I";
+		    textHourLevel.text = getLevel(minutesPlayed);
 
 		if (flightHourScreenManager != null)
 			flightHourScreenManager.updateEarns(true);
@@ -91,6 +91,11 @@ public class TopBarMenu : MonoBehaviour {
 		
         missionButton.isOn = false;
         aircraftButton.isOn = false;
+	}
+
+	public string getLevel(int totalMinutes) {
+		int hours = totalMinutes / 60;
+		return hours < 10 ? "Student" : hours < 40 ? "Private" : hours < 150 ? "Commercial" : hours < 500 ? "ACE" : "ACE I";
 	}
 
 	public string getClock(int totalMinutes) {
