@@ -182,13 +182,19 @@ public static class MissionPrefabs
 
     static Vector3 Dir(float x, float y, float z) { return Quaternion.Euler(0, RunwayHeading, 0) * new Vector3(x, y, z); }
 
-    static T Step<T>(GameObject mission, string name, Vector3 position, float heading = 0) where T : Module
+    /// <summary> An object under parent at position, facing the runway's heading turned by heading. </summary>
+    static GameObject Place(GameObject parent, string name, Vector3 position, float heading = 0)
     {
         var go = new GameObject(name);
-        go.transform.SetParent(mission.transform, false);
+        go.transform.SetParent(parent.transform, false);
         go.transform.position = position;
         go.transform.rotation = Quaternion.Euler(0, RunwayHeading + heading, 0);
-        return go.AddComponent<T>();
+        return go;
+    }
+
+    static T Step<T>(GameObject mission, string name, Vector3 position, float heading = 0) where T : Module
+    {
+        return Place(mission, name, position, heading).AddComponent<T>();
     }
 
     static void Start(GameObject m, Vector3 position, float heading, bool flying, float speed)
@@ -221,23 +227,27 @@ public static class MissionPrefabs
         return path;
     }
 
-    /// <summary> A plane that follows a path: kinematic body, solid box, no aircraft prefab inside. </summary>
-    static FSWayPointFollow Craft(GameObject parent, string name, Vector3 position, FSWayPointFollow.vehicleType type, float speed)
+    /// <summary> A vehicle that follows a path: a kinematic body that FSWayPointFollow moves, no aircraft prefab inside. </summary>
+    static FSWayPointFollow Follower(GameObject parent, string name, Vector3 position, FSWayPointFollow.vehicleType type, float speed, float mass)
     {
-        var go = new GameObject(name);
-        go.transform.SetParent(parent.transform, false);
-        go.transform.position = position;
-        go.transform.rotation = Quaternion.Euler(0, RunwayHeading, 0);
+        var go = Place(parent, name, position);
         var body = go.AddComponent<Rigidbody>();
         body.isKinematic = true;
         body.useGravity = false;
-        body.mass = 3000;
-        go.AddComponent<BoxCollider>().size = new Vector3(12, 3, 10);
+        body.mass = mass;
         var follow = go.AddComponent<FSWayPointFollow>();
         follow.type = type;
         follow.Speed = speed;
         follow.startWithMaxSpeed = true;
         follow.PrefabName = string.Empty;
+        return follow;
+    }
+
+    /// <summary> A plane that follows a path: a follower with a solid box. </summary>
+    static FSWayPointFollow Craft(GameObject parent, string name, Vector3 position, FSWayPointFollow.vehicleType type, float speed)
+    {
+        var follow = Follower(parent, name, position, type, speed, 3000);
+        follow.gameObject.AddComponent<BoxCollider>().size = new Vector3(12, 3, 10);
         return follow;
     }
 
@@ -250,14 +260,7 @@ public static class MissionPrefabs
     /// </summary>
     static GameObject Bus(GameObject parent, Vector3 position, float speed)
     {
-        var bus = new GameObject("Bus");
-        bus.transform.SetParent(parent.transform, false);
-        bus.transform.position = position;
-        bus.transform.rotation = Quaternion.Euler(0, RunwayHeading, 0);
-        var body = bus.AddComponent<Rigidbody>();
-        body.isKinematic = true;
-        body.useGravity = false;
-        body.mass = 12000;
+        var bus = Follower(parent, "Bus", position, FSWayPointFollow.vehicleType.Bus, speed, 12000).gameObject;
 
         var hull = new GameObject("Body");
         hull.transform.SetParent(bus.transform, false);
@@ -282,12 +285,6 @@ public static class MissionPrefabs
         trigger.size = new Vector3(6, 4, 18);
         trigger.center = new Vector3(0, BusDeck + 2, 0);
         zone.AddComponent<FSVehicleLanding>();
-
-        var follow = bus.AddComponent<FSWayPointFollow>();
-        follow.type = FSWayPointFollow.vehicleType.Bus;
-        follow.Speed = speed;
-        follow.startWithMaxSpeed = true;
-        follow.PrefabName = string.Empty;
         return bus;
     }
 

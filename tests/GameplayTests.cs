@@ -20,7 +20,6 @@ public class GameplayTests
         Scene.Load("GameScene", all.ToArray());
     }
 
-    static string Text(string path) { return Scene.Do("get \"" + path + "\" TextMeshProUGUI text"); }
     static TGAircraft Aircraft { get { return GameManager.instance.aircraft; } }
 
     /// <summary> Full throttle down the runway, then a pull on the stick until airborne. </summary>
@@ -47,7 +46,7 @@ public class GameplayTests
             Scene.Do("click " + Hud + "/Camera");
             int index = i % names.Length;
             Assert.Equal(index, cameras.GetCameraActive());
-            Assert.Equal(names[index], Text(Hud + "/Names/Camera"));
+            Assert.Equal(names[index], Scene.Text(Hud + "/Names/Camera"));
             Assert.Equal(names[index] == "Cockpit", TGAircraftSoundManager.isInsideCockpit);
         }
 
@@ -259,7 +258,7 @@ public class GameplayTests
 
         // Simulation speed is chosen on the pause screen and applies on resume.
         Scene.Do("set \"" + Paused + "/SimulationSpeed\" Slider value 4");
-        Assert.Equal("4X", Text(Paused + "/SimulationSpeedText"));
+        Assert.Equal("4X", Scene.Text(Paused + "/SimulationSpeedText"));
         Scene.Do("click \"" + Paused + "/ButtonResume\"");
         Assert.Equal(4f, Time.timeScale);
         Assert.False(Scene.Active("GAME_UI/Bkg/SCREEN PAUSE"));
@@ -309,8 +308,8 @@ public class GameplayTests
         // Giving up shows the end of flight screen with this flight's minutes; the total goes to the leaderboard.
         Scene.Do("click GAME_UI/Bkg/ReviveAirplanePanel/ButtonGiveUp");
         int minutes = (int)(flown / 60);
-        Assert.Equal(minutes + " MIN", Text("GAME_UI/Bkg/SCREEN END/Hours/TimePlayed"));
-        Assert.Equal(minutes + " MIN", Text("GAME_UI/Bkg/SCREEN END/Hours/Total"));
+        Assert.Equal(minutes + " MIN", Scene.Text("GAME_UI/Bkg/SCREEN END/Hours/TimePlayed"));
+        Assert.Equal(minutes + " MIN", Scene.Text("GAME_UI/Bkg/SCREEN END/Hours/Total"));
         float total = PlayerPrefs.GetFloat("TOTAL_FLIGHT_HOURS");
         Assert.InRange(total, 35950f + flown - 1, 35950f + flown + 1);
         Assert.Equal((long)total, TGTools.Social.reportedScores[TGTools.TGLeaderBoardID.hours]);
@@ -323,8 +322,8 @@ public class GameplayTests
 
         // The rewarded video doubles the flight's time.
         Scene.Do("click \"GAME_UI/Bkg/SCREEN END/Hours/WatchVideo/ButtonWatchVideo\"");
-        Assert.Equal(minutes + " MIN", Text("GAME_UI/Bkg/SCREEN END/Hours/VideoWatched/Text"));
-        Assert.Equal(2 * minutes + " MIN", Text("GAME_UI/Bkg/SCREEN END/Hours/Total"));
+        Assert.Equal(minutes + " MIN", Scene.Text("GAME_UI/Bkg/SCREEN END/Hours/VideoWatched/Text"));
+        Assert.Equal(2 * minutes + " MIN", Scene.Text("GAME_UI/Bkg/SCREEN END/Hours/Total"));
         Assert.Equal(total + minutes * 60, PlayerPrefs.GetFloat("TOTAL_FLIGHT_HOURS"));
         Scene.NoErrors();
 

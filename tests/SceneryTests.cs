@@ -70,7 +70,7 @@ public class SceneryTests
         Scene.Do("set " + Tools + "ToolsCanvas/Panel FindDrawCallOnCanvas executar true");
         Scene.Do("wait 0.02");
         Assert.Equal("Hangar_Night", Scene.Do("get " + Tools + "Hangars/Hangar03 MeshRenderer sharedMaterial"));
-        Assert.Equal("7", Scene.Do("get " + Tools + "ToolsCanvas/Days/Day6 TextMeshProUGUI text"));
+        Assert.Equal("7", Scene.Text(Tools + "ToolsCanvas/Days/Day6"));
         Assert.Equal("4", Scene.Do("get " + Tools + "ToolsCanvas/Ruler/Tick4 HUDTracoFade myIndex"));
         Assert.Equal("-1", Scene.Do("get " + Tools + "ToolsCanvas/Ruler/Marker HUDTracoFade myIndex"));
         Assert.Equal("Transparent", Scene.Do("get " + Tools + "ToolsCanvas/Panel/Icon Image sprite"));
