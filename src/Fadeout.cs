@@ -47,6 +47,8 @@ public class Fadeout : MonoBehaviour {
 	void Awake()
 	{
 		instance = this;
+		// Assigned here, not in Start, since Show reaches this instance from now on.
+		image = GetComponent<Image>();
 
 		if (s_onFadeEnded != null)
 		{
@@ -62,7 +64,6 @@ public class Fadeout : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		elapsed = 0f;
-		image = GetComponent<Image>();
 		image.color = onColor;
 	}
 

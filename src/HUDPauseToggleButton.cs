@@ -33,6 +33,6 @@ public class HUDPauseToggleButton : MonoBehaviour {
 
     private void updateImages() {
         selected.SetActive(isSelected);
-        deSelected.SetActive(true);
+        deSelected.SetActive(!isSelected);
     }
 }

@@ -27,10 +27,10 @@ public class HUDResumeGame : MonoBehaviour {
 
         updateAviaoPosition();
         float delayBase = 0.04f;
-        // Staggers a trail behind the plane; indexes 4 to 28 must exist, so tracos needs at least
-        // 29 entries.
+        // Staggers a trail behind the plane on the 25 marks that follow its index, wrapping past the
+        // end as updateAviaoPosition does.
         for (int y = 0; y < 25; y++) {
-            tracosFades[index + 1 + y].fadeOut(delayBase * y);
+            tracosFades[(index + 1 + y) % tracos.Length].fadeOut(delayBase * y);
         }
 	}
 

@@ -29,7 +29,7 @@ public class HUDTracoFade : MonoBehaviour {
 
     void Update() {
         if (fadeOutEnable) {
-            time += Time.deltaTime;
+            time += Time.unscaledDeltaTime;
             // Every 0.03 s alpha drops 0.0016, so fading from 1 to 0 takes about 19 seconds.
             if (time >= 0.03f) {
                 time = 0;

@@ -247,6 +247,8 @@ public class GameplayTests
     public void J13_PauseStopsTimeAndItsScreenResumesRestartsAndLeaves()
     {
         Fly();
+        var resume = Scene.Find<HUDResumeGame>(Paused + "/ButtonResume");
+        resume.tracos = resume.tracos.Take(29).ToArray();   // the fewest marks its trail needs
         Scene.Do("wait 1");
         Scene.Do("click " + Hud + "/ButtonPause");
         Assert.Equal(0f, Time.timeScale);
@@ -255,6 +257,9 @@ public class GameplayTests
         float flown = Aircraft.flightUpdateTime;
         Scene.Do("wait 1");
         Assert.Equal(flown, Aircraft.flightUpdateTime);
+        Assert.True(Scene.Find<UnityEngine.UI.Image>(Paused + "/ButtonResume/Mark28").color.a < 0.9f);   // the trail fades while paused
+        Scene.Do("click \"" + Paused + "/Controller/ButtonJoystick\"");
+        Assert.False(Scene.Active(Paused + "/Controller/ButtonJoystick/Deselected"));
 
         // Simulation speed is chosen on the pause screen and applies on resume.
         Scene.Do("set \"" + Paused + "/SimulationSpeed\" Slider value 4");

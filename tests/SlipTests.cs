@@ -24,6 +24,8 @@ public class SlipTests
         Object.Destroy(first.gameObject);
         EngineLoop.Step();
         Assert.True(Make<Fadeout>("Fade").gameObject.activeSelf);
+        Fadeout.Show(Color.black, Color.clear, 1f);   // before its Start, as another script's Start may call it
+        EngineLoop.Step();
         Scene.NoErrors();
     }
 
