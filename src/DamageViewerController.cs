@@ -47,7 +47,8 @@ public class DamageViewerController : MonoBehaviour
     }
 
     /// <summary>
-    /// engineIndex is not used, so one engine's repair clears a warning another engine still has.
+    /// engineIndex is not used: TGEngineDamageManager keeps each failure on one engine at a time and
+    /// clears the old engine before it moves a failure to another.
     /// </summary>
     void OnEngineDamaged(TGEngineDamageManager.EngineDamageTypes damageType, int engineIndex, bool state)
     {

@@ -3,7 +3,7 @@ using TMPro;
 
 /// <summary>
 /// Refreshes altitude, speed and RPM labels every 0.1 s while an aircraft is assigned; labels are
-/// only rewritten when the truncated integer value changes.
+/// only rewritten when the truncated integer value (or the unit system) changes.
 /// </summary>
 public class HUDHeaderInfo : MonoBehaviour
 {
@@ -21,6 +21,7 @@ public class HUDHeaderInfo : MonoBehaviour
     int previousAltitude;
     int previousSpeed;
     int previousRpm;
+    GameManager.MenuConfiguration.MeasurementSystems? previousSystem;
 
     void Update()
     {
@@ -33,15 +34,20 @@ public class HUDHeaderInfo : MonoBehaviour
                 // stays at 0.1 s even when frames are uneven.
                 time -= interval;
 
+                // A new unit system (or the first pass) rewrites altitude and speed even when the
+                // integers stay the same.
+                if (previousSystem != GameManager.MenuConfigs.MesurementSystem)
+                {
+                    previousSystem = GameManager.MenuConfigs.MesurementSystem;
+                    previousAltitude = previousSpeed = int.MinValue;
+                }
+
                 // With a measurement system other than Metric or Imperial, altitude and speed
                 // labels are left untouched but RPM still updates.
                 switch (GameManager.MenuConfigs.MesurementSystem)
                 {
                     case GameManager.MenuConfiguration.MeasurementSystems.Metric:
                         Altitude = (int)aircraft.instrumentsManager.GetAltitudeMeters(false);
-                        // previousAltitude is shared by both unit systems, so after switching
-                        // units a label keeps its old unit until the new integer differs from the
-                        // last one shown.
                         if (Altitude != previousAltitude)
                         {
                             textAltitude.text = Altitude + " m";

@@ -11,7 +11,7 @@ public class HUDShowFlightHours : MonoBehaviour {
 	}
 
     public void updateFlightHours(float totalHours, float timeOfThisFlight) {
-        // Ten extra minutes are added to this flight before display.
+        // Ten extra seconds are added to this flight before display.
         timeOfThisFlight += 10;
 
         // Inputs are in seconds; dividing by 60 gives minutes for getClock.

@@ -590,6 +590,7 @@ public class TGAircraftReplayManager
         else
         {
             // No usable moment remains, so replay is exited directly.
+            infoBox.gameObject.SetActive(false);
             SetReplayTime(worldOffset);
         }
     }

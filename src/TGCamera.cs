@@ -375,8 +375,9 @@ public class TGCamera : MonoBehaviour
             // Find the difference in the distances between each frame.
             float deltaMagnitudeDiff = prevTouchDeltaMag - touchDeltaMag;
 
-            // Positive when fingers move together, which raises distance and zooms out.
-            return deltaMagnitudeDiff * Time.deltaTime;
+            // Negative when fingers move together, which raises distance and zooms out, as a wheel
+            // turned back does.
+            return -deltaMagnitudeDiff * Time.deltaTime;
         }
 
         return Input.mouseScrollDelta.y;
