@@ -116,7 +116,7 @@ public class EscortingModule : Module
 			return;
 		}
 		this.pathPoints = Catmul.GetPathPoints(this.pathParent, 250f, this.pathResolution, false);
-		if (this.pathPoints == null)
+		if (this.pathPoints == null || this.pathPoints.Count == 0)
 		{
 			return;
 		}
