@@ -106,8 +106,8 @@ public class AirplaneCinematicModule : Module
             return;
 
         // A new shot starts whenever the remaining arc runs out; orbitArc is zero on first use, so
-        // the first frame sets up shot 0.
-        if(orbitArc <= 0)
+        // the first frame sets up shot 0. A static shot drains no arc and is set up once.
+        if(orbitArc <= 0 && (shotStyle != AirplaneShots.Static || shotCounter < 0))
         {
             shotCounter++;
             counter = 0;

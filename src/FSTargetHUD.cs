@@ -19,9 +19,10 @@ public class FSTargetHUD : MonoBehaviour
             }
 
             Vector3 screenPos = gameCamera.WorldToScreenPoint(targetPosition); // get position on screen
-            // Multiplying by the sign of z mirrors points behind the camera, so the marker sits on
-            // the side nearest the target.
-            MyRect.position = screenPos * Mathf.Sign(screenPos.z); // Set to screenpos, but if it is behind us we will invert the marker
+            // Multiplying by the sign of z mirrors points behind the camera about the screen centre,
+            // so the marker sits on the side nearest the target.
+            Vector3 screenCentre = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
+            MyRect.position = screenCentre + (screenPos - screenCentre) * Mathf.Sign(screenPos.z); // Set to screenpos, but if it is behind us we will invert the marker
 
             screenPos = MyRect.localPosition; // Clamp to the bounds of our canvas, so it doesn't go off screen
             // Keeps the marker 20 units inside each canvas edge. For example, a width of 800

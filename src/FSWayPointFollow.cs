@@ -195,7 +195,8 @@ public class FSWayPointFollow : MonoBehaviour
         {
             CurrentWaypoint++;
             // Past the last waypoint, onPathEnded fires. PingPong and Bus then loop back to 0,
-            // while Default stays on the last point.
+            // while Default stays on the last point with a cruise target of zero, so it slows to a
+            // stop.
             if (CurrentWaypoint > pathPoints.Count - 1)
             {
                 if(onPathEnded != null) 
@@ -210,6 +211,7 @@ public class FSWayPointFollow : MonoBehaviour
                 else
                 {
                     CurrentWaypoint = pathPoints.Count - 1;
+                    SavedSpeed = 0f;
                 }
             }
 

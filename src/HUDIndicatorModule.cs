@@ -58,6 +58,8 @@ public class HUDIndicatorModule : Module
 
 	public void Hide()
 	{
+		// Drops a Show still waiting out startDelay, so it cannot bring the indicator back.
+		base.StopAllCoroutines();
 		HUDIndicator.Hide();
 		// Hides this module's display type only, while HUDIndicator.Hide takes no target.
 		HUDIndicator.HideSpecialControl(this.display);

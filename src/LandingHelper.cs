@@ -104,9 +104,10 @@ public class LandingHelper : MonoBehaviour
 		}
 
 		var posOnScreen = Camera.main.WorldToScreenPoint(objectivePosition);
-		// A point behind the camera gets a negative z; multiplying by its sign mirrors x and y so
-		// the marker clamps to the side the objective lies on.
-		targetRect.position = posOnScreen * Mathf.Sign(posOnScreen.z);
+		// A point behind the camera gets a negative z; multiplying by its sign mirrors x and y about
+		// the screen centre so the marker clamps to the side the objective lies on.
+		Vector3 screenCentre = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
+		targetRect.position = screenCentre + (posOnScreen - screenCentre) * Mathf.Sign(posOnScreen.z);
 
 		bool xAxisInvalid = false, yAxisInvalid = false;
 

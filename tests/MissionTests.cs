@@ -85,6 +85,18 @@ public class MissionTests
         Assert.Contains("ChatBox/Text: Fly through the waypoint ahead.", Do("texts"));
         Assert.True(LandingHelper.Instance.objectivePin.enabled && square.landingSquareImage.enabled);
         Assert.True(Vector3.Distance(square.landingSquare.position, Mission.Instance.transform.Find("Waypoint 1").position) < 1);
+        // The waypoint behind on the right puts the marker on the right; a hint whose end step completes within its
+        // delay is not shown.
+        Vector3 start = GameManager.AircraftPosition;
+        Warp(Spot("Waypoint 1", new Vector3(-100, 0, 300)));
+        Wait(0.1f);
+        Assert.True(LandingHelper.Instance.transform.localPosition.x > 0);
+        Warp(start);
+        var hint = new GameObject("Hint").AddComponent<HUDIndicatorModule>();
+        hint.startDelay = 1;
+        hint.target = HUDIndicator.HUDObjects.SliderThrottle;
+        hint.endsWith = Mission.Instance.transform.Find("Waypoint 2").GetComponent<Module>();
+        Mission.Instance.modules.Insert(Mission.Instance.index + 1, hint);
 
         FlyLevel(12, "Waypoint 2");
         Assert.Equal("Waypoint 2", Current());
@@ -96,6 +108,7 @@ public class MissionTests
         Assert.Contains("Land on the runway and stop the airplane.", Do("texts"));
         Do($"set {GameScene.ThrottleSlider} Slider value 0");
         FlyLevel(4);
+        Assert.Equal(0, UnityEngine.Object.FindObjectOfType<HUDIndicator>().GetComponent<UnityEngine.UI.Image>().fillAmount);
         Warp(Spot("Landing", new Vector3(0, 2, -300)));
         Do("axis WHEEL_BRAKE 1");
         FlyLevel(20, "end");
@@ -223,9 +236,16 @@ public class MissionTests
         Assert.Contains("MissionComplete(Clone)/Line1: ACCOMPLISHED", Do("texts"));
         Scene.NoErrors();
 
-        // Staying more than 5 km from the enemies warns every 3 s and fails after 15 s.
+        // An enemy behind on the right puts the target marker on the right.
         Fly(Patrol);
-        Warp(GameManager.AircraftPosition + new Vector3(0, 0, -6000));
+        Vector3 start = GameManager.AircraftPosition;
+        FlyLevel(1.2f);
+        Warp(Spot("Enemy Group/Enemy 1", new Vector3(-30, 0, 100)));
+        Wait(0.1f);
+        Assert.True(UnityEngine.Object.FindObjectOfType<FSTargetHUD>().transform.localPosition.x > 0);
+
+        // Staying more than 5 km from the enemies warns every 3 s and fails after 15 s.
+        Warp(start + new Vector3(0, 0, -6000));
         FlyLevel(3.2f);
         Assert.Contains("MissionFeedback/Message: You are getting too far from the enemies.", Do("texts"));
         FlyLevel(12.2f);
@@ -240,6 +260,13 @@ public class MissionTests
         Assert.Equal("end", Current());
         Assert.Contains("MissionComplete(Clone)/Line1: ACCOMPLISHED", Do("texts"));
         Scene.NoErrors();
+
+        // With a step after the escort, the cargo plane slows to a stop at its path's end.
+        Fly(Escort);
+        Mission.Instance.modules.Add(new GameObject("Hold").AddComponent<WaypointModule>());
+        FlyLevel(30, "Hold");
+        FlyLevel(21);
+        Assert.True(Mission.Instance.transform.Find("Escorting/Cargo Plane").GetComponent<FSWayPointFollow>().Stop);
 
         Fly(Escort);
         FlyLevel(2);
@@ -282,5 +309,13 @@ public class MissionTests
         Warp(Spot("Waypoint Finish"));
         Assert.Equal("end", Current());
         Scene.NoErrors();
+
+        // A static shot with no arc holds its framing for its time, then hands on.
+        Fly(AirShow);
+        var shot = Mission.Instance.transform.Find("Airplane Cinematic").GetComponent<AirplaneCinematicModule>();
+        shot.shotStyle = AirplaneCinematicModule.AirplaneShots.Static;
+        shot.arc = 0;
+        FlyLevel(9, "Track Cinematic");
+        Assert.Equal("Track Cinematic", Current());
     }
 }
