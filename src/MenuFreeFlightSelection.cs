@@ -89,13 +89,13 @@ public class MenuFreeFlightSelection : MonoBehaviour
 
     /// <summary>
     /// Saves the name first because SetupFamily reads it back to decide which family button starts
-    /// selected.
+    /// selected; with no matching family the first one is selected.
     /// </summary>
     public void selectAircraftOnMenu(string aircraftName)
     {
         PlayerPrefs.SetString(playerPrefLastAircraftSelected, aircraftName);
         GameObject btFamilySelected = SetupFamily();
-        setFamily(btFamilySelected);
+        setFamily(btFamilySelected == null ? familyButtons[0] : btFamilySelected);
     }
 
     void OnDestroy()
@@ -413,8 +413,8 @@ public class MenuFreeFlightSelection : MonoBehaviour
     }
 
     /// <summary>
-    /// Called by the spawn controller once loading ends. A null aircraft still calls
-    /// dealWithLiveries, which reads aircraft.aircraftConfig.
+    /// Called by the spawn controller once loading ends. With no aircraft, dealWithLiveries lists
+    /// no liveries and only unlocks the buttons.
     /// </summary>
     public void aircraftSpawned(TGAircraft aircraft)
     {
@@ -424,6 +424,12 @@ public class MenuFreeFlightSelection : MonoBehaviour
 
     public void dealWithLiveries()
     {
+        if (aircraft == null)
+        {
+            menuPanelAircraft.lockButtons(false);
+            return;
+        }
+
         // A fixed seed makes the default livery for an aircraft with no saved choice the same on
         // every run.
         UnityEngine.Random.InitState(0);
@@ -444,13 +450,13 @@ public class MenuFreeFlightSelection : MonoBehaviour
 
         for (int a = 0; a < lstLiveryButtons.Count; a++)
         {
-            if (lstLiveryButtons[a].name == button.name)
+            if (lstLiveryButtons[a].gameObject == button)
             {
                 auxNumber = lstLiveryButtons[a].numberAux;
             }
         }
 
-        // The livery is applied by index. If no button name matches, index 0 is used.
+        // The livery is applied by index. If no listed button matches, index 0 is used.
         spawnController.LoadLivery(auxNumber);
 
         PlayerPrefs.SetInt(playerPrefLastLiveryOfAircraft + aircraftNameSelected, auxNumber);

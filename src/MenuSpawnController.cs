@@ -304,7 +304,7 @@ public class MenuSpawnController : MonoBehaviour
 
     /// <summary>
     /// aircraftLoaded acts as a lock: while false, Update starts no further load, and a call made
-    /// during a load does nothing.
+    /// during a load does nothing. liveryLoaded holds livery requests until the new aircraft is in.
     /// </summary>
     private IEnumerator StartLoadAircraft(string aircraftName)
     {
@@ -312,6 +312,7 @@ public class MenuSpawnController : MonoBehaviour
         {
             TGTools.Ads.HideBanner();
             aircraftLoaded = false;
+            liveryLoaded = false;
             yield return StartCoroutine(FadeIn());
             // Waits a couple of frames at full black so the swap is hidden before the heavy
             // instantiation.
@@ -319,6 +320,7 @@ public class MenuSpawnController : MonoBehaviour
             yield return new WaitForEndOfFrame();
 
             yield return StartCoroutine(LoadAircraftFromFile(aircraftName));
+            liveryLoaded = true;
 
             // Placement is redone after loading because the new aircraft starts at its prefab
             // pose.
@@ -351,9 +353,8 @@ public class MenuSpawnController : MonoBehaviour
     {
         DestroyAircraft();
         GameObject prefab = Resources.Load<GameObject>(aircraftName);
-        // A missing resource gives a null prefab, and Instantiate throws before the null check
-        // below runs.
-        aircraft = Instantiate(prefab).GetComponent<TGAircraft>();
+        // A missing resource gives a null prefab, and so no aircraft.
+        aircraft = prefab == null ? null : Instantiate(prefab).GetComponent<TGAircraft>();
 
         if (aircraft == null)
         {
@@ -427,7 +428,8 @@ public class MenuSpawnController : MonoBehaviour
             aircraft.UpdateCustom(Time.deltaTime, GameManager.WorldOffset);
         }
 
-        if (liveryLoaded && nextLiveryToLoad >= 0)
+        // A livery asked for with another aircraft waits for that aircraft.
+        if (liveryLoaded && nextLiveryToLoad >= 0 && (string.IsNullOrEmpty(nextAircraftToLoad) || nextAircraftToLoad == lastAircraftLoaded))
         {
             int index = nextLiveryToLoad;
             nextLiveryToLoad = -1;

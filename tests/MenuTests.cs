@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -23,6 +24,8 @@ public class MenuTests
         Scene.DoAll("wait 1.5");
         var showroom = Scene.Find<MenuSpawnController>("Showroom");
         Assert.Equal("cessna_172", showroom.lastAircraftLoaded);  // a new player's aircraft
+        // an older paint whose button has the same name: the button clicked is the one loaded
+        Resources.Load<GameObject>("a320").GetComponent<TGAircraft>().aircraftConfig.liveryList.Add(new TGAircraftLivery { texture = "a320_old_blue" });
 
         Scene.DoAll($"click \"{Aircraft}/Family\"", $"click \"{Aircraft}/Families/Viewport/Content/arbus320\"", "wait 1.5");
         Assert.Equal("a320", showroom.aircraft.name);
@@ -47,6 +50,20 @@ public class MenuTests
         Assert.Equal(("a320", 1), (showroom.lastAircraftLoaded, showroom.lastLiveryLoaded));
         Scene.DoAll($"click \"{Aircraft}/Model\"", $"click \"{Aircraft}/Models/Viewport/Content/a320_f\"", "load GameScene", "wait 0.1");
         Assert.Equal("a320_livery_cargo", GameManager.instance.aircraft.aircraftConfig.AIRPLANE_AIRPLANE.sharedMaterial.GetTexture("_MainTex").name);  // the freighter flies
+
+        // a saved aircraft the catalogue no longer lists: the first family's shows
+        PlayerPrefs.SetString("MENU_FREE_FLIGHT_LAST_AIRCRAFT_SELECTED", "b747");
+        Scene.DoAll("load MenuScene", "wait 1.5");
+        showroom = Scene.Find<MenuSpawnController>("Showroom");
+        Assert.Equal("cessna_172", showroom.lastAircraftLoaded);
+        // a livery asked for with a new aircraft waits for it: the aircraft going keeps its paint
+        showroom.LoadAircraft("a320");
+        showroom.LoadLivery(0);
+        Scene.DoAll("wait 0.1");
+        Assert.Equal("cessna172_livery_blue", showroom.aircraft.aircraftConfig.AIRPLANE_AIRPLANE.sharedMaterial.GetTexture("_MainTex").name);
+        showroom.LoadAircraft("b747");  // no such aircraft: nothing loads, and the next can
+        Scene.DoAll("wait 3");
+        Assert.True(showroom.aircraftLoaded);
         Scene.NoErrors();
     }
 
