@@ -88,8 +88,10 @@ public class MenuGameModes : MonoBehaviour
                 selectionMissions.SetActive(false);
             }
 
-            // Unlike the other branches, this one writes headerText without a null check.
-            headerText.text = "Free Flight";
+            if (headerText != null)
+            {
+                headerText.text = "Free Flight";
+            }
 
             topBarMenu.OnlyClosePanels();
 

@@ -13,14 +13,14 @@ public class MenuOffers : MonoBehaviour
 
     void OnEnable()
     {
-        if (MenuFlyButton.Instance == null)
-            return;
-
         // Scrolls the offers list back to its left edge and keeps its vertical position.
         if (forceContentPositionReset)
         {
             content.anchoredPosition = new Vector2(0f, content.anchoredPosition.y);
         }
+
+        if (MenuFlyButton.Instance == null)
+            return;
 
         // The fly button is told which screen is open; nothing is set if it does not exist yet.
         MenuFlyButton.Instance.isOnOffersScreen = true;

@@ -52,8 +52,8 @@ public class MenuProfile : MonoBehaviour
     #endregion
 
     /// <summary>
-    /// Lets the profile be set up before its object is first enabled; Start can otherwise run
-    /// twice.
+    /// Lets the profile be set up before its object is first enabled; Start then runs once, by
+    /// whichever call comes first.
     /// </summary>
     public void StartCustom()
     {
@@ -68,6 +68,12 @@ public class MenuProfile : MonoBehaviour
     #region UNITY
     void Start ()
     {
+        if (Started)
+        {
+            return;
+        }
+        Started = true;
+
         playerAvatar.texture = TGTools.Social.GetUserAvatar();
         playerName.text = TGTools.Social.GetUserName();
 

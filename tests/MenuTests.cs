@@ -203,6 +203,8 @@ public class MenuTests
         string[] done = Scene.Find<MenuProfile>(profile).GetComponentsInChildren<AchievmentLine>().Where(l => l.isThisLineDone).Select(l => l.name).ToArray();
         Assert.Equal(new[] { "First Flight", "Fly 1 hour", "Fly 10 hours", "Fly the Cessna 182" }, done);
         Assert.Equal("33%", Scene.Text($"{profile}/Achievements/Percentage"));
+        var social = (Delegate)typeof(TGSocial).GetField("onUpdatedSocialInformation", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(TGTools.Social);
+        Assert.Single(social.GetInvocationList(), d => d.Target is MenuProfile);  // the profile listens once; the last scene's listens no more
         Scene.DoAll($"call \"{TopBar}\" TopBarMenu OnQuitPressedByMissionButton", "load MenuScene");  // back from a flight to the missions
         Scene.NoErrors();
     }

@@ -153,6 +153,9 @@ public class StoreTests
         Assert.False(Scene.Active("Menu Canvas/Screens/Multiplayer/Buy Multiplayer"));
         Scene.DoAll($"click \"{TopBar}/Missions\"");
         Assert.False(Scene.Active($"{Missions}/Aircraft Selection/Buttons/helicoptercivil/Lock") || Scene.Active($"{Missions}/Aircraft Selection/Buttons/arbus320/Lock"));
+        Scene.Find<MenuGameModes>("Menu Canvas/Game Modes").headerText = null;  // a scene without the header
+        Scene.DoAll($"click \"{TopBar}/Free Flight\"");
+        Assert.Equal(MenuFlyButton.FlyButtonContext.FreeFlightScreen, MenuFlyButton.Instance.flyButtonContext);
         Scene.NoErrors();
     }
 }
