@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 using TMPro;
 
@@ -33,6 +34,8 @@ public class MultiplayerPlayButton : MonoBehaviour {
     public byte MaxPlayersPerRoom = 255;
     string _gameVersion = "1";
     public string selectedCityName = string.Empty;
+    string intendedRoom;
+    readonly List<string> failedRooms = new List<string>();
 
     void BlinkButton() {
         Blinkstate = !Blinkstate;
@@ -177,7 +180,7 @@ public class MultiplayerPlayButton : MonoBehaviour {
         selectedCityName = PlayerPrefs.GetString("FREEFLIGHT_CITY", "lasvegas");
         RoomOptions roomOptions = new RoomOptions() { MaxPlayers = MaxPlayersPerRoom };
 
-        string intendedRoom = GetIntendedRoom();
+        intendedRoom = GetIntendedRoom();
         if (intendedRoom != string.Empty) {
             if (!PhotonNetwork.JoinRoom(intendedRoom)) {
                 Debug.Log("Failed To Join Room");
@@ -193,8 +196,9 @@ public class MultiplayerPlayButton : MonoBehaviour {
     }
 
     /// <summary>
-    /// Returns the fullest non-full room whose name starts with the selected city, or an empty
-    /// string when none exists; on ties the earliest listed room wins.
+    /// Returns the fullest non-full room whose name starts with the selected city, leaving out the
+    /// rooms a join failed for, or an empty string when none exists; on ties the earliest listed
+    /// room wins.
     /// </summary>
     private string GetIntendedRoom() {
         string room = string.Empty;
@@ -203,12 +207,12 @@ public class MultiplayerPlayButton : MonoBehaviour {
         RoomInfo roomSelected = null;
         for (int i = 0; i < availableRooms.Length; i++) {
             if (!noSelect) {
-                if (availableRooms[i].PlayerCount < availableRooms[i].MaxPlayers && availableRooms[i].Name.StartsWith(selectedCityName)) {
+                if (availableRooms[i].PlayerCount < availableRooms[i].MaxPlayers && availableRooms[i].Name.StartsWith(selectedCityName) && !failedRooms.Contains(availableRooms[i].Name)) {
                     roomSelected = availableRooms[i];
                     noSelect = true;
                 }
             } else {
-                if (availableRooms[i].PlayerCount < availableRooms[i].MaxPlayers && availableRooms[i].PlayerCount > roomSelected.PlayerCount && availableRooms[i].Name.StartsWith(selectedCityName)) {
+                if (availableRooms[i].PlayerCount < availableRooms[i].MaxPlayers && availableRooms[i].PlayerCount > roomSelected.PlayerCount && availableRooms[i].Name.StartsWith(selectedCityName) && !failedRooms.Contains(availableRooms[i].Name)) {
                     roomSelected = availableRooms[i];
                 }
             }
@@ -247,8 +251,9 @@ public class MultiplayerPlayButton : MonoBehaviour {
     }
 
     public void OnPhotonJoinRoomFailed(object[] cause) {
-        // A failed join retries by searching again, which creates a new room when nothing suitable
-        // remains.
+        // A failed join retries by searching again without that room (the room list may still show
+        // it open), which creates a new room when nothing suitable remains.
+        failedRooms.Add(intendedRoom);
         Connect();
         Debug.Log("OnPhotonJoinRoomFailed got called. This can happen if the room is not existing or full or closed.");
     }

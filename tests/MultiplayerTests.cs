@@ -48,9 +48,12 @@ public class MultiplayerTests
             Assert.Equal(new object[] { true }, PhotonNetwork.sentRpcs.Last(r => r.methodName == "AirplaneStateChanged").parameters);
 
             // leaving: back in the menu, out of the room, ready for a free flight
+            PhotonNetwork.room.IsOpen = false;  // closed by its master: the next Play can't join it and makes a room
             Scene.DoAll("click GAME_UI/Bkg/HUD/ButtonPause", $"click \"{Paused}/ButtonMenu\"", "wait 0.2");
             Assert.Equal(("MenuScene", ClientState.JoinedLobby, false), (EngineLoop.CurrentScene, PhotonNetwork.connectionStateDetailed, MultiplayerPlayButton.IsMultiplayerGame));
             Assert.Null(PhotonNetwork.room);
+            Scene.DoAll($"click \"{TopBar}/Multiplayer\"", $"click \"{Screen}/Play\"", "wait 0.5");
+            Assert.True(EngineLoop.CurrentScene == "GameScene" && PhotonNetwork.room.IsOpen);
             Scene.NoErrors();
         }
         finally
