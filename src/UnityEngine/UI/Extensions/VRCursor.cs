@@ -38,8 +38,11 @@ namespace UnityEngine.UI.Extensions
         void OnTriggerExit(Collider other)
         {
             VRInputModule.PointerExit(other.gameObject);
-            // Leaving any collider clears the target, even if another is still overlapped.
-            currentCollider = null;
+            // Only leaving the current target clears it.
+            if (currentCollider == other)
+            {
+                currentCollider = null;
+            }
         }
     }
 }
