@@ -84,7 +84,7 @@ public class AirportLifeManager : MonoBehaviour {
     private void Update() {
         // Cars are gathered only once; if none are found the method returns and looks again next
         // frame.
-        if (cars == null) {
+        if (cars == null || cars.Length == 0) {
             cars = FindObjectsOfType<TaxiRouteTruck>();
 
             if (cars != null && cars.Length > 0) {
@@ -216,12 +216,12 @@ public class AirportLifeManager : MonoBehaviour {
         edges[childIndex].values[0] = Distance(edges[childIndex].start, closestPoint);
         edges[childIndex].values[1] = Distance(edges[childIndex].end, closestPoint);
 
-        // recursively calculate path
+        // recursively calculate path; a link's direction tells which end of the next edge is entered
         for (int i = 0; i < edges[childIndex].front.Length; i++) {
-            EvaluateEdge(edges[childIndex].front[i].index, edges[childIndex].values[1], true);
+            EvaluateEdge(edges[childIndex].front[i].index, edges[childIndex].values[1], edges[childIndex].front[i].direction == 1);
         }
         for (int i = 0; i < edges[childIndex].behind.Length; i++) {
-            EvaluateEdge(edges[childIndex].behind[i].index, edges[childIndex].values[0], false);
+            EvaluateEdge(edges[childIndex].behind[i].index, edges[childIndex].values[0], edges[childIndex].behind[i].direction == -1);
         }
 
     }
@@ -247,13 +247,13 @@ public class AirportLifeManager : MonoBehaviour {
         if (start < edges[edge].values[0]) {
             edges[edge].values[0] = start;
             for (int i = 0; i < edges[edge].behind.Length; i++) {
-                EvaluateEdge(edges[edge].behind[i].index, start, true);
+                EvaluateEdge(edges[edge].behind[i].index, start, edges[edge].behind[i].direction == -1);
             }
         }
         if (end < edges[edge].values[1]) {
             edges[edge].values[1] = end;
             for (int i = 0; i < edges[edge].front.Length; i++) {
-                EvaluateEdge(edges[edge].front[i].index, end, false);
+                EvaluateEdge(edges[edge].front[i].index, end, edges[edge].front[i].direction == 1);
             }
         }
 

@@ -141,6 +141,10 @@ public class AirportMaterialsLoader : MonoBehaviour {
         for (int i = 0; i < itens.Length; i++)
         {
             itens[i].renderer.material = TGAssetBundleManager.LoadAssetFromAssetBundle<Material>(Application.streamingAssetsPath + "/world_files/common", itens[i].materialName);
+            if (itens[i].tiling != -Vector2.one)
+            {
+                itens[i].renderer.material.mainTextureScale = itens[i].tiling;
+            }
         }
     }
 

@@ -22,7 +22,7 @@ public class ChangeMaterial : MonoBehaviour {
             MeshRenderer[] meshRenderers = parent.GetComponentsInChildren<MeshRenderer>(true);
             for (int i = 0; i < meshRenderers.Length; i++)
             {
-                meshRenderers[i].material = newMaterial;
+                meshRenderers[i].sharedMaterial = newMaterial;
             }
         }
     }

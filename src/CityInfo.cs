@@ -34,7 +34,7 @@ public class CityInfo : MonoBehaviour
 		MeshRenderer[] mrs = gameObject.GetComponentsInChildren<MeshRenderer>();
 		SkinnedMeshRenderer[] sms = gameObject.GetComponentsInChildren<SkinnedMeshRenderer>();
 
-		bounds = new Bounds();
+		bounds = mrs.Length > 0 ? mrs[0].bounds : sms.Length > 0 ? sms[0].bounds : new Bounds();
 
 		for (int i = 0; i < mrs.Length; i++)
 		{

@@ -67,14 +67,12 @@ public class TGEffectCloudOnCamera : MonoBehaviour {
 				if (target.position.y >= height && target.position.y <= height + size) {
 					
 					if (!active) {
-						// Real weather is saved only when the layer is entered through its lower
-						// half.
-						if (target.position.y < (height + size / 2f)) {
+						// Real weather is saved on entering the layer unless it is still cleared
+						// from leaving through the top (below is false until the midpoint is passed
+						// on the way down).
+						if (below) {
 							realRainType = todWeather.Rain;
 							realAtmosphereType = todWeather.Atmosphere;
-							below = true;
-						} else {
-							below = false;
 						}
 						active = true;
 					}
@@ -82,6 +80,7 @@ public class TGEffectCloudOnCamera : MonoBehaviour {
 						if (!below) {
 							todWeather.Rain = realRainType;
 							todWeather.Atmosphere = realAtmosphereType;
+							below = true;
 						}
 					} else {
 						if (below) {
@@ -91,6 +90,7 @@ public class TGEffectCloudOnCamera : MonoBehaviour {
 							if (todWeather.Atmosphere != TOD_WeatherManager.AtmosphereType.Clear) {
 								todWeather.Atmosphere = TOD_WeatherManager.AtmosphereType.Clear;
 							}
+							below = false;
 						}
 					}
 				} else {

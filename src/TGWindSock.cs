@@ -70,8 +70,8 @@ public class TGWindSock : MonoBehaviour {
 
 		if (tod_Animation != null) {
 
-			// Speed is kept in the 0 to 0.999 range, so the sky receives up to about 99.9.
-			tod_Animation.WindSpeed = actualSpeed * 100;
+			// Speed is kept in the 0 to 0.999 range, the sky's range as the game sets it from the menu.
+			tod_Animation.WindSpeed = actualSpeed;
 			tod_Animation.WindDegrees = actualAngle;
 
 		}

@@ -177,6 +177,7 @@ public class TOD_RainManager : MonoBehaviour {
 				}
 				else
 				{
+					updating = true;
 					float t = (raindropImage.elapsed*10) / (raindropImage.duration * 6);
 					// Shrinks toward minScale stretched along the drop's own aspect direction, not
 					// toward minScale itself.

@@ -102,6 +102,11 @@ public class SceneryTests
         string boundary = Scene.Do("call - EdgeHelpers FindBoundary \"0,1,0;1,2,0;2,0,0;2,1,3;1,3,3;3,2,3\"");
         Assert.Equal("[(0, 1, 0), (2, 0, 0), (1, 3, 3), (3, 2, 3)]", boundary);
         Assert.Equal("[(0, 1, 0), (1, 3, 3), (3, 2, 3), (2, 0, 0)]", Scene.Do("call - EdgeHelpers SortEdges \"" + boundary + "\""));
+
+        // CityInfo added to the hangars, 4 km from the origin, fits its bounds to their two active unit boxes.
+        var fit = HostCommands.Find(Tools + "Hangars").AddComponent<CityInfo>();
+        Scene.Do("call " + Tools + "Hangars CityInfo Reset");
+        Assert.Equal(new Vector3(30.5f, 0.5f, 0.5f), fit.bounds.extents);
         Scene.NoErrors();
     }
 }

@@ -58,6 +58,17 @@ public class WorldTests
             Scene.Do("wait 4.5");
             Assert.Contains(EngineLoop.AllGameObjects, go => go.name == "Thunder(Clone)" && go.activeSelf);
             Assert.True(Scene.Find<AudioSource>("TOD_RainManager/ThunderAudioSource").isPlaying);
+
+            // The rain stops: the drops on the screen fade out to the last.
+            weather.Rain = TOD_WeatherManager.RainType.None;
+            Scene.Do("wait 4.5");
+            Assert.All(HostCommands.Find("TOD_RainManager/RaindropCanvas/Raindrops").GetComponentsInChildren<Image>(), i => Assert.Equal(0f, i.color.a));
+
+            // A windsock hands the sky its wind in the range the menu's wind has.
+            var sock = new GameObject("Windsock").AddComponent<TGWindSock>();
+            (sock.myAnimation, sock.pivot, sock.actualSpeed, sock.desiredSpeed) = (sock.gameObject.AddComponent<Animator>(), sock.transform, 0.5f, 0.5f);
+            Scene.Do("wait 0.1");
+            Assert.Equal(0.5f, Scene.Find<TOD_Animation>("Sky Dome").WindSpeed, 3);
             Scene.NoErrors();
         }
         finally
@@ -66,8 +77,8 @@ public class WorldTests
         }
     }
 
-    /// <summary> The overcast layer lies from 1000 to 1500 m. Its upper half is above the rain; the weather comes back
-    /// on the way down through the lower half. </summary>
+    /// <summary> The overcast layer lies from 1000 to 1500 m. Its upper half is above the rain, from whichever side the
+    /// camera comes in; the weather comes back on the way down through the lower half. </summary>
     [Fact]
     public void ClimbingThroughTheOvercastLeavesTheRainBelowItsMiddle()
     {
@@ -75,7 +86,7 @@ public class WorldTests
         Scene.Do("wait 1.5");
         var weather = Scene.Find<TOD_WeatherManager>("Sky Dome");
         Material effect = Scene.Find<MeshRenderer>("Main Camera/EffectOnCamera(Clone)").material;
-        float[] heights = { 1100f, 1350f, 1700f, 1350f, 1100f };
+        float[] heights = { 1700f, 1350f, 1100f, 1350f, 1100f, 1350f, 1700f, 1350f, 1100f };
         var rain = new TOD_WeatherManager.RainType[heights.Length];
         var veiled = new bool[heights.Length];
         for (int i = 0; i < heights.Length; i++)
@@ -87,8 +98,8 @@ public class WorldTests
         }
         var heavy = TOD_WeatherManager.RainType.Heavy;
         var none = TOD_WeatherManager.RainType.None;
-        Assert.Equal(new[] { heavy, none, none, none, heavy }, rain);
-        Assert.Equal(new[] { true, true, false, true, true }, veiled);
+        Assert.Equal(new[] { heavy, none, heavy, none, heavy, none, none, none, heavy }, rain);
+        Assert.Equal(new[] { false, true, true, true, true, true, false, true, true }, veiled);
         Assert.Equal(TOD_WeatherManager.AtmosphereType.Storm, weather.Atmosphere);
         Scene.NoErrors();
     }
@@ -131,6 +142,12 @@ public class WorldTests
         Assert.Equal(0, HostCommands.Find(City + "Buildings/predioespelhado").transform.childCount);
         Assert.Null(Scene.Find<MeshFilter>(City + "Trees/TreeArea0").sharedMesh);
         Assert.Null(Scene.Find<MeshFilter>(City + "Sectors/sector_5_5").sharedMesh);
+
+        // In the first 30 s the airport and its materials load at once, the hangar's with its tiling.
+        Scene.Load("GameScene", Joystick);
+        Warp(-2000f, 300f, 6000f);
+        Scene.Do("wait 1.2");
+        Assert.Equal(new Vector2(4f, 2f), Scene.Find<AirportInfo>(Kvgt).MyAirport.transform.Find("Hangar").GetComponent<MeshRenderer>().sharedMaterial.mainTextureScale);
         Scene.NoErrors();
     }
 
@@ -138,8 +155,9 @@ public class WorldTests
     public void J17_ServiceTrucksDriveTheTaxiRoadsAndTurnAtTheirEnds()
     {
         Scene.Load("GameScene", Joystick);
-        Scene.Do("wait 0.1");
         var life = Scene.Find<AirportLifeManager>(City + "lasvegas_airports/KLAS/AirportLife");
+        life.cars = new TaxiRouteTruck[0];  // as a first frame without trucks leaves it
+        Scene.Do("wait 0.1");
         Assert.Equal(5, life.edges.Length);
         GameManager.WorldOffset = new Vector3(0f, 0f, -1000f);
         Assert.Equal(life.transform.Find("Node0").position, life.edges[0].start);
@@ -158,6 +176,10 @@ public class WorldTests
             headings.Add((int)System.Math.Round(along.x * truck.direction) + "," + (int)System.Math.Round(along.z * truck.direction));
         }
         Assert.True(edges.Count >= 2 && headings.Count >= 3, "turns at the corners and at the dead end");
+
+        // Path distances from 30 m along edge 0: node 2 is 100 m away past node 1, node 3 80 m back past node 0.
+        life.CalculatePath(life.edges[0].start + new Vector3(30f, 0f, 0f));
+        Assert.Equal(new[] { 100, 80 }, System.Array.ConvertAll(life.edges[2].values, v => (int)System.Math.Round(v)));
         Scene.NoErrors();
     }
 
