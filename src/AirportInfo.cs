@@ -58,12 +58,12 @@ public class AirportInfo : MonoBehaviour {
 
     }
     /// <summary>
-    /// If a despawn nulled reqProps before the load completed, the loaded asset is not
-    /// instantiated.
+    /// If a despawn nulled or a later spawn replaced reqProps before the load completed, the
+    /// loaded asset is not instantiated.
     /// </summary>
     public void InstantiateLoadedResource(AsyncOperation op)
     {
-        if (reqProps != null)
+        if (reqProps != null && op == reqProps)
         {
             GameObject myNewHouse = Instantiate((GameObject)reqProps.asset, PropsParent, true);
             MyProps = myNewHouse;
@@ -140,7 +140,7 @@ public class AirportInfo : MonoBehaviour {
 
     public void OnAirportLoaded(AsyncOperation op)
     {
-        if (reqAirport != null)
+        if (reqAirport != null && op == reqAirport)
         {
             MyAirport = Instantiate((GameObject)reqAirport.asset, transform, false);
             reqAirport = null;

@@ -60,9 +60,8 @@ public class CityInfo : MonoBehaviour
 
 	private void LateUpdate()
 	{
-		// A grid one column wide, or with no rows, is never updated, so its items are never
-		// activated.
-		if (gridSize.x > 1 && gridSize.y > 0)
+		// A grid with no columns or no rows is never updated, so its items are never activated.
+		if (gridSize.x > 0 && gridSize.y > 0)
 		{
 			gridUpdateElapsed += Time.deltaTime;
 			if (gridUpdateElapsed >= gridUpdateInterval)

@@ -69,9 +69,10 @@ public class SpawnBuildings : MonoBehaviour
     {
         if (instanceObj != null)
         {
-            // Destroy takes effect at the end of the frame, and instanceObj reads as null
-            // afterwards, which lets Show instantiate again later.
+            // Destroy takes effect at the end of the frame, so instanceObj is cleared now to let
+            // a Show in the same frame instantiate again.
             Destroy(instanceObj);
+            instanceObj = null;
         }
     }
 }

@@ -101,7 +101,7 @@ public class TOD_RainManager : MonoBehaviour {
 				index = UnityEngine.Random.Range(0, raindropPool.Length);
 				loops++;
 			}while(raindropPool[index].InUse && loops < 10);
-			if(loops >= 10)
+			if(raindropPool[index].InUse)
 				return;
 
 			// The lower bound is 1.2 × minScale, so a new drop always starts larger than the size
@@ -622,7 +622,7 @@ public class TOD_RainManager : MonoBehaviour {
 		}
 
 		// While fading in, spawn rates are half those set in PlayScreenDrops (3/9/27 against
-		// 6/18/54).
+		// 6/18/54); PlayScreenDrops sets the full rate again once the fade-in ends.
 		switch (this.weatherManager.Rain)
 		{
 			case TOD_WeatherManager.RainType.None:
@@ -641,6 +641,8 @@ public class TOD_RainManager : MonoBehaviour {
 				screenRaindrops.DropsPerSecond = 0;
 				break;
 		}
+		if(!this.RainOn)
+			PlayScreenDrops();
 	
 		this.RainAudioSource.volume = this.RainAudioVolume;
 	}
