@@ -34,7 +34,7 @@ public class CityInfo : MonoBehaviour
 		MeshRenderer[] mrs = gameObject.GetComponentsInChildren<MeshRenderer>();
 		SkinnedMeshRenderer[] sms = gameObject.GetComponentsInChildren<SkinnedMeshRenderer>();
 
-		bounds = new Bounds();
+		bounds = mrs.Length > 0 ? mrs[0].bounds : sms.Length > 0 ? sms[0].bounds : new Bounds();
 
 		for (int i = 0; i < mrs.Length; i++)
 		{
@@ -60,9 +60,8 @@ public class CityInfo : MonoBehaviour
 
 	private void LateUpdate()
 	{
-		// A grid one column wide, or with no rows, is never updated, so its items are never
-		// activated.
-		if (gridSize.x > 1 && gridSize.y > 0)
+		// A grid with no columns or no rows is never updated, so its items are never activated.
+		if (gridSize.x > 0 && gridSize.y > 0)
 		{
 			gridUpdateElapsed += Time.deltaTime;
 			if (gridUpdateElapsed >= gridUpdateInterval)
