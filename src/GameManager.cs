@@ -692,7 +692,8 @@ public class GameManager : MonoBehaviour {
 			{
 				allAircraftsOnScene[i].SetVolumes(MaxAircraftVolume*airplaneSFXelapsed, MaxAircraftVolume*airplaneSFXelapsed);
 			}
-			rainManager.UpdateRainVolume (airplaneSFXelapsed);
+			if (rainManager != null)
+				rainManager.UpdateRainVolume (airplaneSFXelapsed);
 		}
 	}
 

@@ -491,7 +491,7 @@ public class TGAircraftReplayManager
                 if (!flapsDownFound)
                 {
                     // Fully extended flaps are the last position, maxFlapPositions - 1 (a press past
-                    // the top records more and counts too).
+                    // the top records it again and counts too).
                     if (aircraft.flaps[0].replayData[i].eventData[0] >= aircraft.flaps[0].maxFlapPositions - 1)
                     {
                         if (aircraft.flaps[0].replayData[i].time > 5.0f && aircraft.flaps[0].replayData[i].time < aircraft.flightUpdateTime - 5.0f)

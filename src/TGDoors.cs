@@ -151,8 +151,9 @@ public class TGDoors : MonoBehaviour
         UpdateCustom(deltaTime);
         if (nextReplayIndex != -1)
         {
-            // At most one event is applied per frame.
-            if (replayList[nextReplayIndex].time <= aircraft.replayTime)
+            // At most one event is applied per frame, and only once the running animation has
+            // ended, as OpenCloseDoor would ignore it.
+            if (!animating && replayList[nextReplayIndex].time <= aircraft.replayTime)
             {
                 // false keeps replayed toggles from being recorded again into the list being
                 // replayed.

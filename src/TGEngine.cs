@@ -400,7 +400,8 @@ public class TGEngine : MonoBehaviour {
 			}
 		}
 		
-		soundManager.UpdateCustom(volume);
+		if (soundManager != null)
+			soundManager.UpdateCustom(volume);
 	}
 	
 	public void SwitchEngine (){
@@ -425,7 +426,8 @@ public class TGEngine : MonoBehaviour {
 			// loop. Unforced ones play a start or stop sequence whose clip length times the state.
 			if (engineState != EngineStateEnum.OFF){
 				engineState = EngineStateEnum.OFF;
-				soundManager.StopEngineSounds();
+				if (soundManager != null)
+					soundManager.StopEngineSounds();
 				
 				aircraft.instrumentsManager.EngineStateChanged(engineState, engineIndex);
 			}
@@ -433,7 +435,7 @@ public class TGEngine : MonoBehaviour {
 			if (engineState != EngineStateEnum.SHUTTING_DOWN){
 				engineState = EngineStateEnum.SHUTTING_DOWN;
 				soundEffectTimeElapsed = 0f;
-				soundEffectTime = soundManager.PlayShutdownSounds();
+				soundEffectTime = soundManager != null ? soundManager.PlayShutdownSounds() : 0f;
 			
 				aircraft.instrumentsManager.EngineStateChanged(engineState, engineIndex);
 			}
@@ -444,7 +446,8 @@ public class TGEngine : MonoBehaviour {
 		if (forced){
 			if (engineState != EngineStateEnum.RUNNING){
 				engineState = EngineStateEnum.RUNNING;
-				soundManager.PlayEngineSounds();
+				if (soundManager != null)
+					soundManager.PlayEngineSounds();
 				
 				aircraft.instrumentsManager.EngineStateChanged(engineState, engineIndex);
 			}

@@ -171,13 +171,15 @@ public class TGFlap : MonoBehaviour
     /// <param name="pos">The position index.</param>
     public void SetFlapPosition(int pos)
     {
+        // The index is clamped to 0..maxFlapPositions-1, so a press past either end stays there.
+        pos = Mathf.Clamp(pos, 0, maxFlapPositions - 1);
         flapIsOpen = pos != 0;
 
         aircraft.instrumentsManager.FlapStateChanged(pos, gameObject.name);
 
-        // The index is clamped to 0..maxFlapPositions-1 and used as the curve time. Curve keys are
-        // therefore expected at times 0, 1, 2 and so on.
-        flapPosition = Mathf.Clamp(pos, 0, maxFlapPositions - 1);
+        // The index is used as the curve time. Curve keys are therefore expected at times 0, 1, 2
+        // and so on.
+        flapPosition = pos;
         desiredFlapAngle = flapsAnglePerPosition.Evaluate(flapPosition);
 
         float totalAngle = Mathf.Abs(desiredFlapAngle - actualFlapAngle);

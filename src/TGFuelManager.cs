@@ -68,7 +68,8 @@ public class TGFuelManager : MonoBehaviour
         // A zero dump rate means this aircraft cannot dump, so the request is refused and false is
         // returned.
         dumpingFuel = dump && !Mathf.Approximately(fuelDumpRate, 0);
-        emitting = dumpingFuel;
+        // Only a start sets emitting; UpdateCustom clears it when it stops the effect.
+        emitting |= dumpingFuel;
         return dumpingFuel;
     }
 

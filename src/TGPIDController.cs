@@ -85,7 +85,7 @@ public class TGPIDController
 
     public void setI(float i)
     {
-        if (I != 0)
+        if (I != 0 && i != 0)
         {
             // Rescale the accumulated error so I * errorSum is unchanged when the gain changes.
             // Example: I=0.5, errorSum=10 gives 5; new i=0.25 gives errorSum 20, still 5.

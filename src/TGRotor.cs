@@ -26,6 +26,7 @@ public class TGRotor : MonoBehaviour
 
     private bool hasPropellerBlur;
     private bool hasPropellerFixed;
+    private bool switchWasPressed;
 
     public void StartCustom()
     {
@@ -35,11 +36,13 @@ public class TGRotor : MonoBehaviour
 
     public void FixedUpdateCustom(float totalFixedTime)
     {
-        // Toggles on every fixed step while the input is above 0.
-        if (aircraft.inputManager.GetInput(TGControllerSurface.SWITCH_ENGINES) > 0f)
+        // Toggles once per press: the input can stay above 0 for more than one fixed step.
+        bool switchPressed = aircraft.inputManager.GetInput(TGControllerSurface.SWITCH_ENGINES) > 0f;
+        if (switchPressed && !switchWasPressed)
         {
             SwitchEngine();
         }
+        switchWasPressed = switchPressed;
 
         var input = aircraft.inputManager.GetInput(TGControllerSurface.THROTTLE);
         input = Mathf.Clamp(input, 0, 1f);

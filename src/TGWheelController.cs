@@ -113,7 +113,7 @@ public class TGWheelController : MonoBehaviour
         var spring = myWheelCollider.suspensionSpring;
         // Spring is mass * g^2 / 3. Example: mass 1000, g 9.81 gives about 32,080.
         spring.spring = (((rigidBody.mass * Physics.gravity.magnitude) * Physics.gravity.magnitude) / 3f);
-        spring.damper = myWheelCollider.suspensionSpring.spring / Physics.gravity.magnitude / damplerRatio;
+        spring.damper = spring.spring / Physics.gravity.magnitude / damplerRatio;
         spring.targetPosition = 0f;
         finalTargetPosition = targetPosition;
         myWheelCollider.suspensionSpring = spring;

@@ -136,6 +136,27 @@ public class FlightTests
         Assert.True(A.rotors[0].CurrentRPM > 0.8f * A.rotors[0].MaxRPM);
         Assert.Equal(0, Gauges.GetWheelGroundedCount());
         Assert.True(Gauges.GetAltitudeMeters() > 10f, "helicopter climbs: " + Gauges.GetAltitudeMeters());
+        // At twice the speed a frame spans two physics steps; each press of the engine switch still turns the rotor once.
+        Scene.Do("click " + Hud + "ButtonPause");
+        Scene.Do("set " + Paused + "SimulationSpeed\" Slider value 2");
+        Scene.Do("click " + Paused + "ButtonResume\"");
+        foreach (var state in new[] { TGRotor.RotorStateEnum.OFF, TGRotor.RotorStateEnum.RUNNING, TGRotor.RotorStateEnum.OFF })
+        {
+            Scene.Do("key I");
+            Scene.Do("wait 0.1");
+            Assert.Equal(state, A.rotors[0].engineState);
+        }
+        Scene.NoErrors();
+
+        // The a320 settles on its wheels at the spawn instead of bouncing on them.
+        Fly("a320");
+        float bounce = 0f;
+        for (int i = 0; i < 20; i++)
+        {
+            Scene.Do("wait 0.1");
+            bounce = Mathf.Max(bounce, Mathf.Abs(A.aircraftRigidBody.velocity.y));
+        }
+        Assert.True(bounce < 0.03f, "bounce " + bounce);
         Scene.NoErrors();
     }
 
@@ -244,6 +265,11 @@ public class FlightTests
         Scene.Do("wait 45");
         Assert.InRange(Gauges.GetAltitudeMeters(false), 350f, 700f);
 
+        // An integral gain switched off leaves the controller's output a number.
+        var pid = new TGPIDController(1f, 0.5f, 0f);
+        pid.setI(0f);
+        Assert.Equal(1f, pid.getOutput(0f, 1f));
+
         // The helicopter has no autopilot, and no drawer for one.
         Fly("bell_206");
         Assert.False(Scene.Active(Hud + "DrawerAutoPilot"));
@@ -297,8 +323,10 @@ public class FlightTests
         Scene.Do("call " + EngineDrawer + " HUDEngine OnFuelReleased");
         float dump = (fuel - A.fuelManager.currentCapacity) / 2f;
         Assert.True(dump > 10f * burn, "dump " + dump + " burn " + burn);
+        Assert.False(A.fuelManager.fuelDump.instantiatedParticleTransform.GetComponentInChildren<ParticleSystem>().isPlaying);
 
-        // Dumped dry, both engines stop, and engine 1 no longer starts.
+        // Dumped dry, both engines stop, and engine 1 no longer starts. Engine 2 has no sound manager, as an engine may.
+        second.soundManager = null;
         Scene.Do("set \"a320(Clone)\" TGFuelManager currentCapacity 100");
         Scene.Do("call " + EngineDrawer + " HUDEngine OnFuelPressed");
         Scene.Do("wait 14");
@@ -312,7 +340,8 @@ public class FlightTests
         Scene.NoErrors();
     }
 
-    const string Failures = "\"GAME_UI/Bkg/SCREEN PAUSE/Background/SimulationPaused/Failures/";
+    const string Paused = "\"GAME_UI/Bkg/SCREEN PAUSE/Background/SimulationPaused/";
+    const string Failures = Paused + "Failures/";
     const string DamageViewer = Hud + "DamageViewer/";
 
     /// <summary> Pauses, switches a failure on the pause screen, resumes, and lets the engine settle. </summary>
@@ -389,14 +418,18 @@ public class FlightTests
     {
         Fly("a320");
 
-        // Doors open and close on the ground (O).
+        // Doors open and close on the ground (O), closed as soon as they are open; a replay from before shows both.
         Scene.Do("key O");
-        Scene.Do("wait 5");
+        for (int i = 0; i < 600 && A.doors.isDoorOpening; i++)
+            Scene.Do("key O");
         Assert.True(A.doors.normalizedAnimationPosition >= 1f);
         Assert.True(A.cockpit.myAnimation.GetFloat("doors") >= 1f);
-        Scene.Do("key O");
         Scene.Do("wait 5");
         Assert.True(A.doors.normalizedAnimationPosition <= 0f);
+        A.aircraftReplayManager.SetReplayTime(GameManager.WorldOffset, 0.5f);
+        Scene.Do("wait 9");
+        Assert.False(A.doors.isDoorOpening);
+        A.aircraftReplayManager.SetReplayTime(GameManager.WorldOffset);
 
         // Lights: the drawer's first switch is the navigation lights, on from the start; the L key flips every light.
         Scene.Do("click " + Hud + "DrawerLight/ButtonOpen");
@@ -444,6 +477,10 @@ public class FlightTests
         Scene.Do("key H");
         Scene.Do("wait 7");
         Assert.Equal(15f, flap.actualFlapAngle, 1);
+        Scene.Do("key H");
+        Scene.Do("key H");
+        Scene.Do("key H");
+        Assert.False(flap.flapIsOpen);
 
         // Spoilers: the HUD switch raises them, P lowers them.
         Scene.Do("click " + Hud + "ButtonSpoiler");
