@@ -56,6 +56,7 @@ public class TGAircraftConfig
     private string set_file;
     private string cockpit_day_file;
     private string cockpit_night_file;
+    private string shadow_file;
 
     public TGAircraft aircraft;
 
@@ -76,6 +77,8 @@ public class TGAircraftConfig
             TGAssetBundleManager.UnloadAssetBundle(cockpit_day_file);
         if (cockpit_night_file != null)
             TGAssetBundleManager.UnloadAssetBundle(cockpit_night_file);
+        if (shadow_file != null)
+            TGAssetBundleManager.UnloadAssetBundle(shadow_file);
     }
 
     /// <summary>
@@ -276,7 +279,7 @@ public class TGAircraftConfig
         }
 
         //Sombra
-        string shadow_file  = Application.streamingAssetsPath + texture_folder_shadow + texture_shadow.ToLower();
+        shadow_file  = Application.streamingAssetsPath + texture_folder_shadow + texture_shadow.ToLower();
         Texture2D shadowTex = null;
 
         // The shadow path is built before this null check, so a null texture_shadow has already

@@ -192,9 +192,8 @@ public class TGFlap : MonoBehaviour
         // jump.
         startFlapAngle = actualFlapAngle;
         elapsedTime = 0;
-        // This divides by the position count, not count-1. With 3 positions, index 2 gives about
-        // 0.67.
-        normalizedPosition = (float)flapPosition / (float)maxFlapPositions;
+        // With 3 positions, index 1 gives 0.5 and index 2 gives 1.
+        normalizedPosition = (float)flapPosition / (float)(maxFlapPositions - 1);
 
         aircraft.soundsManager.PlayFlapsSound();
 

@@ -102,7 +102,7 @@ public class TGGeneralSound
                 }
                 else
                 {
-                    if (speed <= minimumSpeed)
+                    if (speed < minimumSpeed)
                     {
                         // Below the minimum speed, volume and pitch ramp up from zero. At 20 knots
                         // with a 40-knot minimum, both are half their minimum values.
