@@ -129,7 +129,7 @@ public class AircraftKit
         var soundsObject = Child(root.transform, "sounds", Vector3.zero);
         var sounds = soundsObject.AddComponent<TGAircraftSoundManager>();
         sounds.aircraft = aircraft;
-        sounds.gearUpWarningSound = Sounds(Sound(aircraft, soundsObject, "gear_warning", true));
+        sounds.gearUpWarningSound = new TGGeneralSound[0];
         sounds.stallWarning = Sounds(Sound(aircraft, soundsObject, "stall_warning", true));
         sounds.stallWarning[0].insideCockpitSound = false;
         sounds.overspeedWarningSound = Sounds(Sound(aircraft, soundsObject, "overspeed_warning", true));

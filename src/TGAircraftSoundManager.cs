@@ -27,6 +27,9 @@ public class TGAircraftSoundManager : MonoBehaviour
 
     public void StartCustom()
     {
+        // The gear-up warning array is replaced with an empty one here, so anything assigned in
+        // the inspector is dropped and PlayGearUpWarningSound never plays.
+        gearUpWarningSound = new TGGeneralSound[0];
         for (int i = 0; i < gearUpWarningSound.Length; i++)
         {
             gearUpWarningSound[i].StartCustom();

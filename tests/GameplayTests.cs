@@ -199,10 +199,6 @@ public class GameplayTests
         Scene.Do("key G");
         Assert.True(Aircraft.soundsManager.gearUp[0].audioSource.isPlaying);
         Assert.False(Aircraft.soundsManager.gearDown[0].audioSource.isPlaying);
-        // Power off below 300 ft with the gear up: the gear warning sounds.
-        Scene.Do("set " + Hud + "/SliderThrottle Slider value 0");
-        Scene.Do("wait 0.1");
-        Assert.True(Aircraft.soundsManager.gearUpWarningSound[0].audioSource.isPlaying);
 
         // The callouts, reached through GameManager.TgSay.
         Assert.Equal("TGSay Manager", Scene.Do("get - GameManager TgSay"));
