@@ -171,13 +171,15 @@ public class TGFlap : MonoBehaviour
     /// <param name="pos">The position index.</param>
     public void SetFlapPosition(int pos)
     {
+        // The index is clamped to 0..maxFlapPositions-1, so a press past either end stays there.
+        pos = Mathf.Clamp(pos, 0, maxFlapPositions - 1);
         flapIsOpen = pos != 0;
 
         aircraft.instrumentsManager.FlapStateChanged(pos, gameObject.name);
 
-        // The index is clamped to 0..maxFlapPositions-1 and used as the curve time. Curve keys are
-        // therefore expected at times 0, 1, 2 and so on.
-        flapPosition = Mathf.Clamp(pos, 0, maxFlapPositions - 1);
+        // The index is used as the curve time. Curve keys are therefore expected at times 0, 1, 2
+        // and so on.
+        flapPosition = pos;
         desiredFlapAngle = flapsAnglePerPosition.Evaluate(flapPosition);
 
         float totalAngle = Mathf.Abs(desiredFlapAngle - actualFlapAngle);
@@ -190,9 +192,8 @@ public class TGFlap : MonoBehaviour
         // jump.
         startFlapAngle = actualFlapAngle;
         elapsedTime = 0;
-        // This divides by the position count, not count-1. With 3 positions, index 2 gives about
-        // 0.67.
-        normalizedPosition = (float)flapPosition / (float)maxFlapPositions;
+        // With 3 positions, index 1 gives 0.5 and index 2 gives 1.
+        normalizedPosition = (float)flapPosition / (float)(maxFlapPositions - 1);
 
         aircraft.soundsManager.PlayFlapsSound();
 
