@@ -121,30 +121,30 @@ public class MenuFreeFlightSelection : MonoBehaviour
             airplanesTypeManager.parseFile();
         }
 
-        // Despite the name, this holds an aircraft name; the loop below maps it to its family.
-        string lastFamilySelected = PlayerPrefs.GetString(playerPrefLastAircraftSelected);
+        // The loop below maps the last aircraft to its family.
+        string lastAircraftSelected = PlayerPrefs.GetString(playerPrefLastAircraftSelected);
 
-        string auxfamily = string.Empty;
+        string familyOfLastAircraft = string.Empty;
 
         GameObject btFamilySelected = null;
 
         for (int a = 0; a < airplanesTypeManager.lstFamilyAirplanes.Count; a++)
         {
-            FamilyAndAircrafts familyAux = airplanesTypeManager.lstFamilyAirplanes[a];
+            FamilyAndAircrafts family = airplanesTypeManager.lstFamilyAirplanes[a];
 
-            bool brk = false;
+            bool found = false;
 
-            for (int b = 0; b < familyAux.lstAircrafts.Count; b++)
+            for (int b = 0; b < family.lstAircrafts.Count; b++)
             {
-                if (familyAux.lstAircrafts[b] == lastFamilySelected)
+                if (family.lstAircrafts[b] == lastAircraftSelected)
                 {
-                    auxfamily = familyAux.familyName;
-                    brk = true;
+                    familyOfLastAircraft = family.familyName;
+                    found = true;
                     break;
                 }
             }
 
-            if (brk)
+            if (found)
             {
                 break;
             }
@@ -157,20 +157,20 @@ public class MenuFreeFlightSelection : MonoBehaviour
             string familyName = familyAndAircrafts.familyName;
             // A family without a button prefab is skipped with a warning instead of failing the
             // whole list.
-            GameObject alreadyExist = (GameObject)Resources.Load("MenuButtons/Family/" + familyName);
+            GameObject buttonPrefab = (GameObject)Resources.Load("MenuButtons/Family/" + familyName);
 
-            if (alreadyExist == null)
+            if (buttonPrefab == null)
             {
                 Debug.LogWarning("Button family " + familyName + " not found!");
             }
             else
             {
-                GameObject buttonInst = Instantiate(alreadyExist, Vector3.zero, Quaternion.identity, familiesScrollContent);
+                GameObject buttonInst = Instantiate(buttonPrefab, Vector3.zero, Quaternion.identity, familiesScrollContent);
                 familyButtons.Add(buttonInst);
 
                 buttonInst.name = familyName;
 
-                if (familyName == auxfamily)
+                if (familyName == familyOfLastAircraft)
                 {
                     btFamilySelected = buttonInst;
                 }
@@ -185,9 +185,9 @@ public class MenuFreeFlightSelection : MonoBehaviour
                 RectTransform rect = buttonInst.GetComponent<RectTransform>();
                 rect.localScale = new Vector3(1, 1, 1);
 
-                TGMenuItemButton TGi = button.GetComponent<TGMenuItemButton>();
-                TGi.menuLocation = TGMenuItemButton.MenuLocation.FreeFlight;
-                TGi.menuBuyButton = mainScreenBuyButton;
+                TGMenuItemButton menuItemButton = button.GetComponent<TGMenuItemButton>();
+                menuItemButton.menuLocation = TGMenuItemButton.MenuLocation.FreeFlight;
+                menuItemButton.menuBuyButton = mainScreenBuyButton;
             }
         }
 
@@ -234,8 +234,8 @@ public class MenuFreeFlightSelection : MonoBehaviour
 
         for (int a = 0; a < aircraftsOfFamily.Count; a++)
         {
-            GameObject alreadyExist = (GameObject)Resources.Load("MenuButtons/Aircraft/" + aircraftsOfFamily[a]);
-            GameObject buttonInst = Instantiate(alreadyExist);
+            GameObject buttonPrefab = (GameObject)Resources.Load("MenuButtons/Aircraft/" + aircraftsOfFamily[a]);
+            GameObject buttonInst = Instantiate(buttonPrefab);
             aircraftButtons.Add(buttonInst);
 
             buttonInst.name = aircraftsOfFamily[a];
@@ -275,33 +275,33 @@ public class MenuFreeFlightSelection : MonoBehaviour
 
         lstLiveryButtons = new List<SelectionButtonTraceBack>();
 
-        bool isMq9 = aircraftNameSelected == "mq9" ? true : false;
+        bool isMq9 = aircraftNameSelected == "mq9";
 
         for (int a = 0; a < aircraft.aircraftConfig.liveryList.Count; a++)
         {
             // For mq9 every livery counts as non-cargo, so its cargo flags are ignored.
-            bool ls = isMq9 ? false : aircraft.aircraftConfig.liveryList[a].cargo;
+            bool isCargoLivery = isMq9 ? false : aircraft.aircraftConfig.liveryList[a].cargo;
 
-            if ((ls && isCargo) || (!ls && !isCargo))
+            if ((isCargoLivery && isCargo) || (!isCargoLivery && !isCargo))
             {
                 string liveryName = string.Empty;
                 // The livery button name is the third '_'-separated part of the texture name. For
                 // example, "a_b_red" gives "red". Any other part count falls back to the "UNKNOWN"
                 // button prefab.
-                string[] auxName = aircraft.aircraftConfig.liveryList[a].texture.Split('_');
+                string[] textureParts = aircraft.aircraftConfig.liveryList[a].texture.Split('_');
 
-                if (auxName.Length == 3)
+                if (textureParts.Length == 3)
                 {
-                    liveryName = auxName[2];
+                    liveryName = textureParts[2];
                 }
                 else
                 {
                     liveryName = "UNKNOWN";
                 }
 
-                GameObject alreadyExist = (GameObject)Resources.Load("MenuButtons/Livery/" + liveryName);
+                GameObject buttonPrefab = (GameObject)Resources.Load("MenuButtons/Livery/" + liveryName);
 
-                GameObject buttonInst = Instantiate(alreadyExist, Vector3.zero, Quaternion.identity, liveriesScrollContent);
+                GameObject buttonInst = Instantiate(buttonPrefab, Vector3.zero, Quaternion.identity, liveriesScrollContent);
 
                 buttonInst.name = liveryName;
 
@@ -310,12 +310,12 @@ public class MenuFreeFlightSelection : MonoBehaviour
                     livSelected = buttonInst;
                 }
 
-                SelectionButtonTraceBack btAux = buttonInst.GetComponent<SelectionButtonTraceBack>();
-                btAux.configure(this);
+                SelectionButtonTraceBack liveryButton = buttonInst.GetComponent<SelectionButtonTraceBack>();
+                liveryButton.configure(this);
                 // Keeps the original liveryList index so SetLivery can load the right texture
                 // after filtering.
-                btAux.numberAux = a;
-                lstLiveryButtons.Add(btAux);
+                liveryButton.numberAux = a;
+                lstLiveryButtons.Add(liveryButton);
 
                 RectTransform rect = buttonInst.GetComponent<RectTransform>();
                 rect.localScale = new Vector3(1, 1, 1);
@@ -365,7 +365,7 @@ public class MenuFreeFlightSelection : MonoBehaviour
         aircraftNameSelected = aircraftNameSelected.Length <= 1 ? "NOT_SELECTED" : aircraftNameSelected;
 
         bool wasEqual = button.name.Length == aircraftNameSelected.Length;
-        bool wasContains = button.name.IndexOf(aircraftNameSelected) >= 0 || (aircraftNameSelected.IndexOf(button.name) >= 0 ? true : false);
+        bool wasContains = button.name.IndexOf(aircraftNameSelected) >= 0 || aircraftNameSelected.IndexOf(button.name) >= 0;
         bool aircraftChanged = wasContains && !wasEqual;
 
         aircraftNameSelected = button.name;
@@ -435,9 +435,9 @@ public class MenuFreeFlightSelection : MonoBehaviour
         UnityEngine.Random.InitState(0);
         int rnd = UnityEngine.Random.Range(0, aircraft.aircraftConfig.liveryList.Count);
         // Returns the stored liveryList index, or the seeded random index when none is saved.
-        int auxNumber = PlayerPrefs.GetInt(playerPrefLastLiveryOfAircraft + aircraftNameSelected, rnd);
+        int liveryIndex = PlayerPrefs.GetInt(playerPrefLastLiveryOfAircraft + aircraftNameSelected, rnd);
 
-        GameObject btLiverySelected = SetupLiveries(auxNumber);
+        GameObject btLiverySelected = SetupLiveries(liveryIndex);
         SetLivery(btLiverySelected);
         menuPanelAircraft.lockButtons(false);
     }
@@ -446,20 +446,20 @@ public class MenuFreeFlightSelection : MonoBehaviour
     {
         liveryNameSelected = button.name;
 
-        int auxNumber = 0;
+        int liveryIndex = 0;
 
         for (int a = 0; a < lstLiveryButtons.Count; a++)
         {
             if (lstLiveryButtons[a].gameObject == button)
             {
-                auxNumber = lstLiveryButtons[a].numberAux;
+                liveryIndex = lstLiveryButtons[a].numberAux;
             }
         }
 
         // The livery is applied by index. If no listed button matches, index 0 is used.
-        spawnController.LoadLivery(auxNumber);
+        spawnController.LoadLivery(liveryIndex);
 
-        PlayerPrefs.SetInt(playerPrefLastLiveryOfAircraft + aircraftNameSelected, auxNumber);
+        PlayerPrefs.SetInt(playerPrefLastLiveryOfAircraft + aircraftNameSelected, liveryIndex);
 
         for (int i = 0; i < lstLiveryButtons.Count; i++)
         {
