@@ -58,13 +58,13 @@ public class MenuFreeFlightLocation : MonoBehaviour
     {
 	    var cityName = PlayerPrefs.GetString("FREEFLIGHT_CITY", string.Empty);
 	    var airportName = PlayerPrefs.GetString("FREEFLIGHT_AIRPORT", string.Empty);
-	    var spawnName = PlayerPrefs.GetInt("FREEFLIGHT_SPAWN", -1);
+	    var spawnIndex = PlayerPrefs.GetInt("FREEFLIGHT_SPAWN", -1);
 
-	    clickSpawn.loadedSpawnIndex = spawnName;
+	    clickSpawn.loadedSpawnIndex = spawnIndex;
 	    
 	    // An incomplete saved choice falls back to the first city's airports with the default
 	    // starting screens.
-	    if (cityName == string.Empty || airportName == string.Empty || spawnName == -1)
+	    if (cityName == string.Empty || airportName == string.Empty || spawnIndex == -1)
 	    {
 		    SetAirportScrollSnap(airportScrollSnap[0]);
 		    return;

@@ -50,10 +50,10 @@ public class MenuPayload : MonoBehaviour
 
         GameManager.MenuConfigs.Payload = payload;
 
-        Vector2 lb = aircraft.instrumentsManager.GetMinMaxWeightKG_UI();
+        Vector2 weightRange = aircraft.instrumentsManager.GetMinMaxWeightKG_UI();
         // The slider value is a 0 to 1 fraction between the minimum and maximum weight in kg; min
         // 40000, max 60000 at 0.5 gives 50.00 TON.
-        float currentPayload = lb.x + (lb.y - lb.x) * payload;
+        float currentPayload = weightRange.x + (weightRange.y - weightRange.x) * payload;
         currentPayload = currentPayload / 1000;
 
         payloadText.text = "Payload\n" + currentPayload.ToString("0.00") + " TON";

@@ -155,10 +155,10 @@ public class MenuSpawnController : MonoBehaviour
                 // Scale is 70 / airplaneSize magnitude so every aircraft appears the same size in
                 // flight; altitude is 3500 * size / 60 clamped to 2000..3500, then times 1.25,
                 // i.e. 2500 to 4375.
-                float offset = aircraft.airplaneSize.magnitude;
+                float aircraftSize = aircraft.airplaneSize.magnitude;
                 aircraft.transform.rotation = Quaternion.Euler(new Vector3(-originalModelRotation.eulerAngles.x, 0, 0) + originalAircraftRotation.eulerAngles);
-                aircraft.transform.position = new Vector3(0, Mathf.Clamp(3500.0f * (offset / 60.0f), 2000.0f, 3500.0f) * 1.25f, 0);
-                aircraft.transform.localScale = new Vector3(planeSize / offset, planeSize / offset, planeSize / offset);
+                aircraft.transform.position = new Vector3(0, Mathf.Clamp(3500.0f * (aircraftSize / 60.0f), 2000.0f, 3500.0f) * 1.25f, 0);
+                aircraft.transform.localScale = new Vector3(planeSize / aircraftSize, planeSize / aircraftSize, planeSize / aircraftSize);
                 aircraft.shadowTransform.gameObject.SetActive(false);
                 // The shot is restarted only when coming back from a ground scene, so returning to
                 // flight does not reset a running shot.
@@ -439,10 +439,10 @@ public class MenuSpawnController : MonoBehaviour
         // load.
         if (aircraftLoaded && nextAircraftToLoad != lastAircraftLoaded && !string.IsNullOrEmpty(nextAircraftToLoad))
         {
-            string index = nextAircraftToLoad;
+            string aircraftName = nextAircraftToLoad;
             nextAircraftToLoad = null;
             lastLiveryLoaded = -1;
-            StartCoroutine(StartLoadAircraft(index));
+            StartCoroutine(StartLoadAircraft(aircraftName));
 
         }
     }
