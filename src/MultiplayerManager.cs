@@ -93,7 +93,7 @@ public class MultiplayerManager : Photon.MonoBehaviour
 
             // Sent only to the newcomer, who learns each existing pilot's details from that
             // pilot's own client.
-            PlayerMutiplayerController.myPhotonView.RPC("ConfigNewPlayer", player, PlayerMutiplayerController.MyName, PlayerMutiplayerController.MyLiveryName, TGTools.Social.GetUserName(), PlayerMutiplayerController.MyAircraftTitle, PlayerMutiplayerController.MyFlagIndex);
+            PlayerMutiplayerController.myPhotonView.RPC("ConfigNewPlayer", player, PlayerMutiplayerController.MyAircraftName, PlayerMutiplayerController.MyLiveryIndex, TGTools.Social.GetUserName(), PlayerMutiplayerController.MyAircraftTitle, PlayerMutiplayerController.MyFlagIndex);
 
             Debug.Log("OnPhotonPlayerConnected: " + player);
         }

@@ -24,8 +24,8 @@ public class PlayerMutiplayerController : Photon.MonoBehaviour
     
     public static RectTransform userNameParent;
     public HUDUserName hudUserName;
-    public static string MyName;
-    public static int MyLiveryName;
+    public static string MyAircraftName;
+    public static int MyLiveryIndex;
     public static string MyAircraftTitle;
     public static int MyFlagIndex;
     public static PhotonView myPhotonView;
@@ -47,8 +47,8 @@ public class PlayerMutiplayerController : Photon.MonoBehaviour
         {
             PlayerTgAircraft = tgaircraft;
             myPhotonView = PhotonView.Get(this);
-            MyLiveryName = AicraftLivery;
-            MyName = AircraftName;
+            MyLiveryIndex = AicraftLivery;
+            MyAircraftName = AircraftName;
             MyAircraftTitle = PlayerTgAircraft.aircraftConfig.title;
             MyFlagIndex = PlayerPrefs.GetInt(CountryFlagManager.PLAYER_PREF_FLAG);
             MyPlayerTransform = AircraftTransform;
