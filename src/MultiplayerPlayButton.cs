@@ -202,14 +202,14 @@ public class MultiplayerPlayButton : MonoBehaviour {
     /// </summary>
     private string GetIntendedRoom() {
         string room = string.Empty;
-        bool noSelect = false;
+        bool roomFound = false;
         RoomInfo[] availableRooms = PhotonNetwork.GetRoomList();
         RoomInfo roomSelected = null;
         for (int i = 0; i < availableRooms.Length; i++) {
-            if (!noSelect) {
+            if (!roomFound) {
                 if (availableRooms[i].PlayerCount < availableRooms[i].MaxPlayers && availableRooms[i].Name.StartsWith(selectedCityName) && !failedRooms.Contains(availableRooms[i].Name)) {
                     roomSelected = availableRooms[i];
-                    noSelect = true;
+                    roomFound = true;
                 }
             } else {
                 if (availableRooms[i].PlayerCount < availableRooms[i].MaxPlayers && availableRooms[i].PlayerCount > roomSelected.PlayerCount && availableRooms[i].Name.StartsWith(selectedCityName) && !failedRooms.Contains(availableRooms[i].Name)) {
