@@ -13,10 +13,6 @@ public class MultiplayerManager : Photon.MonoBehaviour
     /// </summary>
     bool LoadingMenu;
 
-    public MultiplayerManager()
-    {
-    }
-
     private void Start()
     {
         // In single player the component is switched off; the Photon handlers below still check
