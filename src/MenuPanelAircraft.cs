@@ -33,10 +33,10 @@ public class MenuPanelAircraft : MonoBehaviour {
     public PromoItemsManager promoItens;
 
     private bool fadeInText;
-    private Color cText;
-    private int ctd;
+    private Color textColor;
+    private int fadeFrames;
     private bool wait;
-    private int ctdWait;
+    private int waitFrames;
     #endregion
 
     void Start(){
@@ -169,27 +169,27 @@ public class MenuPanelAircraft : MonoBehaviour {
         {
             textOnlyOne.gameObject.SetActive(true);
             // A negative counter from the fade out is clamped back to 0 before fading in.
-            ctd = ctd < 0 ? 0 : ctd + 1;
-            fadeInText = ctd < 100;
-            cText = textOnlyOne.color;
-            cText.a = ctd / 100f;
-            textOnlyOne.color = cText;
+            fadeFrames = fadeFrames < 0 ? 0 : fadeFrames + 1;
+            fadeInText = fadeFrames < 100;
+            textColor = textOnlyOne.color;
+            textColor.a = fadeFrames / 100f;
+            textOnlyOne.color = textColor;
             wait = !fadeInText;
-            ctdWait = 0;
+            waitFrames = 0;
         }
         else if (wait)
         {
-            ctdWait++;
-            wait = ctdWait < 300;
+            waitFrames++;
+            wait = waitFrames < 300;
         }
         else
         {
-            ctd--;
-            cText = textOnlyOne.color;
-            cText.a = ctd / 100f;
-            textOnlyOne.color = cText;
+            fadeFrames--;
+            textColor = textOnlyOne.color;
+            textColor.a = fadeFrames / 100f;
+            textOnlyOne.color = textColor;
 
-            if (ctd < 0)
+            if (fadeFrames < 0)
                 textOnlyOne.gameObject.SetActive(false);
         }
     }
