@@ -51,11 +51,11 @@ public class FamilyButtonHourCheck : MonoBehaviour
 
         }
 
-        string magicHours = (Hours < 10) ? "0" + Hours : "" + Hours;
-        string magicMinutes = (Minutes < 10) ? "0" + Minutes : "" + Minutes;
+        string hoursText = (Hours < 10) ? "0" + Hours : "" + Hours;
+        string minutesText = (Minutes < 10) ? "0" + Minutes : "" + Minutes;
 
 
 
-        return magicHours + ":" + magicMinutes + ((Hours == 1) ? " Hour" : " Hours");
+        return hoursText + ":" + minutesText + ((Hours == 1) ? " Hour" : " Hours");
     }
 }

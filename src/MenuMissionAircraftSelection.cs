@@ -66,12 +66,12 @@ public class MenuMissionAircraftSelection : MonoBehaviour
                 buttonsAircrafts[i].name = prefabName;
                 buttons[i].GetComponent<ButtonMissionCheckAircraft>().setupButtonWithState();
 
-                Button tempBtn = buttons[i].GetComponent<Button>();
+                Button button = buttons[i].GetComponent<Button>();
 
                 // The first choice is preselected.
-                if (i == 0 && tempBtn != null)
+                if (i == 0 && button != null)
                 {
-                    tempBtn.onClick.Invoke();
+                    button.onClick.Invoke();
                     setSelectionMask(i);
                 }
             }

@@ -26,9 +26,9 @@ public class MenuWeatherTime : MonoBehaviour {
         hour = (int)timeSlider.value;
         // A slider value of 24 is midnight and becomes hour 0 with 0 minutes.
         hour = hour == 24 ? 0 : hour;
-        float e = timeSlider.value == 24 ? 0 : timeSlider.value - hour;
+        float hourFraction = timeSlider.value == 24 ? 0 : timeSlider.value - hour;
         // The fractional hour becomes minutes, e.g. 13.75 gives 45 minutes and shows as 1:45 PM.
-        minute = Mathf.FloorToInt(e * 60);
+        minute = Mathf.FloorToInt(hourFraction * 60);
         // Hour 0 shows as 12 AM and hour 12 as 12 PM in the 12-hour display.
         if (hour >= 0 && hour < 1) {
             amPm = "AM";
@@ -58,9 +58,9 @@ public class MenuWeatherTime : MonoBehaviour {
 
         hour = (int)timeSlider.value;
         hour = hour == 24 ? 0 : hour;
-        float e = timeSlider.value == 24 ? 0 : timeSlider.value - hour;
+        float hourFraction = timeSlider.value == 24 ? 0 : timeSlider.value - hour;
         // Minutes are truncated through a scaled integer, e.g. 0.5 hours gives 3000 / 100 = 30.
-        minute = (int)(e * 100 * 60) / 100;
+        minute = (int)(hourFraction * 100 * 60) / 100;
 
         if (hour >= 0 && hour < 1) {
             amPm = "AM";
