@@ -47,18 +47,18 @@ public class AchievmentLine : MonoBehaviour
 
 						// Key has the form "MISSION_<type> <number> - <text>"; the number uses
 						// float's default formatting, so 3 gives "3".
-						string auxName = "MISSION_" + typeOfScore + " " + this.auxNumber + " - " + this.auxText;
-						isThisLineDone = PlayerPrefs.GetInt(auxName) == 1;
+						string missionKey = "MISSION_" + typeOfScore + " " + this.auxNumber + " - " + this.auxText;
+						isThisLineDone = PlayerPrefs.GetInt(missionKey) == 1;
 
 						break;
 
 				case TypeOfAchievment.FLIGHT_HOUR:
 
-						float currenntFlightHourTime = GameManager.FlightHours; 
+						float currentFlightHourTime = GameManager.FlightHours; 
 
 						// Divides the stored flight time by 60, so auxNumber holds the threshold
 						// in those units, e.g. 7200 becomes 120.
-						float convertSecondsToMinutes = ((float)currenntFlightHourTime / 60.0f);
+						float convertSecondsToMinutes = currentFlightHourTime / 60.0f;
 
 						if (convertSecondsToMinutes >= this.auxNumber) 
 						{
