@@ -150,7 +150,7 @@ public class MenuProfile : MonoBehaviour
             done += allLine[i].isThisLineDone ? 1 : 0;
         }
         // With no achievement lines this is 0/0, which is NaN.
-        float value = (float)done/(float)allLine.Length;
+        float value = (float)done/allLine.Length;
         percentageAchievment.text = (int)(value * 100) + "%";
         sliderAchievment.value = value;
 
