@@ -57,7 +57,7 @@ public class MenuMissionButton : MonoBehaviour
         // its saved completion.
         string missionKey = "MISSION_" + category.ToString() + " " + number + " - " + title;
         // A missing key reads as 0, so a mission never saved counts as not done.
-        done = PlayerPrefs.GetInt(missionKey) == 0 ? false : true;
+        done = PlayerPrefs.GetInt(missionKey) != 0;
 
         if (TGTools.Billing.IsPurchased("unlocksmissions"))
         {
