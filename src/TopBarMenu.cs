@@ -95,7 +95,7 @@ public class TopBarMenu : MonoBehaviour {
 
 	public string getLevel(int totalMinutes) {
 		int hours = totalMinutes / 60;
-		return hours < 10 ? "Student" : hours < 40 ? "Private" : hours < 150 ? "Commercial" : hours < 500 ? "ACE" : "ACE I";
+		return hours < MenuProfile.STUDENT_HOURS ? "Student" : hours < MenuProfile.PRIVATE_HOURS ? "Private" : hours < MenuProfile.COMMERCIAL_HOURS ? "Commercial" : hours < MenuProfile.ACE_HOURS ? "ACE" : "ACE I";
 	}
 
 	public string getClock(int totalMinutes) {
