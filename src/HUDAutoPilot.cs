@@ -140,8 +140,8 @@ public class HUDAutoPilot : HUDDrawerComponent
                 subindo = deslocAircraft.y <= -amount ? true : false;
             }
             
-            // State 4 runs the movement in reverse so the cloud always crosses the same way.
-            float correctedPercent = state == 4 ? percentMovement : 1f - percentMovement;
+            // Closing runs the movement in reverse so the cloud always crosses the same way.
+            float correctedPercent = state == STATE_CLOSING ? percentMovement : 1f - percentMovement;
 
             // The cloud moves from x = 25 at 0 percent to x = -30 at 100 percent.
             cloudPos.x = 25f - correctedPercent * 55f;
