@@ -173,7 +173,7 @@ public class HUDManager : MonoBehaviour
 
         hudRuller.AwakeCustom(GameManager.instance.aircraft, FindObjectsOfType<AirportInfo>());
 
-        GameObject ldHelper = Instantiate(LandingHelperWorld) as GameObject;
+        GameObject ldHelper = Instantiate(LandingHelperWorld);
         landingHelperWorld = ldHelper.GetComponent<LandingHelperWorld>();
         landingHelperWorld.initLandingHelper(GameManager.instance.aircraft.aircraftTransform);
         landingHelper.StartCustom(GameManager.instance.aircraft);

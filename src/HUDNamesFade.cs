@@ -47,7 +47,7 @@ public class HUDNamesFade : MonoBehaviour
         // alpha by 1/66.
         maxOneThird = max / 3;
         maxTwoThird = maxOneThird + maxOneThird;
-        colorStep = 1f / (float)maxOneThird;
+        colorStep = 1f / maxOneThird;
 
         colorGear = lblGear.color;
         colorGear.a = 0;

@@ -46,7 +46,7 @@ public class HUDRuller : MonoBehaviour {
             // Airports without runways get no marker.
             if (airports[i].runways.Length == 0) continue;
 
-            HUDRulerAirport airportBehaviour = ((GameObject)Instantiate(airportIconPrefab)).GetComponent<HUDRulerAirport>();
+            HUDRulerAirport airportBehaviour = Instantiate(airportIconPrefab).GetComponent<HUDRulerAirport>();
             airportBehaviour.AwakeCustom(airports[i].transform);
             // Markers go under the ruler's grandparent so they stay put instead of sliding with
             // the ruler.
