@@ -51,10 +51,8 @@ public class HUDFlap : MonoBehaviour {
         // Nothing is snapped until setFlapAngles has been given at least two angles.
         if (flapAngles != null && flapAngles.Length > 1)
         {
-            float aux = flapSlide.value;
-
 			// Rounds the slider to the nearest detent, e.g. 0.6 with step 0.25 gives index 2.
-			index = (int) (aux / step + 0.5f);
+			index = (int) (flapSlide.value / step + 0.5f);
 			reverseFont.otherValue = flapAngles[index]/100;
 			// Writes the snapped value back to the slider.
 			flapSlide.value = index * step;

@@ -450,8 +450,7 @@ public class HUDManager : MonoBehaviour
     {
         int iMinutes = Mathf.FloorToInt(seconds / 60f);
         int iSeconds = Mathf.FloorToInt(seconds - (iMinutes * 60f));
-        string sFormatted = (iMinutes < 10 ? "0" : "") + iMinutes + ":" + (iSeconds < 10 ? "0" : "") + iSeconds;
-        return sFormatted;
+        return (iMinutes < 10 ? "0" : "") + iMinutes + ":" + (iSeconds < 10 ? "0" : "") + iSeconds;
     }
     public void onMissionCompleteSuccessfull()
     {
