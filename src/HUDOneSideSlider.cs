@@ -39,17 +39,17 @@ public class HUDOneSideSlider : MonoBehaviour
         filledImage.fillAmount = (sliderValue > 0f) ? sliderValue : 0f;
 
         // Example: start 0.2, end 0.6, value 0.4 gives 0.5, so each image is half filled.
-        float numCalc = (slider.value - pedalStart) / difBetween;
+        float blackPercent = (slider.value - pedalStart) / difBetween;
         if (sliderValue <= pedalStart)
         {
-            numCalc = 0f;
+            blackPercent = 0f;
         }
         else if (sliderValue >= pedalEnd)
         {
-            numCalc = 1f;
+            blackPercent = 1f;
         }
 
-        imgWhite.fillAmount = (1f - numCalc);
-        imgBlack.fillAmount = numCalc;
+        imgWhite.fillAmount = (1f - blackPercent);
+        imgBlack.fillAmount = blackPercent;
     }
 }

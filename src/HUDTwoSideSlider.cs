@@ -44,14 +44,14 @@ public class HUDTwoSideSlider : MonoBehaviour {
         rightImage.fillAmount = val > 0 ? val : 0;
 
         // For example, pedalStart 0.5, pedalEnd 0.9, value 0.7 gives 0.5 black.
-        float whitePercent = (trueVal - pedalStart) / difBetweenPedals;
-        if (trueVal <= pedalStart) whitePercent = 0;
-        else if (trueVal >= pedalEnd) whitePercent = 1;
+        float blackPercent = (trueVal - pedalStart) / difBetweenPedals;
+        if (trueVal <= pedalStart) blackPercent = 0;
+        else if (trueVal >= pedalEnd) blackPercent = 1;
 
         // Only the active side shows black; the other is reset to all white.
         if (val < 0) {
-            leftWhite.fillAmount = 1 - whitePercent;
-            leftBlack.fillAmount = whitePercent;
+            leftWhite.fillAmount = 1 - blackPercent;
+            leftBlack.fillAmount = blackPercent;
 
             rightWhite.fillAmount = 1;
             rightBlack.fillAmount = 0;
@@ -60,8 +60,8 @@ public class HUDTwoSideSlider : MonoBehaviour {
             leftWhite.fillAmount = 1;
             leftBlack.fillAmount = 0;
 
-            rightWhite.fillAmount = 1 - whitePercent;
-            rightBlack.fillAmount = whitePercent;
+            rightWhite.fillAmount = 1 - blackPercent;
+            rightBlack.fillAmount = blackPercent;
         }
     }
 }
