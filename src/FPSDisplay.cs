@@ -6,7 +6,7 @@ using UnityEngine;
 public class FPSDisplay : MonoBehaviour
 {
     float deltaTime = 0.0f;
-    float averageFPS = 0;
+    float fpsSum = 0;
     float framecount = 0;
 
     void Start()
@@ -36,10 +36,10 @@ public class FPSDisplay : MonoBehaviour
 
         // This is a running mean since start, and it is counted per OnGUI call, which can happen
         // several times a frame.
-        averageFPS += fps;
+        fpsSum += fps;
         framecount++;
 
-        string text = string.Format(" {0:0.0} ms ({1:0.} fps) ({2:0.} average)", msec, fps, averageFPS / framecount);
+        string text = string.Format(" {0:0.0} ms ({1:0.} fps) ({2:0.} average)", msec, fps, fpsSum / framecount);
         GUI.Label(rect, text, style);
     }
 }
