@@ -36,12 +36,12 @@ public class HUDJoystick : MonoBehaviour, IPointerDownHandler, IDragHandler, IPo
     // Update is called once per frame
     void Update()
     {
-        float alphaChange = 0.02f, angleChange = 0.02f;
+        float alphaChange = 0.02f, feedbackAlphaChange = 0.02f;
         switch (lastEvent)
         {
             case ClickEventType.Click:
                 alphaChange = 0.02f;
-                angleChange = 0.02f;
+                feedbackAlphaChange = 0.02f;
                 // Input is re-sent every frame while held, not only on pointer events.
                 GameManager.instance.aircraft.inputManager.SetInput(TGControllerSurface.AILERON, input.x, true);
                 GameManager.instance.aircraft.inputManager.SetInput(TGControllerSurface.ELEVATOR, input.y, true);
@@ -50,7 +50,7 @@ public class HUDJoystick : MonoBehaviour, IPointerDownHandler, IDragHandler, IPo
                 alphaChange = -0.02f;
                 // On release only aileron is re-sent (as 0); elevator is left to the release
                 // handler and autopilot.
-                angleChange = -0.04f;
+                feedbackAlphaChange = -0.04f;
                 GameManager.instance.aircraft.inputManager.SetInput(TGControllerSurface.AILERON, input.x, true);
                 break;
 
@@ -59,8 +59,8 @@ public class HUDJoystick : MonoBehaviour, IPointerDownHandler, IDragHandler, IPo
         }
 
         colorDesloc = imgFeedBack.color;
-        // Feedback arrow alpha uses angleChange, fading out twice as fast as it fades in.
-        colorDesloc.a = Mathf.Clamp(colorDesloc.a + angleChange, 0, 1);
+        // The feedback arrow fades out twice as fast as it fades in.
+        colorDesloc.a = Mathf.Clamp(colorDesloc.a + feedbackAlphaChange, 0, 1);
         imgFeedBack.color = colorDesloc;
 
         colorDesloc = imgArea.color;
