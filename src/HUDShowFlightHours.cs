@@ -15,10 +15,10 @@ public class HUDShowFlightHours : MonoBehaviour {
         timeOfThisFlight += 10;
 
         // Inputs are in seconds; dividing by 60 gives minutes for getClock.
-        string s = getClock((int)totalHours / 60);
-        string s2 = getClock((int)timeOfThisFlight / 60);
+        string totalClock = getClock((int)totalHours / 60);
+        string flightClock = getClock((int)timeOfThisFlight / 60);
 
-        textHours.text = "FLIGHT HOURS TOTAL: " + s + "  IN THIS FLIGHT: " + s2;
+        textHours.text = "FLIGHT HOURS TOTAL: " + totalClock + "  IN THIS FLIGHT: " + flightClock;
     }
 
     /// <summary>
