@@ -422,8 +422,8 @@ public class HUDManager : MonoBehaviour
         screenPause.SetActive(true);
         topbarMenu.SetActive(true);
 
-        HUDShowFlightHours hUDShowFlightHours = screenPause.GetComponentInChildren<HUDShowFlightHours>();
-        hUDShowFlightHours.updateFlightHours(flightHoursTotalBeforePlay, GameManager.CachedFlightHours);
+        HUDShowFlightHours showFlightHours = screenPause.GetComponentInChildren<HUDShowFlightHours>();
+        showFlightHours.updateFlightHours(flightHoursTotalBeforePlay, GameManager.CachedFlightHours);
 
         TGTools.PauseGame(true, false);
     }
