@@ -37,9 +37,9 @@ public class HUDEngine : HUDDrawerComponent {
 
         for (int i = 0; i < lst.Length; i++)
         {
-            GameObject prefabOnOff = Instantiate(drawerAutomatic.prefabOnOff);
-            prefabOnOff.transform.SetParent(drawerAutomatic.transform);
-            lst[i] = prefabOnOff.GetComponent<HUDOnOffComponent>();
+            GameObject onOffItem = Instantiate(drawerAutomatic.prefabOnOff);
+            onOffItem.transform.SetParent(drawerAutomatic.transform);
+            lst[i] = onOffItem.GetComponent<HUDOnOffComponent>();
             lst[i].myRect.localScale = scaleItem;
             lst[i].label.text = "ENGINE " + (i + 1);
             lst[i].changeState(HUDOnOffComponent.OnOffState.On);
