@@ -203,11 +203,11 @@ public class TGCameraManager : MonoBehaviour
         return camCtrl;
     }
 
-    private float GetAllMeshSizeMagnitude(Transform obj)
+    private float GetAllMeshSizeMagnitude(Transform target)
     {
         // Measures the whole hierarchy from the root, not just the target; trails and particles
         // are skipped because their bounds change.
-        Renderer[] renderers = obj.transform.root.GetComponentsInChildren<Renderer>();
+        Renderer[] renderers = target.root.GetComponentsInChildren<Renderer>();
         Bounds bounds = new Bounds();
 
         bool initialized = false;
