@@ -292,7 +292,7 @@ public class TGCamera : MonoBehaviour
     protected bool GetMouseButton0()
     {
         // Any touch counts as pressing the main button, so a pinch also rotates the camera.
-        bool tempTouch = Input.GetMouseButton(0) || Input.touchCount > 0;
+        bool pressed = Input.GetMouseButton(0) || Input.touchCount > 0;
 
         // Once a drag starts over the scene, later pointer-over-UI checks are skipped so the drag
         // keeps going across UI.
@@ -311,12 +311,12 @@ public class TGCamera : MonoBehaviour
             }
         }
 
-        if (touchOverUI && tempTouch)
+        if (touchOverUI && pressed)
         {
             return false;
         }
 
-        if (tempTouch)
+        if (pressed)
         {
             touchOverGame = true;
         }
@@ -327,7 +327,7 @@ public class TGCamera : MonoBehaviour
 
         touchOverUI = false;
 
-        return tempTouch;
+        return pressed;
     }
 
     protected float GetMouseAxis_X()
