@@ -112,20 +112,20 @@ public class FindDrawCallOnCanvas : MonoBehaviour {
     /// </summary>
     public void printParents(string prefix, Transform transform)
     {
-        List<string> l = new List<string>();
+        List<string> names = new List<string>();
         for (Transform t = transform; t != null; t = t.parent)
         {
-            l.Add(t.name);
+            names.Add(t.name);
         }
 
         string toReturn = string.Empty;
 
-        for (int i = l.Count - 1; i >= 0; i--)
+        for (int i = names.Count - 1; i >= 0; i--)
         {
             if (i != 0)
-                toReturn += l[i] + "->";
+                toReturn += names[i] + "->";
             else
-                toReturn += l[i] + " ";
+                toReturn += names[i] + " ";
 
         }
 
