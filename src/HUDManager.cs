@@ -173,7 +173,7 @@ public class HUDManager : MonoBehaviour
 
         hudRuller.AwakeCustom(GameManager.instance.aircraft, FindObjectsOfType<AirportInfo>());
 
-        GameObject ldHelper = Instantiate(LandingHelperWorld) as GameObject;
+        GameObject ldHelper = Instantiate(LandingHelperWorld);
         landingHelperWorld = ldHelper.GetComponent<LandingHelperWorld>();
         landingHelperWorld.initLandingHelper(GameManager.instance.aircraft.aircraftTransform);
         landingHelper.StartCustom(GameManager.instance.aircraft);
@@ -422,8 +422,8 @@ public class HUDManager : MonoBehaviour
         screenPause.SetActive(true);
         topbarMenu.SetActive(true);
 
-        HUDShowFlightHours hUDShowFlightHours = screenPause.GetComponentInChildren<HUDShowFlightHours>();
-        hUDShowFlightHours.updateFlightHours(flightHoursTotalBeforePlay, GameManager.CachedFlightHours);
+        HUDShowFlightHours showFlightHours = screenPause.GetComponentInChildren<HUDShowFlightHours>();
+        showFlightHours.updateFlightHours(flightHoursTotalBeforePlay, GameManager.CachedFlightHours);
 
         TGTools.PauseGame(true, false);
     }
@@ -450,8 +450,7 @@ public class HUDManager : MonoBehaviour
     {
         int iMinutes = Mathf.FloorToInt(seconds / 60f);
         int iSeconds = Mathf.FloorToInt(seconds - (iMinutes * 60f));
-        string sFormatted = (iMinutes < 10 ? "0" : "") + iMinutes + ":" + (iSeconds < 10 ? "0" : "") + iSeconds;
-        return sFormatted;
+        return (iMinutes < 10 ? "0" : "") + iMinutes + ":" + (iSeconds < 10 ? "0" : "") + iSeconds;
     }
     public void onMissionCompleteSuccessfull()
     {
