@@ -68,7 +68,7 @@ public class CityInfo : MonoBehaviour
 			{
 				// Subtracting keeps the overshoot: 1.03 s elapsed leaves 0.03 s toward the next
 				// update.
-				gridUpdateElapsed -= 1f;
+				gridUpdateElapsed -= gridUpdateInterval;
 				grid.UpdatePosition(GameManager.MainCamPosition);
 			}
 		}
@@ -193,8 +193,7 @@ public class CityInfo : MonoBehaviour
 		/// </summary>
 		public void UpdatePosition(Vector3 position)
 		{
-			Vector2Int temp = GetIndexOnGrid(position, false);
-			Vector2Int validPosition = ValidatePosition(temp);
+			Vector2Int validPosition = ValidatePosition(GetIndexOnGrid(position, false));
 
 			CurrentPositionState = GetPositionState(position);
 
