@@ -203,25 +203,25 @@ public class AirportLifeManager : MonoBehaviour {
             edges[i].values[1] = float.MaxValue;
         }
         // find closest edge
-        int childIndex;
+        int closestEdge;
         Vector3 closestPoint;
-        childIndex = FindBestEdge(100f, position, out closestPoint);
-        if (childIndex == -1) {
+        closestEdge = FindBestEdge(100f, position, out closestPoint);
+        if (closestEdge == -1) {
             return;
         }
 
 
         // The nearest edge is seeded with the split distances, e.g. closestPoint 30 along a
         // 100-long edge gives values 30 and 70.
-        edges[childIndex].values[0] = Distance(edges[childIndex].start, closestPoint);
-        edges[childIndex].values[1] = Distance(edges[childIndex].end, closestPoint);
+        edges[closestEdge].values[0] = Distance(edges[closestEdge].start, closestPoint);
+        edges[closestEdge].values[1] = Distance(edges[closestEdge].end, closestPoint);
 
         // recursively calculate path; a link's direction tells which end of the next edge is entered
-        for (int i = 0; i < edges[childIndex].front.Length; i++) {
-            EvaluateEdge(edges[childIndex].front[i].index, edges[childIndex].values[1], edges[childIndex].front[i].direction == 1);
+        for (int i = 0; i < edges[closestEdge].front.Length; i++) {
+            EvaluateEdge(edges[closestEdge].front[i].index, edges[closestEdge].values[1], edges[closestEdge].front[i].direction == 1);
         }
-        for (int i = 0; i < edges[childIndex].behind.Length; i++) {
-            EvaluateEdge(edges[childIndex].behind[i].index, edges[childIndex].values[0], edges[childIndex].behind[i].direction == -1);
+        for (int i = 0; i < edges[closestEdge].behind.Length; i++) {
+            EvaluateEdge(edges[closestEdge].behind[i].index, edges[closestEdge].values[0], edges[closestEdge].behind[i].direction == -1);
         }
 
     }
@@ -271,7 +271,7 @@ public class AirportLifeManager : MonoBehaviour {
     /// </summary>
     public void InitCar(TaxiRouteTruck car) {
         int i = 0;
-        int index = -1;;
+        int index = -1;
         do {
             index = Random.Range(0, edges.Length);
             i++;
@@ -306,13 +306,13 @@ public class AirportLifeManager : MonoBehaviour {
     /// outside the segment.
     /// </summary>
     public float DistanceFromLine(Vector3 linePoint1, Vector3 linePoint2, Vector3 point, out Vector3 closestPoint) {
-        float maxValue = Distance(linePoint1, linePoint2);
+        float segmentLength = Distance(linePoint1, linePoint2);
         Vector3 projectedPoint = ProjectOnLine(point, linePoint2 - linePoint1, linePoint1);
         float distance1 = Distance(projectedPoint, linePoint1);
         float distance2 = Distance(projectedPoint, linePoint2);
         // The projection lies outside the segment exactly when it is farther than the segment
         // length from either endpoint.
-        if (distance1 > maxValue || distance2 > maxValue) {
+        if (distance1 > segmentLength || distance2 > segmentLength) {
             if (distance1 > distance2) {
                 closestPoint = linePoint2;
                 return Distance(point, linePoint2);
@@ -333,8 +333,7 @@ public class AirportLifeManager : MonoBehaviour {
         float shortestDistance = float.MaxValue;
         Vector3 value;
 
-        Vector3 _closestPoint = Vector3.zero;
-        closestPoint = _closestPoint;
+        closestPoint = Vector3.zero;
 
         for (int i = 0; i < edges.Length; i++) {
             float length = DistanceFromLine(edges[i].start, edges[i].end, targetPoint, out value);
