@@ -721,7 +721,7 @@ public class TOD_RainManager : MonoBehaviour {
 						// before use, currentThunder always indexes an existing entry.
 						if(this.ThunderPool.Count < 3)
 						{
-							GameObject go = Instantiate(ThunderPrefab) as GameObject;
+							GameObject go = Instantiate(ThunderPrefab);
 							go.transform.localPosition = Vector3.zero;
 							go.transform.localEulerAngles = Vector3.zero;
 							ThunderPool.Add(go);
