@@ -81,9 +81,9 @@ public class TGCloudSystem : MonoBehaviour {
 		float dayZenith  = Mathf.Clamp01(sky.SunZenith / 90);
 		float nightZenith = Mathf.Clamp01((sky.SunZenith - 90) / 90);
 		
-		Color cor = sky.Day.CloudColor.Evaluate(dayZenith);
-		Color cor2 = sky.Night.CloudColor.Evaluate(nightZenith);
-		Color finalColor = Color.Lerp(cor2, cor , blendNightValue);
+		Color dayColor = sky.Day.CloudColor.Evaluate(dayZenith);
+		Color nightColor = sky.Night.CloudColor.Evaluate(nightZenith);
+		Color finalColor = Color.Lerp(nightColor, dayColor , blendNightValue);
 		finalColor.a *= 0.9f;
 
 		return finalColor;
