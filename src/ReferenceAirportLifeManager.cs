@@ -56,15 +56,15 @@ public class ReferenceAirportLifeManager : MonoBehaviour
 	[ContextMenu("Bake")]
 	public void Bake()
 	{
-		AirportLifeManager baker = gameObject.GetComponent<AirportLifeManager> ();
+		AirportLifeManager lifeManager = gameObject.GetComponent<AirportLifeManager> ();
 
-		if (baker == null)
-			baker = gameObject.AddComponent<AirportLifeManager> ();
+		if (lifeManager == null)
+			lifeManager = gameObject.AddComponent<AirportLifeManager> ();
 
 		List<AirportLifeManager.TaxiRoutingEdge> edgesList = new List<AirportLifeManager.TaxiRoutingEdge> ();
 
 		// Every referenced Transform must be set. A missing one throws before any array is
-		// assigned to the baker.
+		// assigned to the AirportLifeManager.
 		for (int i = 0; i < edges.Length; i++)
 		{
 			AirportLifeManager.TaxiRoutingEdge edge = new AirportLifeManager.TaxiRoutingEdge();
@@ -117,10 +117,10 @@ public class ReferenceAirportLifeManager : MonoBehaviour
 
 		// Arrays are replaced wholesale. After this the component destroys itself, so Bake runs
 		// once per added component.
-		baker.edges = edgesList.ToArray ();
-		baker.truckParkings = truckParkingsList.ToArray ();
-		baker.truckDestinations = truckDestinationsList.ToArray ();
-		baker.startPoints = startPointsList.ToArray ();
+		lifeManager.edges = edgesList.ToArray ();
+		lifeManager.truckParkings = truckParkingsList.ToArray ();
+		lifeManager.truckDestinations = truckDestinationsList.ToArray ();
+		lifeManager.startPoints = startPointsList.ToArray ();
 
 		// Destroy component after bake
 		DestroyImmediate(this);
