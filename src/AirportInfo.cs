@@ -48,11 +48,11 @@ public class AirportInfo : MonoBehaviour {
             }
             else
             {
-                GameObject myNewHouse = Instantiate(Resources.Load<GameObject>(PrefabPath), PropsParent, true);
-                MyProps = myNewHouse;
+                GameObject props = Instantiate(Resources.Load<GameObject>(PrefabPath), PropsParent, true);
+                MyProps = props;
                 PropsSpawned = true;
                 // Prefabs are stored without the world offset, so it is added on spawn.
-                myNewHouse.transform.position += GameManager.WorldOffset;
+                props.transform.position += GameManager.WorldOffset;
             }
         }
 
@@ -65,9 +65,9 @@ public class AirportInfo : MonoBehaviour {
     {
         if (reqProps != null && op == reqProps)
         {
-            GameObject myNewHouse = Instantiate((GameObject)reqProps.asset, PropsParent, true);
-            MyProps = myNewHouse;
-            myNewHouse.transform.position += GameManager.WorldOffset;
+            GameObject props = Instantiate((GameObject)reqProps.asset, PropsParent, true);
+            MyProps = props;
+            props.transform.position += GameManager.WorldOffset;
             reqProps = null;
         }
     }
