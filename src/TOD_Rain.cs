@@ -33,8 +33,8 @@ public class TOD_Rain : MonoBehaviour {
 				// 0.3 tilts the rain by 13.5 degrees.
 				float windUnit = Mathf.Lerp (windBounds.x, windBounds.y, ((todAnimation.WindSpeed * 100) / windBounds.y)) / windBounds.y;
 				float degrees = todAnimation.WindDegrees;
-				float a = -Mathf.Lerp (rotationBounds.x, rotationBounds.y, windUnit);
-				dir = Quaternion.Euler (a, degrees, 0) * dir;
+				float tilt = -Mathf.Lerp (rotationBounds.x, rotationBounds.y, windUnit);
+				dir = Quaternion.Euler (tilt, degrees, 0) * dir;
 			}
 			transform.localRotation = Quaternion.LookRotation (dir);
 
