@@ -29,12 +29,12 @@ public class RotateAll : MonoBehaviour {
                 Image img = children[i].GetComponent<Image>();
                 if (img != null)
                 {
-                    HUDTracoFade obj = children[i].GetComponent<HUDTracoFade>();
-                    if (obj != null)
+                    HUDTracoFade tick = children[i].GetComponent<HUDTracoFade>();
+                    if (tick != null)
                     {
-                        obj.myImage = obj.GetComponent<Image>();
+                        tick.myImage = tick.GetComponent<Image>();
                         // Indices count only matching children, so they run 0, 1, 2 without gaps.
-                        obj.myIndex = k;
+                        tick.myIndex = k;
                         k++;
                     }
                 }
