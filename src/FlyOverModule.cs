@@ -41,7 +41,7 @@ public class FlyOverModule : Module
 		{
 			return;
 		}
-		if ((float)GameManager.instance.aircraft.instrumentsManager.GetAltitudeFeet(true) < this.minAltitude)
+		if (GameManager.instance.aircraft.instrumentsManager.GetAltitudeFeet(true) < this.minAltitude)
 		{
 			Debug.Log("Your altitude is too low!");
 			this.failCounter += Time.deltaTime;

@@ -40,7 +40,7 @@ public class FlyUnderModule : Module
 		{
 			return;
 		}
-		if ((float)GameManager.instance.aircraft.instrumentsManager.GetAltitudeFeet(true) > this.maxAltitude)
+		if (GameManager.instance.aircraft.instrumentsManager.GetAltitudeFeet(true) > this.maxAltitude)
 		{
 			Debug.Log("Your altitude is too high!");
 			this.failCounter += Time.deltaTime;
