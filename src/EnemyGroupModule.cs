@@ -110,7 +110,7 @@ public class EnemyGroupModule : Module
 			{
 				// Every child whose name starts with "Path" becomes one path; child order decides
 				// which vehicle gets which path.
-				this.paths.Add(Catmul.GetPathPoints(child, 250f, this.pathResolution, false));
+				this.paths.Add(Catmul.GetPathPoints(child, pathPointDistance, this.pathResolution, false));
 			}
 		}
 		this.SetPath(this.allies);
@@ -251,7 +251,7 @@ public class EnemyGroupModule : Module
 		}
 		this.TimerToGetNewTarget += Time.deltaTime;
 		// Target search runs about once per second, not every frame, since it walks all enemies.
-		if (this.TimerToGetNewTarget > 1f)
+		if (this.TimerToGetNewTarget > DelayToGetNewTarget)
 		{
 			this.TimerToGetNewTarget = 0f;
 			this.NearestTarget = this.GetClosestEnemy(this.enemies);
@@ -384,7 +384,7 @@ public class EnemyGroupModule : Module
 			Transform child = this.myTransform.GetChild(i);
 			if (child.name.StartsWith("Path"))
 			{
-				list.Add(Catmul.GetPathPoints(child, 250f, this.pathResolution, false));
+				list.Add(Catmul.GetPathPoints(child, pathPointDistance, this.pathResolution, false));
 			}
 		}
 		List<Vector3> list2 = new List<Vector3>();

@@ -46,7 +46,7 @@ public class EscortingModule : Module
 	{
 		base.ModuleAwake();
 		// Path points are spaced about 250 units apart at the given resolution.
-		this.pathPoints = Catmul.GetPathPoints(this.pathParent, 250f, this.pathResolution, false);
+		this.pathPoints = Catmul.GetPathPoints(this.pathParent, pathPointDistance, this.pathResolution, false);
 		if (this.pathPoints.Count == 0)
 		{
 			Debug.LogError("Nenhum Path encontrado. Verifique o modulo Escorting.");
@@ -115,7 +115,7 @@ public class EscortingModule : Module
 		{
 			return;
 		}
-		this.pathPoints = Catmul.GetPathPoints(this.pathParent, 250f, this.pathResolution, false);
+		this.pathPoints = Catmul.GetPathPoints(this.pathParent, pathPointDistance, this.pathResolution, false);
 		if (this.pathPoints == null || this.pathPoints.Count == 0)
 		{
 			return;
