@@ -74,28 +74,28 @@ public class EnemyGroupModule : Module
 			this.groupCenter = this.myTransform;
 		}
 		FSWayPointFollow[] componentsInChildren = base.transform.GetComponentsInChildren<FSWayPointFollow>();
-		List<FSWayPointFollow> list = new List<FSWayPointFollow>();
-		List<FSWayPointFollow> list2 = new List<FSWayPointFollow>();
+		List<FSWayPointFollow> allyList = new List<FSWayPointFollow>();
+		List<FSWayPointFollow> enemyList = new List<FSWayPointFollow>();
 		for (int i = 0; i < componentsInChildren.Length; i++)
 		{
 			if (componentsInChildren[i].ally)
 			{
-				list.Add(componentsInChildren[i]);
+				allyList.Add(componentsInChildren[i]);
 			}
 			else
 			{
-				list2.Add(componentsInChildren[i]);
+				enemyList.Add(componentsInChildren[i]);
 			}
 		}
-		this.allies = new FSWayPointFollow[list.Count];
-		for (int j = 0; j < list.Count; j++)
+		this.allies = new FSWayPointFollow[allyList.Count];
+		for (int j = 0; j < allyList.Count; j++)
 		{
-			this.allies[j] = list[j];
+			this.allies[j] = allyList[j];
 		}
-		this.enemies = new FSWayPointFollow[list2.Count];
-		for (int k = 0; k < list2.Count; k++)
+		this.enemies = new FSWayPointFollow[enemyList.Count];
+		for (int k = 0; k < enemyList.Count; k++)
 		{
-			this.enemies[k] = list2[k];
+			this.enemies[k] = enemyList[k];
 		}
 		if (this.enemies.Length == 0)
 		{
@@ -333,13 +333,13 @@ public class EnemyGroupModule : Module
 	/// </summary>
 	private Transform GetClosestEnemy(FSWayPointFollow[] Targets)
 	{
-		float num = this.distanceThreshold * this.distanceThreshold;
+		float sqrThreshold = this.distanceThreshold * this.distanceThreshold;
 		if (Targets.Length <= 0)
 		{
 			return null;
 		}
 		Transform result = null;
-		float num2 = float.PositiveInfinity;
+		float closestSqrDistance = float.PositiveInfinity;
 		Vector3 position = GameManager.instance.aircraft.transform.position;
 		for (int i = 0; i < Targets.Length; i++)
 		{
@@ -347,20 +347,20 @@ public class EnemyGroupModule : Module
 			{
 				if (!Targets[i].IsDestroyed)
 				{
-					Vector3 vector = Targets[i].MyTransform.position - position;
-					float sqrMagnitude = vector.sqrMagnitude;
-					Vector3 vector2 = Targets[i].MyTransform.position - GameManager.instance.aircraft.aircraftTransform.position;
-					float num3 = Vector3.Angle(GameManager.instance.aircraft.aircraftTransform.forward, vector2);
+					Vector3 toTarget = Targets[i].MyTransform.position - position;
+					float sqrMagnitude = toTarget.sqrMagnitude;
+					Vector3 aircraftToTarget = Targets[i].MyTransform.position - GameManager.instance.aircraft.aircraftTransform.position;
+					float angle = Vector3.Angle(GameManager.instance.aircraft.aircraftTransform.forward, aircraftToTarget);
 					// Angle is strict, so a target at exactly 30 degrees is skipped.
-					if (sqrMagnitude < num2 && num3 < 30f)
+					if (sqrMagnitude < closestSqrDistance && angle < 30f)
 					{
-						num2 = sqrMagnitude;
+						closestSqrDistance = sqrMagnitude;
 						result = Targets[i].MyTransform;
 					}
 				}
 			}
 		}
-		if (result != null && (result.position - position).sqrMagnitude < num)
+		if (result != null && (result.position - position).sqrMagnitude < sqrThreshold)
 		{
 			return result;
 		}
@@ -378,34 +378,34 @@ public class EnemyGroupModule : Module
 		{
 			this.myTransform = base.transform;
 		}
-		List<List<Vector3>> list = new List<List<Vector3>>();
+		List<List<Vector3>> gizmoPaths = new List<List<Vector3>>();
 		for (int i = 0; i < this.myTransform.childCount; i++)
 		{
 			Transform child = this.myTransform.GetChild(i);
 			if (child.name.StartsWith("Path"))
 			{
-				list.Add(Catmul.GetPathPoints(child, pathPointDistance, this.pathResolution, false));
+				gizmoPaths.Add(Catmul.GetPathPoints(child, pathPointDistance, this.pathResolution, false));
 			}
 		}
-		List<Vector3> list2 = new List<Vector3>();
-		for (int j = 0; j < list.Count; j++)
+		List<Vector3> path = new List<Vector3>();
+		for (int j = 0; j < gizmoPaths.Count; j++)
 		{
-			list2.Clear();
-			list2 = list[j];
-			if (list2 == null)
+			path.Clear();
+			path = gizmoPaths[j];
+			if (path == null)
 			{
 				return;
 			}
 			Gizmos.color = Color.black;
-			Gizmos.DrawCube(list2[0], Vector3.one * 5f);
+			Gizmos.DrawCube(path[0], Vector3.one * 5f);
 			Gizmos.color = Color.green;
-			Gizmos.DrawSphere(list2[list2.Count - 1], 5f);
+			Gizmos.DrawSphere(path[path.Count - 1], 5f);
 			Gizmos.color = Color.yellow;
-			for (int k = 0; k < list2.Count; k++)
+			for (int k = 0; k < path.Count; k++)
 			{
-				if (list2.Count > 1 && k < list2.Count - 1)
+				if (path.Count > 1 && k < path.Count - 1)
 				{
-					Gizmos.DrawLine(list2[k], list2[k + 1]);
+					Gizmos.DrawLine(path[k], path[k + 1]);
 				}
 			}
 		}
