@@ -50,8 +50,8 @@ public class EquipMissilesModuleExtension : MonoBehaviour
 		MenuAudioManager.playClickSound();
 		// Missile spawns 10 units to one side of the aircraft; side flips each shot, first -1 then
 		// 1.
-		Vector3 vector = GameManager.instance.aircraft.aircraftTransform.right.normalized * (float)this.side * 10f;
-		this.spawnPosition = GameManager.instance.aircraft.aircraftTransform.position + vector;
+		Vector3 offset = GameManager.instance.aircraft.aircraftTransform.right.normalized * this.side * 10f;
+		this.spawnPosition = GameManager.instance.aircraft.aircraftTransform.position + offset;
 		this.spawnRotation = GameManager.instance.aircraft.aircraftTransform.rotation;
 		if (this.side == -1)
 		{
