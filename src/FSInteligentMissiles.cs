@@ -13,7 +13,7 @@ public class FSInteligentMissiles : MonoBehaviour
     private Vector3 SpawnedPosition;
 
     private const float Speed = 500f;
-    float Timerrr;
+    float FlightTime;
     float ElapsedTime;
 
     void Start()
@@ -28,7 +28,7 @@ public class FSInteligentMissiles : MonoBehaviour
             targetTransform = enemyGroupModule.NearestTarget;
             // Flight time is distance over Speed in terrain-local space. For example, 1000 units
             // at 500 gives 2 seconds.
-            Timerrr = Vector3.Distance(SpawnedPosition, GameManager.TerrainTransform.InverseTransformPoint(targetTransform.position)) / Speed;
+            FlightTime = Vector3.Distance(SpawnedPosition, GameManager.TerrainTransform.InverseTransformPoint(targetTransform.position)) / Speed;
             targetFound = true;
         }
         // The missile is removed after ten seconds whether or not it hits.
@@ -42,7 +42,7 @@ public class FSInteligentMissiles : MonoBehaviour
             ElapsedTime += Time.deltaTime;
             // The target position is re-read every frame, so the missile follows a moving target.
             // Lerp clamps t at 1, which keeps it on the target after arrival.
-            MyTransform.localPosition = Vector3.Lerp(SpawnedPosition, GameManager.TerrainTransform.InverseTransformPoint(targetTransform.position), ElapsedTime / Timerrr);
+            MyTransform.localPosition = Vector3.Lerp(SpawnedPosition, GameManager.TerrainTransform.InverseTransformPoint(targetTransform.position), ElapsedTime / FlightTime);
 
             MyTransform.LookAt(targetTransform.position);
         }
