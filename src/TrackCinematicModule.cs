@@ -147,10 +147,10 @@ public class TrackCinematicModule : Module
                     cutsceneManager.target.position = GameManager.instance.aircraft.aircraftTransform.position;
                     break;
                 case CameraAim.PathDirection:
-                    Quaternion targetPosition = Quaternion.LookRotation(trackPath[trackIndex] + GameManager.WorldOffset - cameraTransform.position);
+                    Quaternion targetRotation = Quaternion.LookRotation(trackPath[trackIndex] + GameManager.WorldOffset - cameraTransform.position);
                     // Slerps a fraction of deltaTime/2 per frame, so the turn toward the next
                     // point is gradual.
-                    cameraTransform.rotation = Quaternion.Slerp(cameraTransform.rotation, targetPosition, Time.deltaTime / 2);
+                    cameraTransform.rotation = Quaternion.Slerp(cameraTransform.rotation, targetRotation, Time.deltaTime / 2);
                     break;
                 case CameraAim.LookPath:
                     cutsceneManager.target.position = Vector3.MoveTowards(
