@@ -206,8 +206,6 @@ public class LandingHelper : MonoBehaviour
 
 		int seconds = (int)timeSeconds;
 
-		string time = (minutes >= 99) ? ("---") : ((minutes < 10) ? ("0" + minutes) : (minutes + "")) + ":" + ((seconds < 10) ? ("0" + seconds) : (seconds + ""));
-
-		return time;
+		return (minutes >= 99) ? ("---") : ((minutes < 10) ? ("0" + minutes) : (minutes + "")) + ":" + ((seconds < 10) ? ("0" + seconds) : (seconds + ""));
 	}
 }

@@ -56,8 +56,7 @@ public class LandingHelperWorld : MonoBehaviour
 
     public float GetDistanceToObjective()
     {
-        float distance = (landingSquare.transform.position - playerTransform.position).magnitude;
-        return distance;
+        return (landingSquare.transform.position - playerTransform.position).magnitude;
     }
 
     public void SetSquareActive(bool value, bool hideSquare = false)
