@@ -54,14 +54,14 @@ public class EscortingModule : Module
 		}
 		// An aircraft under this module is set up here as a scene aircraft with gear up, before
 		// the step starts.
-		TGAircraft componentInChildren = base.GetComponentInChildren<TGAircraft>();
-		if (componentInChildren)
+		TGAircraft aircraft = base.GetComponentInChildren<TGAircraft>();
+		if (aircraft)
 		{
-			componentInChildren.aircraftConfig.LoadTexture(0, false, false, false);
-			componentInChildren.StartCustom(false);
-			componentInChildren.SetVolumes(GameManager.MaxAircraftVolume, GameManager.MaxAircraftVolume);
-			GameManager.instance.allAircraftsOnScene.Add(componentInChildren);
-			componentInChildren.instrumentsManager.SetGearState(false);
+			aircraft.aircraftConfig.LoadTexture(0, false, false, false);
+			aircraft.StartCustom(false);
+			aircraft.SetVolumes(GameManager.MaxAircraftVolume, GameManager.MaxAircraftVolume);
+			GameManager.instance.allAircraftsOnScene.Add(aircraft);
+			aircraft.instrumentsManager.SetGearState(false);
 		}
 		this.target.SetPath(this.pathPoints);
 	}
