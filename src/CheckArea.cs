@@ -50,19 +50,19 @@ public class CheckArea : Module
 
         distance = Vector3.Distance(airplaneTransform.position, transform.position);
 
-        bool measurementPreference = GameManager.MenuConfigs.MesurementSystem == GameManager.MenuConfiguration.MeasurementSystems.Metric;
-        string tag = measurementPreference ? "m " : "ft ";
+        bool metric = GameManager.MenuConfigs.MesurementSystem == GameManager.MenuConfiguration.MeasurementSystems.Metric;
+        string unit = metric ? "m " : "ft ";
 
         if (distance < radius)
         {
             failCount = 0;
             successCount += Time.deltaTime;
 
-            float currDistance = measurementPreference ? distance : distance * TGConversions.MetersToFeet;
-            float limitDistance = measurementPreference ? radius : radius * TGConversions.MetersToFeet;
+            float currDistance = metric ? distance : distance * TGConversions.MetersToFeet;
+            float limitDistance = metric ? radius : radius * TGConversions.MetersToFeet;
             // progressText is overwritten here, so the %v check in Initialize applies only to the
             // text set up before the first frame.
-            progressText = "Success Timer: \n" + "%vs  / " + (int)successTime + "s\n" + currDistance.ToString("F0") + tag + " / " + limitDistance.ToString("F0") + tag;
+            progressText = "Success Timer: \n" + "%vs  / " + (int)successTime + "s\n" + currDistance.ToString("F0") + unit + " / " + limitDistance.ToString("F0") + unit;
 
             progressText = progressText.Replace("%v", ((int)successCount).ToString());
             GameManager.ChatBox.showBox(progressText);
@@ -79,9 +79,9 @@ public class CheckArea : Module
         {
             successCount = 0;
 
-            float currDistance = measurementPreference ? distance : distance * TGConversions.MetersToFeet;
-            float limitDistance = measurementPreference ? radius : radius * TGConversions.MetersToFeet;
-            progressText = "Fail Timer: \n" + "%vs  / " + (int)failTime + "s\n" + currDistance.ToString("F0") + tag + " / " + limitDistance.ToString("F0") + tag;
+            float currDistance = metric ? distance : distance * TGConversions.MetersToFeet;
+            float limitDistance = metric ? radius : radius * TGConversions.MetersToFeet;
+            progressText = "Fail Timer: \n" + "%vs  / " + (int)failTime + "s\n" + currDistance.ToString("F0") + unit + " / " + limitDistance.ToString("F0") + unit;
 
             progressText = progressText.Replace("%v", ((int)failCount).ToString());
             GameManager.ChatBox.showBox(progressText);
