@@ -235,16 +235,16 @@ public class HUDIndicator : MonoBehaviour
         Vector2 pivotFrom = new Vector2(from.rect.width * 0.5f + from.rect.xMin, from.rect.height * 0.5f + from.rect.yMin);
         Vector2 screenPoint = RectTransformUtility.WorldToScreenPoint(null, from.position);
         screenPoint += pivotFrom;
-        Quaternion fromRotation = to.rotation;
-        Vector3 fromScale = to.localScale;
+        Quaternion savedRotation = to.rotation;
+        Vector3 savedScale = to.localScale;
         // Rotation and scale are cleared during the conversion so the local point is not distorted
         // by the pointer's own pose, then restored.
         to.rotation = Quaternion.identity;
         to.localScale = Vector3.one;
         RectTransformUtility.ScreenPointToLocalPointInRectangle(to, screenPoint, null, out localPointFrom);
         Vector2 pivotTo = new Vector2(to.rect.width * 0.5f + to.rect.xMin, to.rect.height * 0.5f + to.rect.yMin);
-        to.rotation = fromRotation;
-        to.localScale = fromScale;
+        to.rotation = savedRotation;
+        to.localScale = savedScale;
         return to.anchoredPosition + localPointFrom - pivotTo;
     }
 }
