@@ -32,7 +32,7 @@ public class MCSquareManager : MonoBehaviour {
 
             for (int i = 0; i < children.Length; i++)
             {
-                RectTransform txt = children[i].GetComponent<RectTransform>();
+                RectTransform squareRect = children[i].GetComponent<RectTransform>();
 
                 // Each square starts 0.025 s after the one before and sits 80 units to its right,
                 // so they light up left to right.
@@ -40,7 +40,7 @@ public class MCSquareManager : MonoBehaviour {
                 children[i].fadeInSpeed = 0.1f;
                 children[i].timeOnFadeIn = 0.4f;
                 children[i].fadeOutSpeed = 0.01f;
-                txt.anchoredPosition = new Vector2(80*i , txt.anchoredPosition.y);
+                squareRect.anchoredPosition = new Vector2(80*i , squareRect.anchoredPosition.y);
             }
         }
 	}
