@@ -250,7 +250,7 @@ public class TGFlap : MonoBehaviour
     {
         // Degrees times π/180 gives radians. For example, 20° with a scalar of 1 gives ΔCL of
         // about 0.349.
-        return actualFlapAngle * CL_scalar * 0.0174532924f;
+        return actualFlapAngle * CL_scalar * Mathf.Deg2Rad;
     }
 
     /// <summary>
@@ -259,7 +259,7 @@ public class TGFlap : MonoBehaviour
     public float GetCD()
     {
         // Same degree-to-radian conversion as GetCL, scaled by CD_scalar.
-        return actualFlapAngle * CD_scalar * 0.0174532924f;
+        return actualFlapAngle * CD_scalar * Mathf.Deg2Rad;
     }
 
     /// <summary>
@@ -268,7 +268,7 @@ public class TGFlap : MonoBehaviour
     public float GetCM()
     {
         // Same degree-to-radian conversion as GetCL, scaled by CM_scalar.
-        return actualFlapAngle * CM_scalar * 0.0174532924f;
+        return actualFlapAngle * CM_scalar * Mathf.Deg2Rad;
     }
 
     public void UpdateCustom()
