@@ -18,15 +18,15 @@ public class TGAircraftCollider : MonoBehaviour
 	{
 		// True when the aircraft's up axis points within 90° of world down, meaning it is
 		// inverted.
-		bool flag = Vector3.Angle(aircraft.aircraftTransform.up, Vector3.down) < 90f;
+		bool inverted = Vector3.Angle(aircraft.aircraftTransform.up, Vector3.down) < 90f;
 		// Contacts below 1 unit/s are ignored unless the aircraft is inverted.
-		if (aircraft.instrumentsManager.aircraftVelocityMagnitude > 1f || flag)
+		if (aircraft.instrumentsManager.aircraftVelocityMagnitude > 1f || inverted)
 		{
 			if (otherObject.layer == otherLayerToHit)
 			{
 				// Ground hits above 10, or any ground hit while inverted, crash the aircraft.
 				// Surface effects below still play.
-				if (impactForce > 10f || flag)
+				if (impactForce > 10f || inverted)
 				{
 					aircraft.CrashAirplane(Vector3.zero, true, false);
 				}
