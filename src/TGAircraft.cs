@@ -388,12 +388,12 @@ public class TGAircraft : MonoBehaviour
 		ContactPoint[] contacts = collision.contacts;
 		for (int i = 0; i < contacts.Length; i++)
 		{
-			TGAircraftCollider component = contacts[i].thisCollider.GetComponent<TGAircraftCollider>();
-			if (component != null)
+			TGAircraftCollider aircraftCollider = contacts[i].thisCollider.GetComponent<TGAircraftCollider>();
+			if (aircraftCollider != null)
 			{
 				// Impact is the relative velocity along the contact normal. A 12 m/s head-on hit
 				// gives about 12, a parallel slide about 0.
-				component.CollisionHandle(contacts[i].otherCollider.gameObject, Vector3.Dot(contacts[i].normal, collision.relativeVelocity), contacts[i].point);
+				aircraftCollider.CollisionHandle(contacts[i].otherCollider.gameObject, Vector3.Dot(contacts[i].normal, collision.relativeVelocity), contacts[i].point);
 			}
 		}
 	}
@@ -536,23 +536,23 @@ public class TGAircraft : MonoBehaviour
 		soundsManager.aircraftSoundVolume = generalVolume;
 		// Engine volume is split across engines, e.g. 0.9 with 3 engines gives 0.3. With zero
 		// engines this divides by zero.
-		soundsManager.engineSoundVolume = engineVolume / (float)aircraftEngines.Length;
+		soundsManager.engineSoundVolume = engineVolume / aircraftEngines.Length;
 	}
 	
 	public void SetVolumesForced(float generalVolume, float engineVolume)
 	{
 		// Only when a value changed, every child AudioSource is set to the lower of the two
 		// volumes.
-		if (!Mathf.Approximately(soundsManager.aircraftSoundVolume, generalVolume) || !Mathf.Approximately(soundsManager.engineSoundVolume, engineVolume / (float)aircraftEngines.Length))
+		if (!Mathf.Approximately(soundsManager.aircraftSoundVolume, generalVolume) || !Mathf.Approximately(soundsManager.engineSoundVolume, engineVolume / aircraftEngines.Length))
 		{
-			AudioSource[] componentsInChildren = base.gameObject.GetComponentsInChildren<AudioSource>();
-			float num = Mathf.Min(generalVolume, engineVolume);
-			for (int i = 0; i < componentsInChildren.Length; i++)
+			AudioSource[] audioSources = base.gameObject.GetComponentsInChildren<AudioSource>();
+			float volume = Mathf.Min(generalVolume, engineVolume);
+			for (int i = 0; i < audioSources.Length; i++)
 			{
-				componentsInChildren[i].volume = num;
+				audioSources[i].volume = volume;
 			}
 			soundsManager.aircraftSoundVolume = generalVolume;
-			soundsManager.engineSoundVolume = engineVolume / (float)aircraftEngines.Length;
+			soundsManager.engineSoundVolume = engineVolume / aircraftEngines.Length;
 		}
 	}
 	
@@ -563,13 +563,13 @@ public class TGAircraft : MonoBehaviour
 	{
 		for (int i = 0; i < particles.Count; i++)
 		{
-			ParticleSystem.Particle[] array = new ParticleSystem.Particle[particles[i].particleCount];
-			particles[i].GetParticles(array);
-			for (int j = 0; j < array.Length; j++)
+			ParticleSystem.Particle[] liveParticles = new ParticleSystem.Particle[particles[i].particleCount];
+			particles[i].GetParticles(liveParticles);
+			for (int j = 0; j < liveParticles.Length; j++)
 			{
-				array[j].position += offset;
+				liveParticles[j].position += offset;
 			}
-			particles[i].SetParticles(array, array.Length);
+			particles[i].SetParticles(liveParticles, liveParticles.Length);
 		}
 	}
 }
