@@ -72,14 +72,14 @@ public class TGRotor : MonoBehaviour
     public void UpdateCustom()
     {
         // Blur opacity rises with RPM and the fixed propeller gets the complement.
-        var lvelBlur = CurrentRPM / MaxRPM;
+        var rpmRatio = CurrentRPM / MaxRPM;
         if (hasPropellerBlur)
         {
-            propellerBlurRenderer.material.SetFloat("_Alpha", lvelBlur);
+            propellerBlurRenderer.material.SetFloat("_Alpha", rpmRatio);
         }
         if (hasPropellerFixed)
         {
-            propellerFixedRenderer.material.SetFloat("_Alpha", 1f - lvelBlur);
+            propellerFixedRenderer.material.SetFloat("_Alpha", 1f - rpmRatio);
         }
         // RPM * 360 / 60 = RPM * 6 degrees per second.
         rotorTransform.Rotate(Vector3.forward, CurrentRPM * 6f * Time.deltaTime);
