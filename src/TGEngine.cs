@@ -172,10 +172,10 @@ public class TGEngine : MonoBehaviour {
 			
 			// Roll gets a range six times wider, so it allows 30° of bank before the same push
 			// back toward level applies.
-			float clamp = helicopterEngineRotationMaxAngle * rollRangeMultiplier;
-			if (rollValue > 90f + clamp && AileronInput > -0.1f) {
+			float maxRollAngle = helicopterEngineRotationMaxAngle * rollRangeMultiplier;
+			if (rollValue > 90f + maxRollAngle && AileronInput > -0.1f) {
 				AileronInput = -0.1f;
-			} else if (rollValue < 90f - clamp && AileronInput < 0.1f) {
+			} else if (rollValue < 90f - maxRollAngle && AileronInput < 0.1f) {
 				AileronInput = 0.1f;
 			}
 			
@@ -341,8 +341,8 @@ public class TGEngine : MonoBehaviour {
 				float verticalSpeed = aircraft.instrumentsManager.GetRateOfClimbMPS();
 				// Lift fades as the climb rate rises and reaches zero at 15 m/s. For example, at
 				// 7.5 m/s the multiplier is 1 - 56.25/225 = 0.75.
-				float tempMultiplier = verticalSpeed > 0 ? Mathf.Clamp01(1f - (verticalSpeed * verticalSpeed) / 225f) : 1f;
-				Thrust = myTransform.forward * thrustSize * tempMultiplier;
+				float liftMultiplier = verticalSpeed > 0 ? Mathf.Clamp01(1f - (verticalSpeed * verticalSpeed) / 225f) : 1f;
+				Thrust = myTransform.forward * thrustSize * liftMultiplier;
 
 				if (aircraft.instrumentsManager.GetWheelGroundedCount() == 0){
 					float ElevatorInput = aircraft.inputManager.GetInput(TGControllerSurface.ELEVATOR);
