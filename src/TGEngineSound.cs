@@ -58,16 +58,16 @@ public class TGEngineSound{
 			}
 		}
 		
-		float sqrAngle = Vector3.Angle((cameraTransform.position - myTransform.position), myTransform.rotation * soundDirection * Vector3.forward);
+		float angle = Vector3.Angle((cameraTransform.position - myTransform.position), myTransform.rotation * soundDirection * Vector3.forward);
 		
-		if (sqrAngle <= insideConeAngle){
+		if (angle <= insideConeAngle){
 			// Inside the cone, the volume fades from maximum toward outsideConeVolume. Between the
 			// two cones, it fades from outsideConeVolume to 0.
-			return Mathf.Lerp(maximumVolume, outsideConeVolume, (sqrAngle / insideConeAngle));
-		} else if (sqrAngle >= outsideConeAngle){
+			return Mathf.Lerp(maximumVolume, outsideConeVolume, (angle / insideConeAngle));
+		} else if (angle >= outsideConeAngle){
 			return 0f;
 		} else {
-			return Mathf.Lerp(outsideConeVolume, 0f, (sqrAngle - insideConeAngle) / (outsideConeAngle - insideConeAngle));
+			return Mathf.Lerp(outsideConeVolume, 0f, (angle - insideConeAngle) / (outsideConeAngle - insideConeAngle));
 		}
 	}
 }
