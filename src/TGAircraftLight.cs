@@ -81,7 +81,7 @@ public class TGAircraftLight : MonoBehaviour
             }
 
             if (lightMaterialToSwitch != null)
-                lightMaterialToSwitch.material.SetFloat("_Lights",(float)(turnOn ? 1 : 0));
+                lightMaterialToSwitch.material.SetFloat("_Lights", turnOn ? 1 : 0);
 
             if (lightIsOn)
             {

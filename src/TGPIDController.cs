@@ -235,7 +235,7 @@ public class TGPIDController
         /* Calculate I term */
         float Ioutput;
         // Uses the sum from earlier calls; this call's error is added further below.
-        Ioutput = (float)(I * errorSum);
+        Ioutput = I * errorSum;
 
         //The Integral term is limited directly so the R-PID doesn't windup
         if (maxIOutput != 0)
@@ -245,7 +245,7 @@ public class TGPIDController
 
         /* Calculate total output */
         float output;
-        output = (float)(Foutput + Poutput + Ioutput + Doutput);
+        output = Foutput + Poutput + Ioutput + Doutput;
         // Anti-windup: while the output is saturated, the sum restarts from the current error
         // instead of growing.
         if (minOutput != maxOutput && !bounded(output, minOutput, maxOutput))
