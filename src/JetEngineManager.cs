@@ -10,14 +10,14 @@ public class JetEngineManager : MonoBehaviour
 	
 	public void StartCustom()
 	{
-		this.speedHasToBe = 1f;
+		this.speedHasToBe = minSpeed;
 	}
 	
 	public void UpdateCustom(float throttle)
 	{
 		// Target speed runs from 1 at idle to 3 at full throttle. Speed steps 0.05 per call toward
 		// it, so it settles within one step of the target.
-		this.speedHasToBe = 1f + throttle * 2f;
+		this.speedHasToBe = minSpeed + throttle * 2f;
 		this.speed += ((this.speed < this.speedHasToBe) ? 0.05f : -0.05f);
 		// The burner is shown at size 1.3 only above 10% throttle. Negative start speed sends
 		// particles backward.
