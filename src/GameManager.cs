@@ -385,11 +385,8 @@ public class GameManager : MonoBehaviour {
 	{
 		if (AircraftTransform != null)
 		{
-			Transform aircraftTransform = AircraftTransform;
-			
 			Vector3 warpPosition = new Vector3(0, position.y, 0);
 			AircraftTransform.position = warpPosition;
-			aircraftTransform.position = warpPosition;
 			
 			WorldOffset = -position;
 		}
@@ -479,14 +476,14 @@ public class GameManager : MonoBehaviour {
 
 	public void NextCamera()
 	{
-		string cockpitName;
+		string cameraName;
 		// SetCameraActive(-1) moves to the next camera, and its name then selects the cockpit view
 		// or the tower placement.
-		cockpitName = cameraManager.SetCameraActive (-1).GetSettings().cameraName;
+		cameraName = cameraManager.SetCameraActive (-1).GetSettings().cameraName;
 
-		aircraft.ChangeCameraView (cockpitName == "Cockpit");
+		aircraft.ChangeCameraView (cameraName == "Cockpit");
 		
-		if(cockpitName == "Tower")
+		if(cameraName == "Tower")
 		{
 			Ray ray = new Ray();
 			ray.direction = Vector3.down;
@@ -498,15 +495,15 @@ public class GameManager : MonoBehaviour {
 			// the plane.
 			if(Physics.Raycast(ray, out raycastHit, aircraft.aircraftTransform.position.y + OFFSET_DISTANCE, 1 << 27))
 			{
-				Vector3 amp = MainCamTransform.position;
-				amp.y = raycastHit.point.y + 50;
-				MainCamTransform.position = amp;
+				Vector3 cameraPosition = MainCamTransform.position;
+				cameraPosition.y = raycastHit.point.y + 50;
+				MainCamTransform.position = cameraPosition;
 			}
 			else
 			{
-				Vector3 mc = aircraft.aircraftTransform.position;
-				mc.y-=50;
-				MainCamTransform.position = mc;
+				Vector3 cameraPosition = aircraft.aircraftTransform.position;
+				cameraPosition.y-=50;
+				MainCamTransform.position = cameraPosition;
 			}
 		}
 	}
@@ -968,9 +965,9 @@ public class GameManager : MonoBehaviour {
 			if (flightHoursInitialized == false)
 			{
 				flightHoursInitialized = true;
-				float cachedFlightHours = value + CachedFlightHours;
+				float totalFlightHours = value + CachedFlightHours;
 				CachedFlightHours = 0;
-				FlightHours = cachedFlightHours;
+				FlightHours = totalFlightHours;
 			}
 
 			else if (value > FlightHours)
