@@ -188,9 +188,7 @@ public class TGAircraftConfig
         // show the same livery.
         if (AIRPLANE_AIRPLANE != null)
         {
-            Shader      shd      = Resources.Load<Shader>("TGAircraft-AIRCRAFT-DIFUSE");
-            Material    mt       = new Material(shd);
-            AIRPLANE_AIRPLANE.sharedMaterial = mt;
+            AIRPLANE_AIRPLANE.sharedMaterial = new Material(Resources.Load<Shader>("TGAircraft-AIRCRAFT-DIFUSE"));
             AIRPLANE_AIRPLANE.sharedMaterial.SetTexture("_MainTex", liveryTex);
             AIRPLANE_AIRPLANE.sharedMaterial.SetTexture("_WindowMask", setTex);
 
@@ -202,9 +200,7 @@ public class TGAircraftConfig
 
         if (AIRPLANE_AIRPLANE_LOD != null)
         {
-            Shader      shd      = Resources.Load<Shader>("TGAircraft-AIRCRAFT-DIFUSE");
-            Material    mt       = new Material(shd);
-            AIRPLANE_AIRPLANE_LOD.sharedMaterial = mt;
+            AIRPLANE_AIRPLANE_LOD.sharedMaterial = new Material(Resources.Load<Shader>("TGAircraft-AIRCRAFT-DIFUSE"));
             AIRPLANE_AIRPLANE_LOD.sharedMaterial.SetTexture("_MainTex", liveryTex);
             AIRPLANE_AIRPLANE_LOD.sharedMaterial.SetTexture("_WindowMask", setTex);
         }
