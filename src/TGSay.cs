@@ -355,8 +355,8 @@ public class TGSay : MonoBehaviour
             saySpeed(testeSayThisNumber, testeIsKilometer, testeIsInstrutorSpeaking);
         }
 
-        int numb = 0;
-        char[] stringArray;
+        int speaker = 0;
+        char[] digits;
         int nextNumber = 0;
 
         switch (state_say)
@@ -406,9 +406,9 @@ public class TGSay : MonoBehaviour
             case SAY_NUMBER_NATURALLY:
 
 
-                stringArray = stringFullNumber.ToCharArray();
-                int howManyNumbersLeft = stringArray.Length - indexNumberNatural;
-                int nextNumberToSay = howManyNumbersLeft <= 0 ? 0 : int.Parse(stringArray[indexNumberNatural] + string.Empty);
+                digits = stringFullNumber.ToCharArray();
+                int howManyNumbersLeft = digits.Length - indexNumberNatural;
+                int nextNumberToSay = howManyNumbersLeft <= 0 ? 0 : int.Parse(digits[indexNumberNatural] + string.Empty);
 
                 myAudio.clip = null;
 
@@ -426,7 +426,7 @@ public class TGSay : MonoBehaviour
                     case 5:
                         if (nextNumberToSay == 1)
                         {
-                            int lastNumber = int.Parse(stringArray[indexNumberNatural + 1] + string.Empty);
+                            int lastNumber = int.Parse(digits[indexNumberNatural + 1] + string.Empty);
                             myAudio.clip = instrutorSpeaking ? numbersInstrutor[SAY_FEET_FEETS_METER_METERS + lastNumber] : numbersTower[SAY_FEET_FEETS_METER_METERS + lastNumber];
                             next_state_after_wait = SAY_THOUSAND;
                             indexNumberNatural += 1;
@@ -459,7 +459,7 @@ public class TGSay : MonoBehaviour
                     case 2:
                         if (nextNumberToSay == 1)
                         {
-                            int lastNumber = int.Parse(stringArray[indexNumberNatural + 1] + string.Empty);
+                            int lastNumber = int.Parse(digits[indexNumberNatural + 1] + string.Empty);
                             myAudio.clip = instrutorSpeaking ? numbersInstrutor[SAY_FEET_FEETS_METER_METERS + lastNumber] : numbersTower[SAY_FEET_FEETS_METER_METERS + lastNumber];
 
                             indexNumberNatural += 1;
@@ -512,15 +512,15 @@ public class TGSay : MonoBehaviour
             // indexNumber is reset only in the default branch, so the turn clip has to play before
             // the heading digits.
             case SAY_NUMBER_DEGREES_X:
-                stringArray = stringFullNumber.ToCharArray();
-                char num_num = stringArray[indexNumber];
+                digits = stringFullNumber.ToCharArray();
+                char digit = digits[indexNumber];
 
-                nextNumber = int.Parse(num_num + string.Empty);
+                nextNumber = int.Parse(digit + string.Empty);
 
                 myAudio.clip = instrutorSpeaking ? numbersInstrutor[nextNumber] : numbersTower[nextNumber];
                 myAudio.volume = 0.7f;
 
-                numb = 0;
+                speaker = 0;
 
                 myAudio.Play();
                 indexNumber++;
@@ -542,9 +542,9 @@ public class TGSay : MonoBehaviour
                 break;
 
             case SAY_HUNDRED:
-                numb = instrutorSpeaking ? 0 : 1;
+                speaker = instrutorSpeaking ? 0 : 1;
 
-                myAudio.clip = hundred[numb];
+                myAudio.clip = hundred[speaker];
                 myAudio.Play();
 
                 next_state_after_wait = SAY_NUMBER_NATURALLY;
@@ -552,9 +552,9 @@ public class TGSay : MonoBehaviour
                 break;
 
             case SAY_THOUSAND:
-                numb = instrutorSpeaking ? 0 : 1;
+                speaker = instrutorSpeaking ? 0 : 1;
 
-                myAudio.clip = thousand[numb];
+                myAudio.clip = thousand[speaker];
                 myAudio.Play();
 
                 next_state_after_wait = SAY_NUMBER_NATURALLY;
@@ -601,27 +601,27 @@ public class TGSay : MonoBehaviour
             default:
 
                 indexNumber = 0;
-                numb = instrutorSpeaking ? 0 : 1;
+                speaker = instrutorSpeaking ? 0 : 1;
 
-                myAudio.clip = state_say == SAY_TURN_LEFT_TO ? turnLeftTo[numb] :
-                               state_say == SAY_TURN_RIGHT_TO ? turnRightTo[numb] :
+                myAudio.clip = state_say == SAY_TURN_LEFT_TO ? turnLeftTo[speaker] :
+                               state_say == SAY_TURN_RIGHT_TO ? turnRightTo[speaker] :
 
-                               state_say == SAY_DEGREES ? degrees[numb] :
-                               state_say == SAY_FEET ? feet[numb] :
-                               state_say == SAY_FEETS ? feets[numb] :
-                               state_say == SAY_METER ? meter[numb] :
-                               state_say == SAY_METERS ? meters[numb] :
-                               state_say == SAY_KILOMETER_PER_HOUR ? kilometerPerHour[numb] :
-                               state_say == SAY_KILOMETERS_PER_HOUR ? kilometersPerHour[numb] :
-                               state_say == SAY_MILE_PER_HOUR ? milePerHour[numb] :
-                               state_say == SAY_MILES_PER_HOUR ? milesPerHour[numb] :
-                               state_say == SAY_REACH_THE_SPEED_OF ? reachTheSpeedOf[numb] :
-                               state_say == SAY_AND ? and[numb] :
-                               state_say == SAY_CLIMB_TO ? (sayClimb ? climbTo[numb] : descendTo[numb]) :
+                               state_say == SAY_DEGREES ? degrees[speaker] :
+                               state_say == SAY_FEET ? feet[speaker] :
+                               state_say == SAY_FEETS ? feets[speaker] :
+                               state_say == SAY_METER ? meter[speaker] :
+                               state_say == SAY_METERS ? meters[speaker] :
+                               state_say == SAY_KILOMETER_PER_HOUR ? kilometerPerHour[speaker] :
+                               state_say == SAY_KILOMETERS_PER_HOUR ? kilometersPerHour[speaker] :
+                               state_say == SAY_MILE_PER_HOUR ? milePerHour[speaker] :
+                               state_say == SAY_MILES_PER_HOUR ? milesPerHour[speaker] :
+                               state_say == SAY_REACH_THE_SPEED_OF ? reachTheSpeedOf[speaker] :
+                               state_say == SAY_AND ? and[speaker] :
+                               state_say == SAY_CLIMB_TO ? (sayClimb ? climbTo[speaker] : descendTo[speaker]) :
 
 
 
-                            lazyProgramer[numb];
+                            lazyProgramer[speaker];
 
                 myAudio.Play();
 
