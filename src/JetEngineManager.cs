@@ -6,7 +6,7 @@ public class JetEngineManager : MonoBehaviour
 	private float speedHasToBe;
 	private const float minSpeed = 1f;
 	private float speed;
-	private float constantValue = 1.3f;
+	private float burnerSize = 1.3f;
 	
 	public void StartCustom()
 	{
@@ -21,8 +21,8 @@ public class JetEngineManager : MonoBehaviour
 		this.speed += ((this.speed < this.speedHasToBe) ? 0.05f : -0.05f);
 		// The burner is shown at size 1.3 only above 10% throttle. Negative start speed sends
 		// particles backward.
-		float newValue = (throttle > 0.1f) ? this.constantValue : 0f;
-		this.burnerParticleSystem.Set3DStartSize(newValue, newValue, newValue, newValue, newValue, newValue);
+		float startSize = (throttle > 0.1f) ? this.burnerSize : 0f;
+		this.burnerParticleSystem.Set3DStartSize(startSize, startSize, startSize, startSize, startSize, startSize);
 		this.burnerParticleSystem.SetStartSpeed(-this.speed);
 	}
 }

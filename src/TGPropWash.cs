@@ -12,9 +12,9 @@ public class TGPropWash : MonoBehaviour
     /// </summary>
     public Vector3 GetPropWash()
     {
-        var forceChange = Vector3.zero;
+        var propWash = Vector3.zero;
         if (null != PropWashSource)
-            forceChange = PropWashSource.Thrust;
-        return forceChange;
+            propWash = PropWashSource.Thrust;
+        return propWash;
     }
 }
