@@ -160,7 +160,7 @@ public class TGGeneralSound
         // clip. A clip shorter than that length starts at 0.
         if (Mathf.Approximately(startTime, -1))
         {
-            startTime = UnityEngine.Random.Range(0, audioSource.clip.length - length); ;
+            startTime = UnityEngine.Random.Range(0, audioSource.clip.length - length);
             if (startTime < 0)
             {
                 startTime = 0;
